@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class I18N
+{
+    public I18N()
+    {
+    }
+
+    private static Dictionary<string, string> TextMap = new Dictionary<string, string>();
+    public static void init()
+    {
+        // Each line is expected as "key,value", and a literal /n in the text becomes a newline.
+        string strVal = Resources.Load("I18N.zhcn").ToString();
+        string[] str = strVal.Split("\n".ToCharArray());
+        // The last split element is skipped, so the file is expected to end with a newline.
+        for(int i=0;i<str.Length-1;i++)
+        {
+            str[i] = str[i].Replace("/n","\n");
+            string[] strKeyValue= str[i].Split(",".ToCharArray());
+            // Add throws on a duplicate key or a second init call. Only the text up to the second
+            // comma is kept.
+            TextMap.Add(strKeyValue[0], strKeyValue[1]);
+        }
+    }
+    public static string text(string key)
+    {
+        // An unknown key falls back to the key itself.
+        return TextMap.ContainsKey(key) ? TextMap[key] : key;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public interface ITaggable<T>
+{
+    /// <summary>
+    /// Returns the object's tags.
+    /// </summary>
+    List<T> GetTags();
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
+{
+	private const char splitKey = ':';
+
+	/// <summary>
+	/// Records the item name in a colon-separated PlayerPrefs string and shows the popup only when
+	/// the name is not yet listed. The name is stored before the popup shows, so a failed load is
+	/// not retried.
+	/// </summary>
+	public void DisplayHelpPopupIfFirstTime(ThriftDataModel.Item item, Action onShow = null, Action onClose = null, float showAfterTime = 0)
+	{
+		bool flag;
+		string[] stringSplit;
+		string writeOrder;
+		if (!PlayerPrefs.HasKey(Constants.PlayerPrefKeys.ItemHelpCallout))
+		{
+			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, string.Empty);
+		}
+		stringSplit = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout).Split(':');
+		// Array.Find returns null when nothing matches. A name containing ':' would split into
+		// parts and never match, so its popup would show every time.
+		flag = Array.Find(stringSplit, x => x == item.Name) == null;
+		if (flag)
+		{
+			writeOrder = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout) + ':' + item.Name;
+			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, writeOrder);
+			this.StartCoroutine(this.ShowPopup(item, onShow, onClose, showAfterTime));
+		}
+	}
+
+	/// <summary>
+	/// Deleting the key makes every item's help popup show again.
+	/// </summary>
+	public void ResetTutorial()
+	{
+		if (PlayerPrefs.HasKey(Constants.PlayerPrefKeys.ItemHelpCallout) == true)
+		{
+			PlayerPrefs.DeleteKey(Constants.PlayerPrefKeys.ItemHelpCallout);
+		}
+	}
+
+	private IEnumerator ShowPopup(ThriftDataModel.Item item, Action onShow, Action onClose, float showAfterTime)
+	{
+		GameObject g;
+		PrefabProxy itemController;
+		float startTime;
+		TexturedPopupSceneModel model;
+		g = new GameObject();
+		itemController = g.AddComponent<PrefabProxy>();
+		g.transform.parent = transform;
+		if (onShow != null)
+		{
+			onShow();
+		}
+		startTime = RealTime.time;
+		yield return null;
+		// The delay is measured from before the load, so load time counts toward showAfterTime.
+		yield return StartCoroutine(itemController.ChangeAssetCoroutine(item.AssetName, Singleton<DataModelManager>.Instance.DataModel.GetItemBundleId(item)));
+		if (RealTime.time - startTime < showAfterTime)
+		{
+			yield return new WaitForSeconds(showAfterTime - (RealTime.time - startTime));
+		}
+		model = TexturedPopupSceneModel.OkWithTexture(itemController.Prefab.GetComponent<ThumbnailHolder>().thumbnail, item.DisplayName, item.Description, onClose);
+		PopupManager.Show(model);
+		// The temporary holder and its loaded prefab are discarded once the popup has its texture.
+		UnityEngine.Object.Destroy(g);
+	}
+}

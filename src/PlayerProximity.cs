@@ -1,0 +1,8 @@
+public enum PlayerProximity
+{
+    /// <summary>
+    /// These compare the player's distance against a threshold.
+    /// </summary>
+    CloserThan,
+    FartherThan
+}

@@ -1,0 +1,316 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using ThriftProtocol;
+using ThriftDataModel;
+using ThriftProtocol.Equipment;
+
+/// <summary>
+/// Ranged weapon variant of the gear detail screen; rangedList must be filled by FilterRarity
+/// before sorting, counting or building buttons.
+/// </summary>
+public class RangedGearDetailSceneModel : GearDetailSceneModel
+{
+
+    private ThriftProtocol.RangedWeapon[] rangedList;
+    
+    public override void Reset()
+    {
+        UserProfile prof = Singleton<UserProfileManager>.Instance.UserProfile;
+        // True when the inventory holds no ranged weapons at all, regardless of any later
+        // filtering.
+        noGearOwned = (prof.Inventory.RangedWeaponMap.Values.Count <= 0);
+        // Starts the highlight on the ranged weapon the current character has equipped.
+        currentlyHighlightedGearId = prof.EquipmentByCharacterId[prof.CurrentCharacter.InstanceId].EquippedRangedWeapon;
+        headingString = I18N.text("RANGED WEAPON");
+        powerString = I18N.text("RANGED");
+        gearType = ItemType.RangedWeapon;
+
+    }
+    
+    /// <summary>
+    /// Rebuilds rangedList from the whole inventory, keeping only weapons whose definition rarity
+    /// appears in the array. An empty array yields an empty list.
+    /// </summary>
+    public override void FilterRarity(int[] rarity)
+    {
+        Dictionary<int, ThriftDataModel.WeaponRanged> gearData = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged;
+        List<ThriftProtocol.RangedWeapon> selectedList = new List<ThriftProtocol.RangedWeapon>();
+        foreach (ThriftProtocol.RangedWeapon gear in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap.Values)
+        {
+            // Every owned weapon's DefinitionId must exist in WeaponsRanged, or the dictionary
+            // lookup throws.
+            if (Array.FindIndex<int>(rarity, delegate(int x) { return (x == gearData[gear.DefinitionId].Rarity); }) >= 0)
+            {
+                selectedList.Add(gear);
+            }
+        }
+        rangedList = selectedList.ToArray();
+    }
+
+    /// <summary>
+    /// Sorts by rarity first, then sorts each rarity's run by level. The second pass relies on
+    /// equal rarities being adjacent after the first sort.
+    /// </summary>
+    public override void SortByRarityThenLevel()
+    {
+        Dictionary<int, WeaponRanged> gearData = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged;
+        Sort(0, rangedList.Length, new RangedSortByRarity(gearData));
+        
+        for (int i = 0; i < RARITY.Length; ++i)
+        {
+            int tempIndex = IndexOfRarity(RARITY[i], gearData);
+            // When the rarity is absent both indexes are -1 and the length comes out as 1, so the
+            // length is only used once the index check below passes.
+            int tempLength = LastIndexOfRarity(RARITY[i], gearData) - tempIndex + 1;
+            if (tempIndex >= 0)
+            {
+                Sort(tempIndex , tempLength, new RangedSortByLevel());
+            }
+        }   
+    }
+    
+    public override void SortByPower()
+    {
+        // Ordering comes only from the comparer, which never returns 1, so the result depends on
+        // how Array.Sort handles a one-sided comparison.
+        Sort(0, rangedList.Length, new RangedSortByPower());
+    }
+
+    public override void ReverseList()
+    {
+        Array.Reverse(rangedList);
+    }
+	
+    public override int ScrollListCount
+    {
+       get
+       {
+            return rangedList.Length;
+       }
+    }
+    
+    /// <summary>
+    /// Returns the id of the first character whose equipped ranged weapon matches, or null when no
+    /// character has it equipped.
+    /// </summary>
+    public override string EquippedOnCharacterInServer(string gearInstanceId)
+    {
+        foreach (KeyValuePair<string, ThriftProtocol.EquippedGear> eachEquipment in Singleton<UserProfileManager>.Instance.UserProfile.EquipmentByCharacterId)
+        {
+            if (eachEquipment.Value.EquippedRangedWeapon == gearInstanceId)
+            {
+                return eachEquipment.Key;
+            }
+        }
+        
+        return null;
+    }
+    
+    public override void SetUpgradedDetails(GearScrollButtonController button)
+    {
+        ThriftProtocol.RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.RangedWeaponForId(button.gearInstanceId);
+                
+        button.ShowGearLevel(currSelcted.Level);
+    }
+
+    public override void SetButtonDetails(GearScrollButtonController button, int index)
+    {
+
+        ThriftProtocol.RangedWeapon currObj = rangedList[index];
+        ThriftDataModel.WeaponRanged currData = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currObj.DefinitionId];
+        
+        button.gearInstanceId = currObj.InstanceId;
+        button.rarity.SetRarity(currData.Rarity);
+        button.ShowGearImage(currData.ThumbnailAsset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(currData));
+        button.ShowGearLevel(currObj.Level);
+    }
+    
+    public override void SetGearInServer(string gearInstanceId, string characterId, Action cb)
+    {
+        SetEquipmentRequest request = new SetEquipmentRequest();
+		request.CharacterInstanceId = characterId;
+		request.ItemInstanceId = gearInstanceId;
+
+        // The callback decrements waitingForServerChangeStatus, so the caller is expected to have
+        // incremented it before this request.
+        SessionManager.Inventory.SetRangedWeapon(request, () => {
+            waitingForServerChangeStatus--;
+             cb();
+        }
+        );
+    }
+    
+    public override void UpdateSceneUIWithDefaultData(UILabel basePower, UILabel gearName, UILabel gearLevel, UILabel gearPower, UILabel [] gearStats, UILabel[] gearStatVals, ButtonController equipButton, CharacterTurntableController turntable, RarityController rarity, UnityEngine.GameObject characterSpecificHolder)
+    {
+        // Shows the default gear for the current character's definition; equipping is disabled
+        // because it is not a selectable owned item.
+        RangedWeapon currSelcted = PlayerInventory.GetRangedWeaponForId(SharedConstants.DefaultGearId, Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter.DefinitionId);
+        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+        
+        UpdateCommonUIStats(currSelcted, dataSelected, basePower, gearName, gearLevel, gearPower, gearStats, gearStatVals, turntable, rarity);
+        characterSpecificHolder.SetActive(false);
+
+        equipButton.Enable(false);
+    }
+
+    public override void UpdateSceneUIWithData(GearScrollButtonController button, UILabel basePower, UILabel gearName, UILabel gearLevel, UILabel gearPower, UILabel [] gearStats, UILabel [] gearStatVals, ButtonController equipButton, UILabel equipButtonText, CharacterTurntableController turntable, RarityController rarity, UnityEngine.GameObject characterSpecificHolder, UILabel characterSpecificText)
+    {
+        RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
+        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+        
+        UpdateCommonUIStats(currSelcted, dataSelected, basePower, gearName, gearLevel, gearPower, gearStats, gearStatVals, turntable, rarity);
+        
+        characterSpecificHolder.SetActive(false);
+        if (currentlyEquippedLocalGearId == button.gearInstanceId)
+        {
+            MakeUnequipButtonState(equipButton, equipButtonText);
+        }
+        else
+        {
+            MakeEquipButtonState(equipButton, equipButtonText);
+            // Character-specific weapons that belong to another character set show the owning
+            // set's name and cannot be equipped.
+            if (PlayerInventory.IsCharacterSpecificRangedWeapon(dataSelected) && (dataSelected.CharacterReqId != PlayerInventory.GetDataModelCharacter(Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter).CharacterReqId))
+            {
+                EnableCharacterSpecificText(characterSpecificHolder, characterSpecificText, Singleton<DataModelManager>.Instance.DataModel.CharacterSets[dataSelected.CharacterReqId].SetName);
+                equipButton.Enable(false);
+            }
+        }
+    }
+    
+    private void UpdateCommonUIStats(ThriftProtocol.RangedWeapon currSelcted, ThriftDataModel.WeaponRanged dataSelected, 
+        UILabel basePower, UILabel gearName, UILabel gearLevel, UILabel gearPower, UILabel [] gearStats, UILabel [] gearStatVals, 
+        CharacterTurntableController turntable, RarityController rarity)
+    {
+        gearName.text = dataSelected.Name;
+        // Shown as level over max level, for example "3/10".
+        gearLevel.text = currSelcted.Level.ToString() + "/" + dataSelected.MaxLevel.ToString();
+        gearPower.text = "+" + currSelcted.DpRanged.ToString("N0");
+
+        basePower.text = Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter.DpRanged.ToString();
+
+        this.currentPower = currSelcted.DpRanged;
+
+        // All six stat modifiers are passed in slot order; UpdateGearStats fills the labels from
+        // them.
+        int[] gearMods = new int[]{ dataSelected.GearMod1, dataSelected.GearMod2, dataSelected.GearMod3, dataSelected.GearMod4, dataSelected.GearMod5, dataSelected.GearMod6};
+        UpdateGearStats(Singleton<DataModelManager>.Instance.DataModel, gearStats, gearStatVals, gearMods);
+
+        turntable.RangedWeaponRefreshOnGearDetail(currSelcted.DefinitionId);
+
+        rarity.SetRarity(dataSelected.Rarity);
+    }
+    
+    public override int UpgradeCost(GearScrollButtonController button)
+    {
+       ThriftProtocol.RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
+
+       ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+
+       return PlayerInventory.GetCostForRangedUpgrade(
+                                    currSelcted, dataSelected, 
+                                    Singleton<DataModelManager>.Instance.DataModel);
+    }
+    
+    /// <summary>
+    /// Sell price rises linearly with level and jumps to MaxSellPrice at max level. Example: level
+    /// 5 of max 10 with min 100 and max 500 gives 4/10*400+100 = 260.
+    /// </summary>
+    public override float SellCost(GearScrollButtonController button)
+    {
+        ThriftProtocol.RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
+       
+        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+        int level = currSelcted.Level;
+        int maxLevel = dataSelected.MaxLevel;
+        
+        if (level == maxLevel)
+        {
+            return dataSelected.MaxSellPrice;
+        }
+        else
+        {
+            // The formula uses level-1 over maxLevel, so it never reaches MaxSellPrice by itself;
+            // the max-level branch above handles that case.
+            return ((float)(level - 1) / (float)maxLevel) * (dataSelected.MaxSellPrice - dataSelected.MinSellPrice) + dataSelected.MinSellPrice;
+        }
+    }
+    
+    public override void SetTurntableAnimationFlags(CharacterTurntableController turntable)
+    {
+        turntable.playRightHandAnim = true;
+    }
+    
+    private void Sort(int startIndex, int length, IComparer parameter)
+    {
+        Array.Sort(rangedList, startIndex, length, parameter);
+    }
+    
+    private int IndexOfRarity(int rarity, Dictionary<int, ThriftDataModel.WeaponRanged> gearData)
+    {
+        for (int i=0; i<rangedList.Length;i++)
+        {
+            if (gearData[rangedList[i].DefinitionId].Rarity == rarity)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+    
+    private int LastIndexOfRarity(int rarity, Dictionary<int, ThriftDataModel.WeaponRanged> gearData)
+    {
+        for (int i=rangedList.Length - 1; i>= 0;i--)
+        {
+            if (gearData[rangedList[i].DefinitionId].Rarity == rarity)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    
+    /// <summary>
+    /// Puts the higher DpRanged first. Returns -1 or 0 only and never 1.
+    /// </summary>
+    private class RangedSortByPower : IComparer  
+    {
+        int IComparer.Compare( Object x, Object y )  
+        {
+            return ((((ThriftProtocol.RangedWeapon)x).DpRanged > ((ThriftProtocol.RangedWeapon)y).DpRanged) ? -1 : 0);
+        }
+    }
+    
+    /// <summary>
+    /// Puts the higher rarity first, looking rarity up through the definition map. Returns only -1
+    /// or 0.
+    /// </summary>
+    private class RangedSortByRarity : IComparer  
+    {
+        private Dictionary<int, ThriftDataModel.WeaponRanged> gearData;
+        
+        public RangedSortByRarity(Dictionary<int, ThriftDataModel.WeaponRanged> rangedDictionary) : base()
+        {
+            this.gearData = rangedDictionary;
+        }
+        
+        int IComparer.Compare( Object x, Object y )  
+        {
+            return ((gearData[((ThriftProtocol.RangedWeapon)x).DefinitionId].Rarity > gearData[((ThriftProtocol.RangedWeapon)y).DefinitionId].Rarity) ? -1 : 0);
+        }
+    }
+    
+    /// <summary>
+    /// Puts the higher level first. Returns only -1 or 0.
+    /// </summary>
+    private class RangedSortByLevel : IComparer  
+    {
+        int IComparer.Compare( Object x, Object y )  
+        {
+            return ((((ThriftProtocol.RangedWeapon)x).Level > ((ThriftProtocol.RangedWeapon)y).Level) ? -1 : 0);
+        }
+    }
+    
+}

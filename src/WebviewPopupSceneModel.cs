@@ -1,0 +1,10 @@
+public class WebviewPopupSceneModel : PopupController.Model
+{
+	public string url;
+
+	public WebviewPopupSceneModel(string webUrl)
+	{
+		this.url = webUrl;
+		this.scene = SceneRegistry.Scene.WebViewPopupScene;
+	}
+}
