@@ -1,0 +1,96 @@
+// Stands in for the Apache Thrift C# runtime (synchronous 0.9-era API), written from the callers in src/:
+// the transport base class and the stream transport that SessionManager reads the data-model file through.
+using System.IO;
+
+namespace Thrift.Transport
+{
+	public class TTransportException : TException
+	{
+		public TTransportException(string message) : base(message) { }
+	}
+
+	public abstract class TTransport
+	{
+		public abstract bool IsOpen { get; }
+
+		public abstract void Open();
+
+		public abstract void Close();
+
+		public abstract int Read(byte[] buf, int off, int len);
+
+		// Reads exactly len bytes or throws when the stream ends first.
+		public int ReadAll(byte[] buf, int off, int len)
+		{
+			int got = 0;
+			while (got < len) {
+				int ret = Read(buf, off + got, len - got);
+				if (ret <= 0)
+					throw new TTransportException("Cannot read, remote side has closed");
+				got += ret;
+			}
+			return got;
+		}
+
+		public abstract void Write(byte[] buf, int off, int len);
+
+		public void Write(byte[] buf)
+		{
+			Write(buf, 0, buf.Length);
+		}
+
+		public virtual void Flush() { }
+	}
+
+	public class TStreamTransport : TTransport
+	{
+		protected Stream inputStream;
+		protected Stream outputStream;
+
+		public TStreamTransport(Stream inputStream, Stream outputStream)
+		{
+			this.inputStream = inputStream;
+			this.outputStream = outputStream;
+		}
+
+		public Stream InputStream { get { return inputStream; } }
+
+		public Stream OutputStream { get { return outputStream; } }
+
+		public override bool IsOpen { get { return inputStream != null || outputStream != null; } }
+
+		public override void Open() { }
+
+		public override void Close()
+		{
+			if (inputStream != null) {
+				inputStream.Close();
+				inputStream = null;
+			}
+			if (outputStream != null) {
+				outputStream.Close();
+				outputStream = null;
+			}
+		}
+
+		public override int Read(byte[] buf, int off, int len)
+		{
+			if (inputStream == null)
+				throw new TTransportException("Cannot read from null inputstream");
+			return inputStream.Read(buf, off, len);
+		}
+
+		public override void Write(byte[] buf, int off, int len)
+		{
+			if (outputStream == null)
+				throw new TTransportException("Cannot write to null outputstream");
+			outputStream.Write(buf, off, len);
+		}
+
+		public override void Flush()
+		{
+			if (outputStream != null)
+				outputStream.Flush();
+		}
+	}
+}
