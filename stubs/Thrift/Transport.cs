@@ -34,11 +34,6 @@ namespace Thrift.Transport
 
 		public abstract void Write(byte[] buf, int off, int len);
 
-		public void Write(byte[] buf)
-		{
-			Write(buf, 0, buf.Length);
-		}
-
 		public virtual void Flush() { }
 	}
 
@@ -52,10 +47,6 @@ namespace Thrift.Transport
 			this.inputStream = inputStream;
 			this.outputStream = outputStream;
 		}
-
-		public Stream InputStream { get { return inputStream; } }
-
-		public Stream OutputStream { get { return outputStream; } }
 
 		public override bool IsOpen { get { return inputStream != null || outputStream != null; } }
 
