@@ -51,7 +51,7 @@ public class FacebookUpgradeHelper
 						
 						Ixdalor.Auth.executeUserUpgradeWithParams( upgradeData, upgradeValue, ( Ixdalor.CancelableAPIStatus status, Ixdalor.Error error ) =>
 						{
-							if ( status== Ixdalor.CancelableAPIStatus.Success )
+							if ( status== Ixdalor.CancelableAPIStatus.CancelableAPIStatusSuccess )
 							{
 								FacebookConnectRequest request = new FacebookConnectRequest();
 								request.AccessToken = FB.AccessToken;
