@@ -6,6 +6,7 @@ using ThriftProtocol;
 using System;
 using System.Linq;
 using Character = ThriftDataModel.Character;
+using Armor = ThriftDataModel.Armor;
 
 public class CharacterTurntableController : MonoBehaviour
 {

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System;
 using ThriftDataModel;
 using ThriftProtocol;
+using Armor = ThriftDataModel.Armor;
+using Character = ThriftDataModel.Character;
 
 /// <summary>
 /// Lists the rewards for reaching friend-invite counts in the campaign of type "fbInvite".
