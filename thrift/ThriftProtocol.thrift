@@ -8,7 +8,10 @@ enum ErrorCode {
   UpdateDataModel = 1,
   BinaryUpdate = 2,
   InvalidRequest = 3,
-  InvalidSession = 4
+  InvalidSession = 4,
+  NetworkError = 5,
+  Maintenance = 6,
+  OutOfSync = 7
 }
 
 enum ItemType {
@@ -144,6 +147,14 @@ struct UserProfile {
   6: optional map<i32, GachaOfferState> gachaOffers,
   7: required list<CurrencyBalance> wallet,
   8: optional FbInviteStats fbInviteStats
+}
+
+// The answer to every POST: exactly one of error and payload (the route's response struct,
+// compact-encoded) is set. serverTimeMs: the server's clock, ms since the Unix epoch.
+struct GameResponse {
+  1: optional Error error,
+  2: optional binary payload,
+  3: required i64 serverTimeMs
 }
 
 struct LoginRequest {
