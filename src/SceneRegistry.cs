@@ -72,6 +72,7 @@ public static class SceneRegistry
         News,
         CharacterLevelupStats,
 		Inventory,
-		OpeningCinematic
+		OpeningCinematic,
+		Error
     }
 }

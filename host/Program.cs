@@ -1,0 +1,148 @@
+// The host program: the engine player's part. It registers the scene table, loads the first scene, runs the frames
+// paced in real time and carries out the commands typed on standard input, one a line (README, "Run"). It stops on
+// quit, when the game quits, or at the end of the input.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	// A frame never advances the game by more than this, however long the machine took.
+	const double MaxFrameSeconds = 0.1;
+
+	public static int Main()
+	{
+		SceneTable.Register();
+		Application.LoadLevel(SceneTable.FirstScene);
+
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null) lines.Add(line);
+			lines.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		Stopwatch clock = Stopwatch.StartNew();
+		double lastFrame = 0, waitUntil = 0;
+		while (!Player.QuitRequested)
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			Player.Frame((float)Math.Min(now - lastFrame, MaxFrameSeconds));
+			lastFrame = now;
+
+			string command;
+			if (now >= waitUntil && lines.TryTake(out command)) waitUntil = now + Run(command.Trim());
+			else if (now >= waitUntil && lines.IsCompleted) break;
+
+			double frameLength = 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+			double rest = lastFrame + frameLength - clock.Elapsed.TotalSeconds;
+			if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
+		}
+		return 0;
+	}
+
+	/// <summary>Carries out one command; returns the seconds of frames to run before the next one.</summary>
+	static double Run(string command)
+	{
+		string[] words = command.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return 0;
+		switch (words[0])
+		{
+			case "wait":
+				double seconds;
+				if (words.Length == 2 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return seconds;
+				break;
+			case "screen":
+				Console.Write(ScreenText());
+				return 0;
+			case "tree":
+				StringBuilder tree = new StringBuilder();
+				foreach (GameObject root in Player.RootObjects) Tree(root, "", tree);
+				Console.Write(tree);
+				return 0;
+			case "click":
+				if (words.Length == 2) { Click(words[1]); return 0; }
+				break;
+			case "send":
+				if (words.Length == 3 || words.Length == 4) { Send(words[1], words[2], words.Length == 4 ? words[3] : null); return 0; }
+				break;
+			case "key":
+				KeyCode key;
+				if (words.Length == 2 && Enum.TryParse(words[1], true, out key))
+				{
+					if (UICamera.IsBlockingInput()) Console.WriteLine("input is blocked");
+					else Player.PressKey(key);
+					return 0;
+				}
+				break;
+			case "quit":
+				Application.Quit();
+				return 0;
+		}
+		Console.WriteLine("commands: wait S | screen | tree | click NAME | send NAME METHOD [ARG] | key escape | quit");
+		return 0;
+	}
+
+	/// <summary>The scenes on screen and the text of every active UILabel: the renderer's stand-in.</summary>
+	public static string ScreenText()
+	{
+		StringBuilder text = new StringBuilder();
+		text.Append("scenes:");
+		foreach (GameObject root in Player.RootObjects)
+			if (root.activeInHierarchy && SceneTable.Scenes.ContainsKey(root.name)) text.Append(' ').Append(root.name);
+		text.AppendLine();
+		foreach (GameObject root in Player.RootObjects)
+			foreach (UILabel label in root.GetComponentsInChildren<UILabel>())
+				if (label.enabled) text.Append("  ").Append(label.name).Append(": ").AppendLine(label.text);
+		return text.ToString();
+	}
+
+	static void Tree(GameObject go, string indent, StringBuilder into)
+	{
+		if (!go.activeInHierarchy) return;
+		into.Append(indent).Append(go.name);
+		string separator = " [";
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			if (c is Transform) continue;
+			into.Append(separator).Append(c.GetType().Name);
+			separator = ", ";
+		}
+		into.AppendLine(separator == ", " ? "]" : "");
+		foreach (Transform child in go.transform) Tree(child.gameObject, indent + "  ", into);
+	}
+
+	/// <summary>Gives the named object NGUI's press, release and click, as a tap on it would.</summary>
+	static void Click(string name)
+	{
+		GameObject target = Find(name);
+		if (target == null) return;
+		if (UICamera.IsBlockingInput()) { Console.WriteLine("input is blocked"); return; }
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>Sends a message by name to the named object, as a button wired to it would.</summary>
+	static void Send(string name, string method, string argument)
+	{
+		GameObject target = Find(name);
+		if (target == null) return;
+		if (argument == null) target.SendMessage(method, SendMessageOptions.RequireReceiver);
+		else target.SendMessage(method, argument, SendMessageOptions.RequireReceiver);
+	}
+
+	static GameObject Find(string name)
+	{
+		GameObject found = GameObject.Find(name);
+		if (found == null) Console.WriteLine("no active object named " + name);
+		return found;
+	}
+}

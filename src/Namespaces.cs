@@ -1,0 +1,5 @@
+// Namespaces that some files import and that hold nothing used by name.
+namespace Game.UI { }
+namespace TF2Utils { }
+namespace DataModelManagerUtils { }
+namespace SimpleSceneManager { }
