@@ -14,5 +14,8 @@ public enum EnemyAttackPattern
     Charge,
     ChargeFire,
     MovingLR,
-    MovingRL
+    MovingRL,
+    Random,
+    LeftRight,
+    RightLeft
 }

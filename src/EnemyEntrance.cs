@@ -15,5 +15,8 @@ public enum EnemyEntrance
     OverpassJump,
     Stationary,
     Left,
-    Right
+    Right,
+    Running_Left,
+    Running_Right,
+    Center
 }
