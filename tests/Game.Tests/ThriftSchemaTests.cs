@@ -74,7 +74,7 @@ public class ThriftSchemaTests
 			CampaignGifts = new Dictionary<string, List<CampaignGift>> { { "fbLogin", new List<CampaignGift> { new CampaignGift(3, ItemType.Boost, 1, 0) } } },
 			GiftingCampaigns = new Dictionary<string, GiftingCampaign>(),
 			Store = new Dictionary<int, StoreItem> { { 1, new StoreItem(1, 50, "sku.energon") } },
-			Inventory = new Dictionary<int, InventoryCategory>(),
+			Inventory = new Dictionary<int, ThriftDataModel.InventoryCategory>(),
 			TutorialLinks = new Dictionary<string, TutorialLink> { { "Default", new TutorialLink("http://127.0.0.1/help") } },
 			TutorialText = new Dictionary<int, TutorialText>(),
 			Promos = new List<Promo>(),
