@@ -60,7 +60,7 @@ public class GunController : MonoBehaviour
 		projectile.Fire(weaponHook.transform, targetObject, false);
 	}
 
-	public virtual void FireAtActor(Actor targetActor, bool maskX)
+	public virtual void FireAtActor(Actor targetActor, bool maskX = false)
 	{
 		Projectile projectile = GetNewProjectile(combatBehavior);
 		projectile.Fire(weaponHook.transform, targetActor, maskX);

@@ -91,7 +91,7 @@ public class PlayerInventory
 	{		
 		// RateOfFire is inverted here, so a data value of 4 gives 0.25. A data value of 0 gives
 		// float infinity, not an exception.
-		return 1 / dataModel.WeaponsRanged[rangedWeapon.DefinitionId].RateOfFire;
+		return 1f / dataModel.WeaponsRanged[rangedWeapon.DefinitionId].RateOfFire;
 	}
 	
 	public static float GetPickupRadius(ThriftProtocol.Character character, DataModel dataModel)
