@@ -29,6 +29,7 @@ namespace UnityEngine
 		static int batchDepth;
 		static bool quitting;
 		static string persistentDataPath, resourcesPath;
+		static Action<GameObject> assetBuilder;
 
 		sealed class Load { public string name; public bool additive; public AsyncOperation op; }
 
@@ -93,6 +94,11 @@ namespace UnityEngine
 		/// belong to the scene and are woken (Awake, OnEnable) only after it returns, in the order they were made.</summary>
 		public static void RegisterSceneBuilder(string sceneName, Action build) { builders[sceneName] = build; }
 
+		/// <summary>Registers what the blank placeholder assets of asset bundles hold: AssetBundle.Load calls it with each
+		/// new placeholder (an empty GameObject named after the asset, outside the scenes) to add the scripts the game
+		/// fetches on that asset. Without a builder the placeholders stay empty.</summary>
+		public static void RegisterAssetBuilder(Action<GameObject> build) { assetBuilder = build; }
+
 		/// <summary>Fills a component's serialized fields the way Unity's deserializer leaves them (strings empty,
 		/// arrays and lists empty, each Component or GameObject field pointing at a blank child named after the field
 		/// that holds that component). Fields that already hold a value keep it.</summary>
@@ -144,7 +150,7 @@ namespace UnityEngine
 					if (!go.destroyed && go.transform.parent == null) DestroyGameObject(go);
 			}
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); timedDestroys.Clear();
-			builders.Clear(); loads.Clear(); loadedScenes.Clear(); pendingWake.Clear(); pendingSet.Clear();
+			builders.Clear(); assetBuilder = null; loads.Clear(); loadedScenes.Clear(); pendingWake.Clear(); pendingSet.Clear();
 			batchDepth = 0; quitting = false; QuitRequested = false;
 			Coroutine.Running.Clear();
 			Invocation.All.Clear();
@@ -177,6 +183,8 @@ namespace UnityEngine
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }
+
+		internal static void BuildAsset(GameObject asset) { if (assetBuilder != null) assetBuilder(asset); }
 
 		internal static void AddBehaviour(MonoBehaviour mb) { behaviours.Add(mb); }
 

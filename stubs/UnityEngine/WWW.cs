@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's WWW and WWWForm (UnityEngine assembly): real HTTP through HttpClient on a
 // background task. isDone turns true when the reply has arrived; a coroutine that yields the WWW resumes then.
+// Asset bundles are never downloaded: LoadFromCacheOrDownload finds every bundle in the cache at once.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -16,6 +17,7 @@ namespace UnityEngine
 		byte[] result = new byte[0];
 		string errorText;
 		Texture2D textureValue;
+		AssetBundle bundle;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
@@ -53,6 +55,18 @@ namespace UnityEngine
 			});
 			lock (pending) pending.Add(task);
 		}
+
+		WWW(string url, AssetBundle bundle)
+		{
+			this.url = url;
+			this.bundle = bundle;
+			task = Task.CompletedTask;
+		}
+
+		/// <summary>The bundle at <paramref name="url"/>, of blank placeholders (AssetBundle.cs), done at once.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, new AssetBundle { name = url }); }
+
+		public AssetBundle assetBundle { get { return bundle; } }
 
 		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
