@@ -1,9 +1,12 @@
 // The scenes of the game, without scene files: for each scene name, the scripts its root object holds (its
 // controller first after any manager it needs awake before it, then what the controller's own code fetches with
 // GetComponent on itself). A built root is named after its scene, and its serialized fields are filled as Unity's
-// deserializer leaves them (blank child objects for component fields). Art and prefabs are not rebuilt.
+// deserializer leaves them (blank child objects for component fields), except where the table says what a field
+// points at (a list row's prefab, a child's further scripts, a toggle's wiring) or names children the code finds by
+// name. Art and prefabs are not rebuilt.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class SceneTable
@@ -12,6 +15,11 @@ public static class SceneTable
 
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 	{
+		{ "StoreGacha", new[] { "StoreGachaSceneController", "PersistentSceneObjects" } },
+		{ "StoreGachaOffer", new[] { "StoreGachaOfferSceneController", "PersistentSceneObjects", "UISceneAudioController" } },
+		{ "GachaReveal", new[] { "GachaRevealSceneController" } },
+		{ "GachaBonusPopup", new[] { "GachaBonusPopupController" } },
+		{ "EnergonRechargePopup", new[] { "EnergonRechargePopupController" } },
 		{ "OpeningSplash", new[] { "InitializationManager", "OpeningSplashSceneController" } },
 		{ "OpeningPreLoad", new[] { "OpeningPreLoadSceneController" } },
 		{ "OpeningCinematic", new[] { "OpeningCinematicSceneController" } },
@@ -26,6 +34,16 @@ public static class SceneTable
 		{ "Minigame", new[] { "MinigameSceneController", "CollectibleGenerator", "InputController", "EnemySpawnPoint" } },
 		{ "ReviveAfterDyingPopup", new[] { "ContinueAfterDyingPopupController" } },
 		{ "MissionResults", new[] { "MissionCompleteSceneController" } },
+		{ "CharacterPrep", new[] { "CharacterPrepSceneController", "PersistentSceneObjects", "SceneTurntableController" } },
+		{ "CharacterDetail", new[] { "CharacterDetailSceneController", "PersistentSceneObjects", "SceneTurntableController" } },
+		{ "CharacterUpgradePopup", new[] { "CharacterUpgradePopupController" } },
+		{ "CharacterUpgradeStats", new[] { "CharacterUpgradeStatsController" } },
+		{ "Inbox", new[] { "InboxSceneController", "PersistentSceneObjects" } },
+		{ "FriendInvite", new[] { "FriendInviteSceneController", "PersistentSceneObjects", "FacebookInviteButtonController" } },
+		{ "Settings", new[] { "SettingsSceneController", "PersistentSceneObjects" } },
+		{ "DebugPanel", new[] { "DebugPanelSceneController" } },
+		{ "WebViewPopupScene", new[] { "WebviewPopupSceneController" } },
+		{ "Inventory", new[] { "InventorySceneController", "PersistentSceneObjects" } },
 	};
 
 	/// <summary>
@@ -33,7 +51,15 @@ public static class SceneTable
 	/// </summary>
 	public static readonly Dictionary<string, string[]> PersistentPrefabs = new Dictionary<string, string[]>
 	{
+		{ "StoreGacha", new[] { "TopHUD" } },
+		{ "StoreGachaOffer", new[] { "TopHUD" } },
 		{ "MainMenu", new[] { "TopHUD", "CharacterTurntable", "MinigameLoadingScreen" } },
+		{ "CharacterPrep", new[] { "TopHUD", "CharacterTurntable", "MinigameLoadingScreen" } },
+		{ "CharacterDetail", new[] { "CharacterTurntable" } },
+		{ "Inbox", new[] { "TopHUD" } },
+		{ "FriendInvite", new[] { "TopHUD" } },
+		{ "Settings", new[] { "TopHUD" } },
+		{ "Inventory", new[] { "TopHUD" } },
 	};
 
 	/// <summary>
@@ -41,9 +67,174 @@ public static class SceneTable
 	/// </summary>
 	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 	{
+		{ "GachaViewport", new[] { "ScrollerViewport" } },
+		{ "GachaTypePanel", new[] { "UIWidget", "GachaTypeButtonController", "UIDragCamera" } },
+		{ "GachaDetail", new[] { "GachaDetailButtonController" } },
+		{ "GachaOffer", new[] { "UIWidget", "GachaOfferBuyController" } },
+		{ "GachaGearModels", new[] { "GearModelsHolder" } },
+		{ "GachaRevealGear", new[] { "GachaRevealObject" } },
+		{ "GachaBonusItem", new[] { "UITexture", "ItemIcon" } },
 		{ "TopHUD", new[] { "TopHUDController" } },
-		{ "CharacterTurntable", new[] { "CharacterTurntableController" } },
+		{ "CharacterTurntable", new[] { "CharacterTurntableController", "Camera" } },
+		{ "HolographicModel", new[] { "HolographicPrefabProxy" } },
 		{ "MinigameLoadingScreen", new[] { "MinigameLoadingScreenController" } },
+		{ "InboxItem", new[] { "UIWidget", "InboxItemController" } },
+		{ "RewardItem", new[] { "UIWidget", "RewardItemController" } },
+		{ "InventoryHeading", new[] { "UIWidget", "InventoryCategory", "BoxCollider" } },
+		{ "InventoryRow", new[] { "UIWidget", "InventoryRow", "BoxCollider" } },
+		{ "InventoryItem", new[] { "InventoryItem" } },
+	};
+
+	/// <summary>
+	/// Fields that hold a prefab, by "Owner.field" (owner: a scene or a prefab of the table): the prefab they point at
+	/// in place of a blank child.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldPrefabs = new Dictionary<string, string>
+	{
+		{ "StoreGacha.viewPort", "GachaViewport" },
+		{ "StoreGacha.gachaTypePanelPrefab", "GachaTypePanel" },
+		{ "StoreGachaOffer.gachaDetailPrefab", "GachaDetail" },
+		{ "StoreGachaOffer.gachaOfferPrefab", "GachaOffer" },
+		{ "GachaReveal.gearModels", "GachaGearModels" },
+		{ "GachaGearModels.masterWeapon", "GachaRevealGear" },
+		{ "GachaGearModels.masterArmor", "GachaRevealGear" },
+		{ "GachaBonusPopup.itemPrefab", "GachaBonusItem" },
+		{ "Inbox.StandardGiftPrefab", "InboxItem" },
+		{ "FriendInvite.ItemPrefab", "RewardItem" },
+		{ "CharacterTurntable.transformerShadow", "HolographicModel" },
+		{ "CharacterTurntable.meleeWeaponShadow", "HolographicModel" },
+		{ "CharacterTurntable.rangedWeaponShadow", "HolographicModel" },
+		{ "CharacterTurntable.armorShadow", "HolographicModel" },
+		{ "Inventory.CategoryHeadingPrefab", "InventoryHeading" },
+		{ "Inventory.RowPrefab", "InventoryRow" },
+		{ "InventoryRow.rowItems", "InventoryItem" },
+	};
+
+	/// <summary>
+	/// The scripts that the blank child of a field holds beside the field's own type, by "Owner.field". Tweens among
+	/// them start switched off, as scene files hold the tweens that code plays.
+	/// </summary>
+	public static readonly Dictionary<string, string[]> FieldScripts = new Dictionary<string, string[]>
+	{
+		{ "ConfirmationPopupScene.RightButton", new[] { "UILabel" } },
+		{ "ConfirmationPopupScene.Icon", new[] { "ItemIcon" } },
+		{ "EnergonRechargePopup.UseButton", new[] { "ButtonController" } },
+		{ "ReviveAfterDyingPopup.leftButton", new[] { "ButtonController" } },
+		{ "ReviveAfterDyingPopup.rightButton", new[] { "ButtonController" } },
+		{ "ReviveAfterDyingPopup.cancelButton", new[] { "ButtonController" } },
+		{ "EnergonRechargePopup.AddButton", new[] { "UILabel" } },
+		{ "Inbox.Table", new[] { "UITable" } },
+		{ "InboxItem.ItemIconWidget", new[] { "ItemIcon" } },
+		{ "CharacterDetail.characterHp", new[] { "TweenStat" } },
+		{ "CharacterDetail.characterRanged", new[] { "TweenStat" } },
+		{ "CharacterDetail.characterMelee", new[] { "TweenStat" } },
+		{ "CharacterUpgradePopup.iconMaterials", new[] { "ItemDescriptionButtonController" } },
+		{ "CharacterUpgradePopup.borderMaterials", new[] { "UISprite" } },
+		{ "Turntable.parentModels", new[] { "Rigidbody" } },
+		{ "Turntable.robotModel", new[] { "Animator" } },
+		{ "Turntable.carModel", new[] { "Animator" } },
+		{ "TopHUD.overlayMenu", new[] { "UIPanel" } },
+		{ "InventoryItem.ItemIcon", new[] { "ItemIcon" } },
+	};
+
+	/// <summary>
+	/// Fields whose blank child's script is filled in turn (its own component fields pointing at blank children of
+	/// that child), by "Owner.field", as the scene file sets up the parts of a nested control.
+	/// </summary>
+	public static readonly HashSet<string> FilledFields = new HashSet<string>
+	{
+		"DebugPanel.addCurrencyButton", "DebugPanel.levelCharacerButton", "DebugPanel.qualitySettingButton",
+		"TopHUD.overlayMenu",
+	};
+
+	/// <summary>
+	/// Fields of a FilledFields child's script that point where a field of the owner's script points, by
+	/// "Owner.field.field": the owner's field.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldLinks = new Dictionary<string, string>
+	{
+		{ "TopHUD.overlayMenu.mainBackButton", "backButton" },
+	};
+
+	/// <summary>
+	/// Fields whose child (or, for an array of FieldArrays, whose elements) the scene file keeps inactive until the code
+	/// shows it, by "Owner.field".
+	/// </summary>
+	public static readonly HashSet<string> InactiveFields = new HashSet<string>
+	{
+		"TopHUD.overlayMenu",
+		"CharacterUpgradePopup.itemNameLabels", "CharacterUpgradePopup.countLabels", "CharacterUpgradePopup.iconMaterials",
+		"CharacterUpgradePopup.checkboxMaterials", "CharacterUpgradePopup.borderMaterials",
+	};
+
+	/// <summary>
+	/// Fields that the scene files leave unassigned, by "Script.field": they stay null in place of a blank child.
+	/// </summary>
+	public static readonly HashSet<string> Unassigned = new HashSet<string> { "BackButton.alternateTarget" };
+
+	/// <summary>
+	/// Array fields that the scene file fills, by "Owner.field": the number of elements, each a blank child named
+	/// after the field and its index, holding the element's type and the field's FieldScripts (or, for a field named in
+	/// FieldPrefabs, a copy of its prefab placed under the root).
+	/// </summary>
+	public static readonly Dictionary<string, int> FieldArrays = new Dictionary<string, int>
+	{
+		{ "CharacterUpgradePopup.itemNameLabels", 5 },
+		{ "CharacterUpgradePopup.countLabels", 5 },
+		{ "CharacterUpgradePopup.iconMaterials", 5 },
+		{ "CharacterUpgradePopup.checkboxMaterials", 5 },
+		{ "CharacterUpgradePopup.borderMaterials", 5 },
+		{ "InventoryRow.rowItems", 4 },
+	};
+
+	/// <summary>
+	/// The scripts that the blank placeholder of an asset from a bundle holds, by the start of the asset's name (as
+	/// the data model names it); the kind is the owner of the placeholder's FieldScripts. A thumbnail's texture is a
+	/// blank one named after the asset.
+	/// </summary>
+	public static readonly Dictionary<string, string[]> Assets = new Dictionary<string, string[]>
+	{
+		{ "Gacha", new[] { "ThumbnailHolder" } },
+		{ "Turntable", new[] { "CharacterTurntableInstance", "CharacterTurntableHolder" } },
+		{ "ArmorIcon", new[] { "ThumbnailHolder" } },
+		{ "MeleeIcon", new[] { "ThumbnailHolder" } },
+		{ "RangedIcon", new[] { "ThumbnailHolder" } },
+		{ "Icon_", new[] { "ThumbnailHolder" } },
+	};
+
+	/// <summary>
+	/// Toggles wired as the scene files wire them, by "Owner.field": the message sent to the owner when the toggle changes.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldEvents = new Dictionary<string, string>
+	{
+		{ "Settings.NotificationCheckbox", "OnNotificationToggle" },
+	};
+
+	/// <summary>
+	/// Children that the code finds by name or path rather than through a field, by owner: "path:Script,Script".
+	/// </summary>
+	public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
+	{
+		{ "StoreGacha", new[] { "Scroller" } },
+		{ "GachaTypePanel", new[] { "NameLabel:UILabel", "InfoLabel:UILabel", "Image:UITexture", "GachaTypePanel01/TimeLeft:UILabel" } },
+		{ "GachaDetail", new[] { "NameLabel:UILabel", "Image:UITexture", "GachaDetailPanel/TimeLeft:UILabel" } },
+		{ "GachaOffer", new[] { "Banner:UIWidget", "NameLabel:UILabel", "DetailLabel:UILabel", "PriceLabel:UILabel", "SpinLabel:UILabel",
+			"CurrencyIcon:UITexture,ItemIcon", "GachaExtraBox:UIWidget", "GachaExtraBox/GiftTitle:UILabel",
+			"GachaExtraBox/GiftIcon1:UITexture,ItemIcon", "GachaExtraBox/GiftQuantity1:UILabel",
+			"GachaExtraBox/GiftIcon2:UITexture,ItemIcon", "GachaExtraBox/GiftQuantity2:UILabel" } },
+		{ "GachaBonusItem", new[] { "Count:UILabel" } },
+		{ "MainMenu", new[] { "DebugPanelAccess:DebugPanelAccess" } },
+		{ "DebugPanel", new[] { "DisableHudCheckbox:DisableHudCheckboxController", "ShowFPSCheckbox:ShowHideFPSCeckboxController" } },
+	};
+
+	/// <summary>
+	/// Toggles of Children wired as the scene files wire them, by "Owner.path": the message sent to the child when its
+	/// toggle changes.
+	/// </summary>
+	public static readonly Dictionary<string, string> ChildEvents = new Dictionary<string, string>
+	{
+		{ "DebugPanel.DisableHudCheckbox", "onToggle" },
+		{ "DebugPanel.ShowFPSCheckbox", "onToggle" },
 	};
 
 	static GameObject prefabHolder;
@@ -61,6 +252,20 @@ public static class SceneTable
 			Type[] scripts = Scripts("Scene " + name, scene.Value);
 			Player.RegisterSceneBuilder(name, () => Build(name, scripts));
 		}
+		Player.RegisterAssetBuilder(BuildAsset);
+	}
+
+	static void BuildAsset(GameObject asset)
+	{
+		foreach (KeyValuePair<string, string[]> kind in Assets)
+			if (asset.name.StartsWith(kind.Key, StringComparison.Ordinal))
+			{
+				foreach (Type script in Scripts("Asset " + asset.name, kind.Value)) asset.AddComponent(script);
+				foreach (Component component in asset.GetComponents<Component>()) Player.Fill(component);
+				Furnish(kind.Key, asset);
+				ThumbnailHolder thumbnail = asset.GetComponent<ThumbnailHolder>();
+				if (thumbnail != null) thumbnail.thumbnail = new Texture2D(64, 64) { name = asset.name };
+			}
 	}
 
 	static Type[] Scripts(string owner, string[] names)
@@ -68,7 +273,8 @@ public static class SceneTable
 		List<Type> scripts = new List<Type>();
 		foreach (string script in names)
 		{
-			Type type = typeof(SceneControllerBase).Assembly.GetType(script);
+			Type type = typeof(SceneControllerBase).Assembly.GetType(script) ?? typeof(UIWidget).Assembly.GetType(script)
+				?? typeof(GameObject).Assembly.GetType("UnityEngine." + script);
 			if (type == null) Debug.LogWarning(owner + ": " + script + " is not in the build");
 			else scripts.Add(type);
 		}
@@ -83,6 +289,7 @@ public static class SceneTable
 		GameObject root = new GameObject(sceneName);
 		foreach (Type script in scripts) root.AddComponent(script);
 		foreach (Component component in root.GetComponents<Component>()) Player.Fill(component);
+		Furnish(sceneName, root);
 		PersistentSceneObjects listing = root.GetComponent<PersistentSceneObjects>();
 		string[] prefabs;
 		if (listing != null && PersistentPrefabs.TryGetValue(sceneName, out prefabs))
@@ -110,7 +317,119 @@ public static class SceneTable
 		prefab.transform.parent = prefabHolder.transform;
 		foreach (Type script in Scripts("Prefab " + name, Prefabs[name])) prefab.AddComponent(script);
 		foreach (Component component in prefab.GetComponents<Component>()) Player.Fill(component);
+		Furnish(name, prefab);
 		builtPrefabs[name] = prefab;
 		return prefab;
+	}
+
+	/// <summary>
+	/// Points the owner's fields named in FieldPrefabs at their prefabs, gives the children of those named in
+	/// FieldScripts their scripts and wires those named in FieldEvents.
+	/// </summary>
+	static void Furnish(string owner, GameObject root)
+	{
+		string[] children;
+		if (Children.TryGetValue(owner, out children))
+			foreach (string child in children)
+			{
+				string[] parts = child.Split(':');
+				Transform node = root.transform;
+				foreach (string name in parts[0].Split('/'))
+				{
+					Transform next = node.Find(name);
+					if (next == null) (next = new GameObject(name).transform).parent = node;
+					node = next;
+				}
+				if (parts.Length > 1)
+					foreach (Type script in Scripts(owner + "." + parts[0], parts[1].Split(','))) Player.Fill(node.gameObject.AddComponent(script));
+				string toggled;
+				GameObject target = node.gameObject;
+				if (ChildEvents.TryGetValue(owner + "." + parts[0], out toggled))
+					EventDelegate.Add(target.GetComponent<UIToggle>().onChange, () => target.SendMessage(toggled));
+			}
+		foreach (Component component in root.GetComponents<Component>())
+			foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				string key = owner + "." + field.Name;
+				string prefab;
+				string[] scripts;
+				string message;
+				object value = field.GetValue(component);
+				int count;
+				if (value is Array && FieldArrays.TryGetValue(key, out count))
+					field.SetValue(component, Elements(key, field.FieldType.GetElementType(), count, root));
+				GameObject child = value is Component ? ((Component)value).gameObject : value as GameObject;
+				if (child == null) continue;
+				if (Unassigned.Contains(component.GetType().Name + "." + field.Name))
+				{
+					UnityEngine.Object.Destroy(child);
+					field.SetValue(component, null);
+					continue;
+				}
+				if (FilledFields.Contains(key)) Player.Fill(Linked(key, (Component)value, component));
+				if (InactiveFields.Contains(key)) child.SetActive(false);
+				if (FieldPrefabs.TryGetValue(key, out prefab))
+				{
+					UnityEngine.Object.Destroy(child);
+					field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)Prefab(prefab) : Placed(prefab, field.FieldType, root));
+				}
+				else if (FieldScripts.TryGetValue(key, out scripts))
+					AddScripts(key, scripts, child);
+				else if (FieldEvents.TryGetValue(key, out message) && value is UIToggle)
+					EventDelegate.Add(((UIToggle)value).onChange, () => root.SendMessage(message));
+			}
+	}
+
+	/// <summary>
+	/// Points the fields of part named in FieldLinks under key where the owner's fields point.
+	/// </summary>
+	static Component Linked(string key, Component part, Component owner)
+	{
+		string link;
+		foreach (FieldInfo field in part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (FieldLinks.TryGetValue(key + "." + field.Name, out link)) field.SetValue(part, owner.GetType().GetField(link).GetValue(owner));
+		return part;
+	}
+
+	/// <summary>
+	/// A component field named in FieldPrefabs holds an object of the scene: a copy of the prefab placed under the root.
+	/// </summary>
+	static Component Placed(string prefab, Type type, GameObject root)
+	{
+		GameObject copy = (GameObject)UnityEngine.Object.Instantiate(Prefab(prefab));
+		copy.transform.parent = root.transform;
+		return copy.GetComponent(type);
+	}
+
+	static Array Elements(string key, Type type, int count, GameObject root)
+	{
+		Array elements = Array.CreateInstance(type, count);
+		string[] scripts;
+		string prefab;
+		FieldScripts.TryGetValue(key, out scripts);
+		for (int i = 0; i < count; i++)
+		{
+			if (FieldPrefabs.TryGetValue(key, out prefab))
+			{
+				elements.SetValue(Placed(prefab, type, root), i);
+				continue;
+			}
+			GameObject element = new GameObject(key.Substring(key.IndexOf('.') + 1) + i);
+			element.transform.parent = root.transform;
+			if (type != typeof(GameObject)) elements.SetValue(type == typeof(Transform) ? element.transform : element.AddComponent(type), i);
+			else elements.SetValue(element, i);
+			if (scripts != null) AddScripts(key, scripts, element);
+			if (InactiveFields.Contains(key)) element.SetActive(false);
+		}
+		return elements;
+	}
+
+	static void AddScripts(string key, string[] scripts, GameObject child)
+	{
+		foreach (Type script in Scripts(key, scripts))
+		{
+			Component added = child.AddComponent(script);
+			if (added is UITweener) ((UITweener)added).enabled = false;
+		}
 	}
 }

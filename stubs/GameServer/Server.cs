@@ -74,6 +74,23 @@ namespace ServerStandIn
 			Add<GetRequest, UserProfileResponse>("/Sync/UserProfile", SyncUserProfile);
 			Add<ThriftTestRequest, ThriftTestResponse>("/Debug/TestThrift", TestThrift);
 			AddMissionRoutes();
+			Add<ThriftProtocol.Equipment.UnlockCharacterRequest, ThriftProtocol.Equipment.UnlockCharacterResponse>("/Equipment/UnlockCharacter", UnlockCharacter);
+			Add<ThriftProtocol.Equipment.EvolveCharacterRequest, ThriftProtocol.Equipment.EvolveCharacterResponse>("/Equipment/EvolveCharacter", EvolveCharacter);
+			Add<GachaSpinRequest, GachaSpinResponse>("/Gacha/Spin", Spin);
+			Add<ConsumeCurrencyRequest, ConsumeCurrencyResponse>("/Equipment/ConsumeCurrency", ConsumeCurrency);
+			Add<ThriftProtocol.Equipment.PurchaseCurrencyRequest, ThriftProtocol.Equipment.PurchaseCurrencyResponse>("/Equipment/PurchaseCurrency", PurchaseCurrency);
+			Add<TransactionMessage, TransactionMessage>("/Bank/CloseIAP", CloseIAP);
+			Add<ClaimGiftRequest, ClaimGiftResponse>("/Gift/ClaimOne", ClaimGift);
+			Add<FacebookConnectRequest, FacebookConnectResponse>("/FB/Connect", FacebookConnect);
+			Add<FacebookInviteRequest, UserProfileResponse>("/FB/Invite", FacebookInvite);
+			Add<ThriftProtocol.Debug.ChangeCurrencyRequest, ThriftProtocol.Debug.DebugResponse>("/Debug/ChangeCurrency", ChangeCurrency);
+			Add<ThriftProtocol.Debug.UnlockAllCharactersRequest, ThriftProtocol.Debug.DebugResponse>("/Debug/UnlockAllCharacters", UnlockAllCharacters);
+			Add<ThriftProtocol.Debug.AddAllEquipmentRequest, ThriftProtocol.Debug.DebugResponse>("/Debug/AddAllEquipment", AddAllEquipment);
+			Add<ThriftProtocol.Debug.SetCharacterLevelRequest, ThriftProtocol.Debug.DebugResponse>("/Debug/SetCharacterLevel", SetCharacterLevel);
+			Add<Gift, ThriftProtocol.Debug.DebugResponse>("/Debug/AddGift", AddGift);
+			Add<Error, ThriftProtocol.Debug.DebugResponse>("/Debug/SimulateError", SimulateError);
+			Add<GetRequest, ThriftProtocol.Debug.DebugResponse>("/Debug/UnlockAllMissions", UnlockAllMissions);
+			Add<GetRequest, ThriftProtocol.Debug.DebugResponse>("/Debug/ResetAccount", ResetAccount);
 		}
 
 		void Add<TReq, TResp>(string path, Func<TReq, TResp> handler, bool open = false)

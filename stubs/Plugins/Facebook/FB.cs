@@ -1,7 +1,7 @@
 // Stand-in for the Facebook Unity SDK (FB, FBResult, Facebook.HttpMethod). There is no Facebook here:
 // Login signs in a local Facebook user, the Graph call "/me" answers that user's fields as JSON, and
 // AppRequest answers with the friends the request went to. Every callback is answered at once; the
-// login lasts for the run.
+// login lasts for the run (or until Logout), unless a test cancels it.
 using System.Collections.Generic;
 
 namespace Facebook
@@ -34,8 +34,16 @@ public static class FB
 	public static string UserId { get { return loggedIn ? LocalUserId : string.Empty; } }
 	public static string AccessToken { get { return loggedIn ? "local-token-" + LocalUserId : string.Empty; } }
 
+	// Set by a test: the next Login is cancelled by the person, as the real dialog allows.
+	public static bool CancelNextLogin;
+
 	public static void Login(string scope, FacebookDelegate callback)
 	{
+		if (CancelNextLogin) {
+			CancelNextLogin = false;
+			callback(new FBResult { Text = "{\"is_logged_in\":false,\"cancelled\":true}" });
+			return;
+		}
 		loggedIn = true;
 		callback(new FBResult { Text = "{\"is_logged_in\":true,\"user_id\":\"" + UserId + "\",\"access_token\":\"" + AccessToken + "\"}" });
 	}

@@ -1,0 +1,227 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ServerStandIn;
+using ThriftProtocol;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>A log server on a free local port that keeps the analytics events posted to it.</summary>
+sealed class LogServer : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+	readonly List<string> events = new List<string>();
+	public readonly string Url;
+
+	public LogServer()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		listener.Prefixes.Add(Url + "/");
+		listener.Start();
+		new Thread(() => {
+			try {
+				while (true) {
+					HttpListenerContext context = listener.GetContext();
+					var form = System.Web.HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
+					lock (events) events.Add(context.Request.Url.AbsolutePath + " " + form["event_name"] + " " + form["payload_text"]);
+					context.Response.Close();
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+	}
+
+	public string[] Events { get { lock (events) return events.ToArray(); } }
+
+	public void Dispose() { listener.Close(); }
+}
+
+/// <summary>The inbox, Facebook, friend invites, settings, reminders and analytics, through the host's scenes and
+/// the game-server stand-in.</summary>
+public class SocialTests : EngineTestBase, IDisposable
+{
+	readonly string configuredServer = AppConfig.gameServer, configuredLogServer = AppConfig.logServer;
+	readonly Server server = new Server();
+
+	public SocialTests()
+	{
+		FB.Logout();
+		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
+		SceneTable.Register();
+		server.Start();
+		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
+		AppConfig.gameServer = server.BaseUrl;
+		bool ready = false;
+		Singleton<StartupManager>.Instance.Callback(() => ready = true);
+		Assert.True(Player.RunUntil(() => ready, 30f));
+	}
+
+	public new void Dispose()
+	{
+		Player.RunFor(0.5f);
+		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
+		FB.Logout();
+		AppConfig.gameServer = configuredServer;
+		AppConfig.logServer = configuredLogServer;
+		server.Dispose();
+		base.Dispose();
+	}
+
+	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
+
+	static void Open(SceneRegistry.Scene scene)
+	{
+		SceneTransitionManagerHelper.PushToScene(scene, null, true);
+		Player.RunFor(1f);
+		Assert.Equal(scene, SceneTransitionManager.GetCurrentScene());
+	}
+
+	static void RunToEnd(IEnumerator routine)
+	{
+		bool done = false;
+		Singleton<SessionManager>.Instance.StartCoroutine(Then(routine, () => done = true));
+		Assert.True(Player.RunUntil(() => done, 5f));
+	}
+
+	static IEnumerator Then(IEnumerator routine, Action done)
+	{
+		yield return Singleton<SessionManager>.Instance.StartCoroutine(routine);
+		done();
+	}
+
+	static string PopupTitle()
+	{
+		Player.RunFor(0.5f);
+		return PopupManager.PopupCount > 0 ? ((StandardPopupDataModel)PopupManager.CurrentPopupDM).title : null;
+	}
+
+	[Fact]
+	public void ClaimingAGiftGrantsItsItemAndRemovesItsRowAndAnEmptyInboxKeepsThePlaceholder()
+	{
+		Open(SceneRegistry.Scene.Inbox);
+		Assert.NotNull(GameObject.Find("EmptyInboxItem"));
+		Assert.Null(Object.FindObjectOfType<InboxItemController>());
+
+		server.GiveGift("Welcome back", "A gift for you", ItemType.Currency, DataModelContent.Synergon, 5);
+		server.GiveGift("Old gift", "Too late", ItemType.Currency, DataModelContent.Credits, 100).ExpireAt = Server.NowMs() - 1000;
+		bool synced = false;
+		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => synced = true);
+		Assert.True(Player.RunUntil(() => synced, 5f));
+		Open(SceneRegistry.Scene.Inbox);
+		Assert.Null(GameObject.Find("EmptyInboxItem"));
+		InboxItemController[] rows = Object.FindObjectsOfType<InboxItemController>();
+		Assert.Equal(new[] { "Old gift", "Welcome back" }, rows.Select(r => r.GiftTitle.text).OrderBy(t => t));
+		InboxItemController row = rows.Single(r => r.GiftTitle.text == "Welcome back");
+		Assert.Equal("Synergon x5", row.ItemNameQuantityLabel.text);
+		Assert.Equal("Received Today", row.DateLabel.text);
+		Assert.Equal("Expires in  29 days", row.ExpireLabel.text);
+
+		int synergon = Profile.GetCurrencyCount("synergon");
+		row.OnClaim();
+		Assert.True(Player.RunUntil(() => row == null, 5f));
+		Assert.Equal(synergon + 5, Profile.GetCurrencyCount("synergon"));
+		Assert.Single(Profile.GiftInbox);
+
+		// The expired gift is refused: its row stays with its button disabled, and nothing is granted.
+		int credits = Profile.GetCurrencyCount("credits");
+		InboxItemController old = Object.FindObjectOfType<InboxItemController>();
+		old.OnClaim();
+		Player.RunFor(1f);
+		Assert.NotNull(old);
+		Assert.False(old.ClaimButtonController.IsEnabled());
+		Assert.Equal(credits, server.Profile.GetCurrencyCount("credits"));
+	}
+
+	[Fact]
+	public void AFacebookConnectPutsTheLoginRewardInTheInboxAndACancelledLoginChangesNothing()
+	{
+		FB.CancelNextLogin = true;
+		RunToEnd(FacebookUpgradeHelper.AttemptFacebookUpgrade());
+		Assert.False(FB.IsLoggedIn);
+		Assert.Null(PopupTitle());
+		Assert.Empty(Profile.GiftInbox);
+		Assert.Null(server.Profile.UserStats.FacebookId);
+
+		RunToEnd(FacebookUpgradeHelper.AttemptFacebookUpgrade());
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal("Thank you!", PopupTitle());
+		Assert.Equal(FB.UserId, Profile.UserStats.FacebookId);
+		Gift reward = Assert.Single(Profile.GiftInbox.Values);
+		Assert.Equal(DataModelContent.Synergon, reward.ItemId);
+		Assert.Equal(10, reward.Quantity);
+	}
+
+	[Fact]
+	public void AnInviteSendsTheChosenFriendsToTheServerAndToAnalyticsAndEarnsTheReferralReward()
+	{
+		using (LogServer log = new LogServer()) {
+			AppConfig.logServer = log.Url;
+			Open(SceneRegistry.Scene.FriendInvite);
+			Transform list = GameObject.Find("ScrollView").transform;
+			Assert.Equal(new[] { "Refer 1 friend", "Refer 5 friends" },
+				list.Cast<Transform>().Select(t => t.GetComponent<RewardItemController>().TitleLabel.text));
+			Assert.Equal("x500", list.GetChild(0).GetComponent<RewardItemController>().AmountLabel.text);
+
+			FB.Login("email", result => { });
+			GameObject.Find("FriendInvite").GetComponent<FacebookInviteButtonController>().OnFacebookInvite();
+			Assert.True(Player.RunUntil(() => Profile.GiftInbox.Count == 1, 5f));
+			Gift reward = Profile.GiftInbox.Values.Single();
+			Assert.Equal(DataModelContent.Credits, reward.ItemId);
+			Assert.Equal(500, reward.Quantity);
+
+			Assert.True(Player.RunUntil(() => log.Events.Length >= 2, 5f));
+			string[] sent = log.Events.Where(e => e.StartsWith("/log2db FacebookRequestSent_NewUser ")).ToArray();
+			Assert.Equal(2, sent.Length);
+			Assert.Contains("100000000000002", sent[0] + sent[1]);
+			Assert.Contains("100000000000003", sent[0] + sent[1]);
+		}
+	}
+
+	[Fact]
+	public void TheVolumesSetInSettingsAreMutedWhileThePlatformUIShowsAndAppliedAfterARestart()
+	{
+		Open(SceneRegistry.Scene.Settings);
+		SettingsSceneController settings = Object.FindObjectOfType<SettingsSceneController>();
+		AudioSource music = Object.FindObjectOfType<TopHUDController>().backgroundMusicAudio;
+		Assert.Equal(1f, settings.MusicSlider.value);
+		settings.MusicSlider.value = 0.5f;
+		settings.OnMusicVolChange();
+		settings.SoundSlider.value = 0.25f;
+		settings.OnSoundVolChange();
+		Assert.Equal(0.5f, music.volume);
+
+		Ixdalor.Mobage.NotifyMobageUIVisible(new Ixdalor.IxdalorUIVisibleNotification { visible = true });
+		Assert.Equal(0f, music.volume);
+		Ixdalor.Mobage.NotifyMobageUIVisible(new Ixdalor.IxdalorUIVisibleNotification { visible = false });
+		Assert.Equal(0.5f, music.volume);
+
+		// The notification toggle is saved as 0/1 (setting it in Start is not a change by the person).
+		Assert.False(PlayerPrefs.HasKey(Constants.PlayerPrefKeys.PushNotification));
+		settings.NotificationCheckbox.value = false;
+		Assert.Equal(0, PlayerPrefs.GetInt(Constants.PlayerPrefKeys.PushNotification));
+
+		Player.Reset();
+		Player.PersistentDataPath = TempFolder;
+		Assert.Equal(0.25f, Make<UISceneAudioController>().GeneralAudio.volume);
+	}
+
+	[Fact]
+	public void PausingSchedulesTheRemindersAndResumingCancelsThem()
+	{
+		ELANManager.CancelAllNotifications();
+		Player.Pause(true);
+		ELANManager.Notification reminder = Assert.Single(ELANManager.Scheduled);
+		Assert.Equal(server.DataModel.LocalNotifications[0].Description, reminder.Message);
+		Assert.Equal(server.DataModel.LocalNotifications[0].TimeAfterLastPlay * 60, reminder.DelaySeconds);
+		Player.Pause(false);
+		Assert.Empty(ELANManager.Scheduled);
+	}
+}
