@@ -82,11 +82,17 @@ public static class Program
 					return 0;
 				}
 				break;
+			case "type":
+				if (words.Length >= 3) { TypeText(words[1], string.Join(" ", words, 2, words.Length - 2)); return 0; }
+				break;
+			case "shake":
+				Shake();
+				return 0;
 			case "quit":
 				Application.Quit();
 				return 0;
 		}
-		Console.WriteLine("commands: wait S | screen | tree | click NAME | send NAME METHOD [ARG] | key escape | quit");
+		Console.WriteLine("commands: wait S | screen | tree | click NAME | send NAME METHOD [ARG] | type NAME TEXT | shake | key escape | quit");
 		return 0;
 	}
 
@@ -139,9 +145,33 @@ public static class Program
 		else target.SendMessage(method, argument, SendMessageOptions.RequireReceiver);
 	}
 
+	/// <summary>Types the text into the named input field, or picks it in the named popup list.</summary>
+	static void TypeText(string name, string text)
+	{
+		GameObject target = Find(name);
+		if (target == null) return;
+		UIInput input = target.GetComponent<UIInput>();
+		UIPopupList list = target.GetComponent<UIPopupList>();
+		if (input != null) input.value = text;
+		else if (list != null && list.items.Contains(text)) list.value = text;
+		else Console.WriteLine(list != null ? "choices: " + string.Join(", ", list.items) : name + " takes no text");
+	}
+
+	/// <summary>Jolts the device for one fixed step (as its accelerometer reports it), then lets it rest as before.</summary>
+	static void Shake()
+	{
+		Vector3 rest = Player.Acceleration;
+		Player.Acceleration = rest + new Vector3(3f, 0f, 0f);
+		Player.Frame(Time.fixedDeltaTime);
+		Player.Acceleration = rest;
+	}
+
+	/// <summary>The active object of that name; of several (popups stacked on each other), the last made, which is on top.</summary>
 	static GameObject Find(string name)
 	{
-		GameObject found = GameObject.Find(name);
+		GameObject found = name.Contains("/") ? GameObject.Find(name) : null;
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.name == name) found = t.gameObject;
 		if (found == null) Console.WriteLine("no active object named " + name);
 		return found;
 	}

@@ -5,6 +5,7 @@
 // points at (a list row's prefab, a child's further scripts, a toggle's wiring) or names children the code finds by
 // name. Art and prefabs are not rebuilt.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -33,7 +34,9 @@ public static class SceneTable
 		{ "ConfirmationPopupScene", new[] { "ConfirmationPopupSceneController" } },
 		{ "Minigame", new[] { "MinigameSceneController", "CollectibleGenerator", "InputController", "EnemySpawnPoint" } },
 		{ "ReviveAfterDyingPopup", new[] { "ContinueAfterDyingPopupController" } },
-		{ "MissionResults", new[] { "MissionCompleteSceneController" } },
+		{ "MissionResults", new[] { "MissionCompleteSceneController", "UISceneAudioController" } },
+		{ "MissionSelect", new[] { "PersistentSceneObjects", "MissionSelectSceneController" } },
+		{ "CharacterLevelupStats", new[] { "CharacterLevelupStatsController" } },
 		{ "CharacterPrep", new[] { "CharacterPrepSceneController", "PersistentSceneObjects", "SceneTurntableController" } },
 		{ "CharacterDetail", new[] { "CharacterDetailSceneController", "PersistentSceneObjects", "SceneTurntableController" } },
 		{ "CharacterUpgradePopup", new[] { "CharacterUpgradePopupController" } },
@@ -44,6 +47,7 @@ public static class SceneTable
 		{ "DebugPanel", new[] { "DebugPanelSceneController" } },
 		{ "WebViewPopupScene", new[] { "WebviewPopupSceneController" } },
 		{ "Inventory", new[] { "InventorySceneController", "PersistentSceneObjects" } },
+		{ "GearDetail", new[] { "GearDetailSceneController", "PersistentSceneObjects", "SceneTurntableController" } },
 	};
 
 	/// <summary>
@@ -60,6 +64,8 @@ public static class SceneTable
 		{ "FriendInvite", new[] { "TopHUD" } },
 		{ "Settings", new[] { "TopHUD" } },
 		{ "Inventory", new[] { "TopHUD" } },
+		{ "GearDetail", new[] { "TopHUD", "CharacterTurntable" } },
+		{ "MissionSelect", new[] { "TopHUD" } },
 	};
 
 	/// <summary>
@@ -75,7 +81,7 @@ public static class SceneTable
 		{ "GachaRevealGear", new[] { "GachaRevealObject" } },
 		{ "GachaBonusItem", new[] { "UITexture", "ItemIcon" } },
 		{ "TopHUD", new[] { "TopHUDController" } },
-		{ "CharacterTurntable", new[] { "CharacterTurntableController", "Camera" } },
+		{ "CharacterTurntable", new[] { "CharacterTurntableController", "Camera", "CharacterWeaponPlacementManager" } },
 		{ "HolographicModel", new[] { "HolographicPrefabProxy" } },
 		{ "MinigameLoadingScreen", new[] { "MinigameLoadingScreenController" } },
 		{ "InboxItem", new[] { "UIWidget", "InboxItemController" } },
@@ -83,6 +89,19 @@ public static class SceneTable
 		{ "InventoryHeading", new[] { "UIWidget", "InventoryCategory", "BoxCollider" } },
 		{ "InventoryRow", new[] { "UIWidget", "InventoryRow", "BoxCollider" } },
 		{ "InventoryItem", new[] { "InventoryItem" } },
+		{ "GearScrollButton", new[] { "UIWidget", "GearScrollButtonController", "UIDragCamera", "HolographicPrefabProxy" } },
+		{ "MissionHotSpot", new[] { "MissionHotSpot", "UIAnchor" } },
+		{ "MissionButton", new[] { "MissionButton" } },
+		{ "MissionPathSegment", new[] { "MissionPathSegment", "AnimateIn" } },
+		{ "MissionDetailPanel", new[] { "UIPanel", "MissionDetailPanel" } },
+		{ "ObjectiveUI", new[] { "ObjectiveUI" } },
+		{ "MapRewardPopup", new[] { "StarCountViewController" } },
+		{ "ScorePanel", new[] { "ScorePanel" } },
+		{ "ExperiencePanel", new[] { "ExperiencePanel" } },
+		{ "RewardsPanel", new[] { "RewardsPanel" } },
+		{ "MissionCompletionPanel", new[] { "MissionCompletionPanel" } },
+		{ "SparksPanel", new[] { "SparksPanel" } },
+		{ "ResultReward", new[] { "UILabel", "ItemDescriptionButtonController", "ItemIcon" } },
 	};
 
 	/// <summary>
@@ -108,6 +127,24 @@ public static class SceneTable
 		{ "Inventory.CategoryHeadingPrefab", "InventoryHeading" },
 		{ "Inventory.RowPrefab", "InventoryRow" },
 		{ "InventoryRow.rowItems", "InventoryItem" },
+		{ "GearDetail.itemButtonPrefab", "GearScrollButton" },
+		{ "MissionSelect.missionButtonCreatorPrefab", "MissionHotSpot" },
+		{ "MissionSelect.missionDetailPanel", "MissionDetailPanel" },
+		{ "MissionHotSpot.missionButtonPrefab", "MissionButton" },
+		{ "MissionHotSpot.lineSegmentPrefab", "MissionPathSegment" },
+		{ "MissionDetailPanel.objectiveObjects", "ObjectiveUI" },
+		{ "MissionCompletionPanel.mapRewardPopup", "MapRewardPopup" },
+	};
+
+	/// <summary>
+	/// Fields that point at prefabs themselves (not at copies in the scene), by "Owner.field": the prefab, or for an
+	/// array the prefabs of its elements in order.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldAssets = new Dictionary<string, string>
+	{
+		{ "MissionResults.panels", "ScorePanel,ExperiencePanel,RewardsPanel,MissionCompletionPanel,SparksPanel" },
+		{ "RewardsPanel.RewardPrefab", "ResultReward" },
+		{ "SparksPanel.SparkPrefab", "ResultReward" },
 	};
 
 	/// <summary>
@@ -135,6 +172,22 @@ public static class SceneTable
 		{ "Turntable.carModel", new[] { "Animator" } },
 		{ "TopHUD.overlayMenu", new[] { "UIPanel" } },
 		{ "InventoryItem.ItemIcon", new[] { "ItemIcon" } },
+		{ "GearDetail.upgradeButton", new[] { "UILabel" } },
+		{ "GearDetail.equipButton", new[] { "UILabel" } },
+		{ "GearDetail.upgradeTween", new[] { "UIWidget" } },
+		{ "GearDetail.tweenLevel", new[] { "UILabel" } },
+		{ "GearDetail.scrollCamera", new[] { "Camera" } },
+		{ "HolographicModel.displayedModel", new[] { "MeshFilter" } },
+		{ "MissionSelect.missionLocationSelector", new[] { "UIPanel" } },
+		{ "Map.background", new[] { "UIWidget" } },
+		{ "MissionButton.allCharactersFrame", new[] { "UISprite" } },
+		{ "MissionButton.characterSpecificFrame", new[] { "UISprite" } },
+		{ "ScorePanel.creditsIconController", new[] { "ItemIcon" } },
+		{ "MissionCompletionPanel.starIconController", new[] { "ItemIcon" } },
+		{ "CharacterLevelupStats.labelHPInc", new[] { "TweenStat" } },
+		{ "CharacterLevelupStats.labelMeleeDmgInc", new[] { "TweenStat" } },
+		{ "CharacterLevelupStats.labelRangedDmgInc", new[] { "TweenStat" } },
+		{ "CharacterLevelupStats.labelLevelInc", new[] { "TweenStat" } },
 	};
 
 	/// <summary>
@@ -145,6 +198,8 @@ public static class SceneTable
 	{
 		"DebugPanel.addCurrencyButton", "DebugPanel.levelCharacerButton", "DebugPanel.qualitySettingButton",
 		"TopHUD.overlayMenu",
+		"MissionSelect.missionLocationSelector", "MissionSelect.starCountViewController",
+		"GearDetail.sortPanel", "GearDetail.scrollCamera",
 	};
 
 	/// <summary>
@@ -154,6 +209,16 @@ public static class SceneTable
 	public static readonly Dictionary<string, string> FieldLinks = new Dictionary<string, string>
 	{
 		{ "TopHUD.overlayMenu.mainBackButton", "backButton" },
+		{ "GearDetail.scrollCamera.rootForBounds", "contentBoundry" },
+	};
+
+	/// <summary>
+	/// Toggles of a FilledFields child's script that the scene file sets checked, by "Owner.field.field".
+	/// </summary>
+	public static readonly HashSet<string> CheckedToggles = new HashSet<string>
+	{
+		"GearDetail.sortPanel.filterCommon", "GearDetail.sortPanel.filterUncommon", "GearDetail.sortPanel.filterRare",
+		"GearDetail.sortPanel.filterEpic", "GearDetail.sortPanel.filterLegendary",
 	};
 
 	/// <summary>
@@ -168,9 +233,13 @@ public static class SceneTable
 	};
 
 	/// <summary>
-	/// Fields that the scene files leave unassigned, by "Script.field": they stay null in place of a blank child.
+	/// Fields that the scene files leave unassigned, by "Script.field" (the script that declares the field): they stay
+	/// null in place of a blank child.
 	/// </summary>
-	public static readonly HashSet<string> Unassigned = new HashSet<string> { "BackButton.alternateTarget" };
+	public static readonly HashSet<string> Unassigned = new HashSet<string>
+	{
+		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController", "StandardPopupController.audioController",
+	};
 
 	/// <summary>
 	/// Array fields that the scene file fills, by "Owner.field": the number of elements, each a blank child named
@@ -185,6 +254,10 @@ public static class SceneTable
 		{ "CharacterUpgradePopup.checkboxMaterials", 5 },
 		{ "CharacterUpgradePopup.borderMaterials", 5 },
 		{ "InventoryRow.rowItems", 4 },
+		{ "MissionDetailPanel.objectiveObjects", 3 },
+		{ "MissionButton.star", 3 },
+		{ "GearDetail.gearStats", 6 },
+		{ "GearDetail.gearStatVals", 6 },
 	};
 
 	/// <summary>
@@ -199,7 +272,10 @@ public static class SceneTable
 		{ "ArmorIcon", new[] { "ThumbnailHolder" } },
 		{ "MeleeIcon", new[] { "ThumbnailHolder" } },
 		{ "RangedIcon", new[] { "ThumbnailHolder" } },
+		{ "Melee", new[] { "MeshFilter" } },
+		{ "Ranged", new[] { "MeshFilter" } },
 		{ "Icon_", new[] { "ThumbnailHolder" } },
+		{ "Map", new[] { "MissionLocation", "UIScrollView" } },
 	};
 
 	/// <summary>
@@ -356,17 +432,31 @@ public static class SceneTable
 				string message;
 				object value = field.GetValue(component);
 				int count;
-				if (value is Array && FieldArrays.TryGetValue(key, out count))
-					field.SetValue(component, Elements(key, field.FieldType.GetElementType(), count, root));
+				if (value is IList && FieldArrays.TryGetValue(key, out count))
+				{
+					Array elements = Elements(key, value is Array ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0], count, root);
+					field.SetValue(component, value is Array ? elements : Activator.CreateInstance(field.FieldType, elements));
+				}
+				if (FieldAssets.TryGetValue(key, out prefab))
+				{
+					if (value is Component) UnityEngine.Object.Destroy(((Component)value).gameObject);
+					field.SetValue(component, PrefabAssets(prefab, field.FieldType));
+					continue;
+				}
 				GameObject child = value is Component ? ((Component)value).gameObject : value as GameObject;
 				if (child == null) continue;
-				if (Unassigned.Contains(component.GetType().Name + "." + field.Name))
+				if (Unassigned.Contains(field.DeclaringType.Name + "." + field.Name))
 				{
 					UnityEngine.Object.Destroy(child);
 					field.SetValue(component, null);
 					continue;
 				}
-				if (FilledFields.Contains(key)) Player.Fill(Linked(key, (Component)value, component));
+				if (FilledFields.Contains(key))
+				{
+					Player.Fill(Linked(key, (Component)value, component));
+					foreach (FieldInfo part in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+						if (CheckedToggles.Contains(key + "." + part.Name)) ((UIToggle)part.GetValue(value)).value = true;
+				}
 				if (InactiveFields.Contains(key)) child.SetActive(false);
 				if (FieldPrefabs.TryGetValue(key, out prefab))
 				{
@@ -387,7 +477,11 @@ public static class SceneTable
 	{
 		string link;
 		foreach (FieldInfo field in part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			if (FieldLinks.TryGetValue(key + "." + field.Name, out link)) field.SetValue(part, owner.GetType().GetField(link).GetValue(owner));
+			if (FieldLinks.TryGetValue(key + "." + field.Name, out link))
+			{
+				object target = owner.GetType().GetField(link).GetValue(owner);
+				field.SetValue(part, field.FieldType == typeof(Transform) ? ((Component)target).transform : target);
+			}
 		return part;
 	}
 
@@ -399,6 +493,19 @@ public static class SceneTable
 		GameObject copy = (GameObject)UnityEngine.Object.Instantiate(Prefab(prefab));
 		copy.transform.parent = root.transform;
 		return copy.GetComponent(type);
+	}
+
+	/// <summary>
+	/// A field named in FieldAssets points at the prefabs themselves; an array field holds one element a prefab.
+	/// </summary>
+	static object PrefabAssets(string prefabs, Type type)
+	{
+		string[] names = prefabs.Split(',');
+		Type element = type.IsArray ? type.GetElementType() : type;
+		Array assets = Array.CreateInstance(element, names.Length);
+		for (int i = 0; i < names.Length; i++)
+			assets.SetValue(element == typeof(GameObject) ? (object)Prefab(names[i]) : Prefab(names[i]).GetComponent(element), i);
+		return type.IsArray ? assets : assets.GetValue(0);
 	}
 
 	static Array Elements(string key, Type type, int count, GameObject root)

@@ -151,6 +151,19 @@ public class SessionManager : Singleton<SessionManager>
 			while(!done) {
 				yield return 0;
 			}
+			
+			// Nobody has signed in to the platform on this machine: the Login scene signs the player in
+			// and answers through MobageLoginSucceeded (this attempt goes on) or MobageLoginFailed.
+			if(connectError) {
+				connectError = false;
+				mobageLoggedIn = false;
+				if(SceneTransitionManager.GetCurrentScene() != SceneRegistry.Scene.Login) {
+					SceneTransitionManager.PushToScene(SceneRegistry.Scene.Login);
+				}
+				while(!mobageLoggedIn && !connectError) {
+					yield return 0;
+				}
+			}
 		}
 		
 		if(connectError) yield break;

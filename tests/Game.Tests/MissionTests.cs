@@ -23,6 +23,7 @@ public class MissionTests : EngineTestBase, IDisposable
 	{
 		SceneTable.Register();
 		server.Start();
+		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
 		AppConfig.gameServer = server.BaseUrl;
 		// Holds the prefabs the scene refers to: like prefab assets they are outside the scenes and never awake.
 		prefabs = new GameObject("Prefabs");

@@ -24,6 +24,7 @@ public class PlatformTests : EngineTestBase
 	[Fact]
 	public void CurrentUserAndTokenAuthorizationAnswerTheSignedInUserAndItsVerifier()
 	{
+		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
 		Ixdalor.User user = CurrentUser();
 		Assert.False(string.IsNullOrEmpty(user.uid));
 		Assert.Equal(MobageStandIn.Account.Uid, user.uid);

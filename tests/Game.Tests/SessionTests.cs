@@ -17,6 +17,7 @@ public class SessionTests : EngineTestBase, IDisposable
 	{
 		SceneTable.Register();
 		server.Start();
+		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
 		AppConfig.gameServer = server.BaseUrl;
 	}
 

@@ -18,6 +18,9 @@ namespace MobageStandIn
 		public static string Nickname { get { return PlayerPrefs.GetString(NicknameKey); } }
 		public static string ThumbnailUrl { get { return PlayerPrefs.GetString(ThumbnailUrlKey); } }
 
+		// The platform's answer when nobody has signed in on this machine.
+		public const string NotSignedIn = "No user has signed in on this machine.";
+
 		// Signs in the way loginType says (guest, mobage or facebook; a Facebook login names the player
 		// by FIRST_NAME, LAST_NAME and PHOTO). Signing in again, or upgrading, keeps the platform
 		// account and changes how it is known; after a sign-out a new account is made.
@@ -35,14 +38,6 @@ namespace MobageStandIn
 			PlayerPrefs.Save();
 		}
 
-		// On a machine where nobody has signed in, the platform signs in a guest, as it does on its
-		// first start.
-		public static void EnsureSignedIn()
-		{
-			if (!SignedIn)
-				SignIn("guest", new List<string>(), new List<string>());
-		}
-
 		public static void SignOut()
 		{
 			PlayerPrefs.DeleteKey(UidKey);
@@ -52,10 +47,9 @@ namespace MobageStandIn
 		}
 
 		// The platform's answer to a game server's request token: a verifier naming the token and the
-		// user it was authorized for.
+		// signed-in user it was authorized for.
 		public static string Verifier(string requestToken)
 		{
-			EnsureSignedIn();
 			return requestToken + ":" + Uid;
 		}
 

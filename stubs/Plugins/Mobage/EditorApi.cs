@@ -4,8 +4,9 @@
 // share. Its status types are structs that convert to and from the binding's status enums, which is why
 // this folder compiles with the game (src/Game.csproj) rather than into the Plugins assembly.
 // Every callback is answered at once. The user is the account signed in on this machine
-// (MobageStandIn.Account); there are no friends, blacklists or leaderboards, and billing answers
-// unpaid: a new transaction is cancelled, every other bank call fails.
+// (MobageStandIn.Account; on a fresh machine nobody has, and the user calls answer an error); there
+// are no friends, blacklists or leaderboards, and billing answers unpaid: a new transaction is
+// cancelled, every other bank call fails.
 using System;
 using System.Collections.Generic;
 
@@ -71,9 +72,12 @@ namespace MobageStandIn
 			public int grade;
 		}
 
+		static Error NotSignedIn() { return new Error((int)Ixdalor.CommonAPIError.InvalidSession, "API", Account.NotSignedIn); }
+
+		// Null when nobody has signed in on this machine.
 		static User CurrentUser()
 		{
-			Account.EnsureSignedIn();
+			if (!Account.SignedIn) return null;
 			return new User { uid = Account.Uid, nickname = Account.Nickname, displayName = Account.Nickname, thumbnailUrl = Account.ThumbnailUrl, aboutMe = string.Empty };
 		}
 
@@ -206,7 +210,8 @@ namespace MobageStandIn
 
 			public static void authorizeToken(string token, Action<Ixdalor.SimpleAPIStatus, Error, string> onComplete)
 			{
-				onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, Account.Verifier(token));
+				if (!Account.SignedIn) onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusError, NotSignedIn(), null);
+				else onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, Account.Verifier(token));
 			}
 		}
 
@@ -222,7 +227,6 @@ namespace MobageStandIn
 			public static void executeUserUpgradeWithParams(List<string> keys, List<string> values, Action<Ixdalor.DismissableAPIStatus, Error> onComplete)
 			{
 				int i = keys.IndexOf("UPGRADE_TYPE");
-				Account.EnsureSignedIn();
 				Account.SignIn(i >= 0 ? values[i] : "guest", keys, values);
 				onComplete(Ixdalor.DismissableAPIStatus.DismissableAPIStatusSuccess, null);
 			}
@@ -232,13 +236,15 @@ namespace MobageStandIn
 		{
 			public static void getCurrentUser(Action<SimpleAPIStatus, Error, User> onComplete)
 			{
-				onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, CurrentUser());
+				User user = CurrentUser();
+				if (user == null) onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusError, NotSignedIn(), null);
+				else onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, user);
 			}
 
 			public static void getUserForId(string userId, Action<SimpleAPIStatus, Error, User> onComplete)
 			{
 				User user = CurrentUser();
-				if (user.uid == userId)
+				if (user != null && user.uid == userId)
 					onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, user);
 				else
 					onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusError, NotFound("User " + userId), null);
@@ -247,7 +253,7 @@ namespace MobageStandIn
 			public static void getUsersForIds(List<string> userIds, Action<SimpleAPIStatus, Error, List<User>> onComplete)
 			{
 				User user = CurrentUser();
-				onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, userIds.Contains(user.uid) ? new List<User> { user } : new List<User>());
+				onComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, user != null && userIds.Contains(user.uid) ? new List<User> { user } : new List<User>());
 			}
 
 			public static void getFriendsForUser(User user, int howMany, int offset, Action<SimpleAPIStatus, Error, List<User>, int, int> onComplete)

@@ -1,9 +1,10 @@
 // Stand-in for the platform SDK's Unity service classes (MobageService, MobagePlatform, MobagePeople,
 // MobageAuth, MobageBankInventory, MobageBankDebit) and their data types. There is no platform here:
 // every callback is answered at once, the user is the account signed in on this machine
-// (MobageStandIn.Account), and the bank has no UI. Billing answers unpaid: the balance is 0, a new
-// transaction is cancelled and opening one fails, unless a test's own call to
-// MobageBankDebit.PayNextPurchase makes the next purchase paid.
+// (MobageStandIn.Account; on a fresh machine nobody has, and the user calls answer an error), and
+// the bank has no UI. Billing answers unpaid: the balance is 0, a new transaction is cancelled and
+// opening one fails, unless a test's own call to MobageBankDebit.PayNextPurchase makes the next
+// purchase paid.
 using System;
 using System.Collections.Generic;
 
@@ -74,7 +75,10 @@ public static class MobagePeople
 {
 	public static void getCurrentUser(List<string> fields, Action<MobageUser> onSuccess, Action<MobageError> onError)
 	{
-		MobageStandIn.Account.EnsureSignedIn();
+		if (!MobageStandIn.Account.SignedIn) {
+			onError(new MobageError { description = MobageStandIn.Account.NotSignedIn });
+			return;
+		}
 		onSuccess(new MobageUser());
 	}
 }
@@ -83,6 +87,10 @@ public static class MobageAuth
 {
 	public static void authorizeToken(string requestToken, Action<string> onSuccess, Action<MobageError> onError)
 	{
+		if (!MobageStandIn.Account.SignedIn) {
+			onError(new MobageError { description = MobageStandIn.Account.NotSignedIn });
+			return;
+		}
 		onSuccess(MobageStandIn.Account.Verifier(requestToken));
 	}
 }
