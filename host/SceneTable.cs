@@ -32,7 +32,7 @@ public static class SceneTable
 		{ "TexturedPopupScene", new[] { "TexturedPopupSceneController" } },
 		{ "LowCreditScene", new[] { "StandardPopupController" } },
 		{ "ConfirmationPopupScene", new[] { "ConfirmationPopupSceneController" } },
-		{ "Minigame", new[] { "MinigameSceneController", "CollectibleGenerator", "InputController", "EnemySpawnPoint" } },
+		{ "Minigame", new[] { "MinigameSceneController", "CollectibleGenerator", "InputController", "EnemySpawnPoint", "AudioSource" } },
 		{ "ReviveAfterDyingPopup", new[] { "ContinueAfterDyingPopupController" } },
 		{ "MissionResults", new[] { "MissionCompleteSceneController", "UISceneAudioController" } },
 		{ "MissionSelect", new[] { "PersistentSceneObjects", "MissionSelectSceneController" } },
@@ -51,7 +51,7 @@ public static class SceneTable
 	};
 
 	/// <summary>
-	/// The prefabs that a scene's PersistentSceneObjects lists, by scene.
+	/// The prefabs that a scene's PersistentSceneObjects lists, by scene (or other owner).
 	/// </summary>
 	public static readonly Dictionary<string, string[]> PersistentPrefabs = new Dictionary<string, string[]>
 	{
@@ -66,6 +66,7 @@ public static class SceneTable
 		{ "Inventory", new[] { "TopHUD" } },
 		{ "GearDetail", new[] { "TopHUD", "CharacterTurntable" } },
 		{ "MissionSelect", new[] { "TopHUD" } },
+		{ "Minigame.hudController", new[] { "MinigameLoadingScreen" } },
 	};
 
 	/// <summary>
@@ -76,6 +77,7 @@ public static class SceneTable
 		{ "GachaViewport", new[] { "ScrollerViewport" } },
 		{ "GachaTypePanel", new[] { "UIWidget", "GachaTypeButtonController", "UIDragCamera" } },
 		{ "GachaDetail", new[] { "GachaDetailButtonController" } },
+		{ "GachaDetailWebView", new[] { "GachaDetailWebViewController" } },
 		{ "GachaOffer", new[] { "UIWidget", "GachaOfferBuyController" } },
 		{ "GachaGearModels", new[] { "GearModelsHolder" } },
 		{ "GachaRevealGear", new[] { "GachaRevealObject" } },
@@ -102,17 +104,21 @@ public static class SceneTable
 		{ "MissionCompletionPanel", new[] { "MissionCompletionPanel" } },
 		{ "SparksPanel", new[] { "SparksPanel" } },
 		{ "ResultReward", new[] { "UILabel", "ItemDescriptionButtonController", "ItemIcon" } },
+		{ "Minion_01_Fodder_Car", new[] { "Enemy" } },
+		{ "MoveEvents", new string[0] },
+		{ "PopupAudio", new[] { "UISceneAudioController" } },
 	};
 
 	/// <summary>
-	/// Fields that hold a prefab, by "Owner.field" (owner: a scene or a prefab of the table): the prefab they point at
-	/// in place of a blank child.
+	/// Fields that hold a prefab, by "Owner.field" (owner: a scene or a prefab of the table) or "Script.field" (the
+	/// script that declares the field): the prefab they point at in place of a blank child.
 	/// </summary>
 	public static readonly Dictionary<string, string> FieldPrefabs = new Dictionary<string, string>
 	{
 		{ "StoreGacha.viewPort", "GachaViewport" },
 		{ "StoreGacha.gachaTypePanelPrefab", "GachaTypePanel" },
 		{ "StoreGachaOffer.gachaDetailPrefab", "GachaDetail" },
+		{ "GachaDetail.webViewPrefab", "GachaDetailWebView" },
 		{ "StoreGachaOffer.gachaOfferPrefab", "GachaOffer" },
 		{ "GachaReveal.gearModels", "GachaGearModels" },
 		{ "GachaGearModels.masterWeapon", "GachaRevealGear" },
@@ -134,6 +140,8 @@ public static class SceneTable
 		{ "MissionHotSpot.lineSegmentPrefab", "MissionPathSegment" },
 		{ "MissionDetailPanel.objectiveObjects", "ObjectiveUI" },
 		{ "MissionCompletionPanel.mapRewardPopup", "MapRewardPopup" },
+		{ "Minigame.enemySpawner.moveEventsPrefab", "MoveEvents" },
+		{ "StandardPopupController.audioController", "PopupAudio" },
 	};
 
 	/// <summary>
@@ -145,6 +153,7 @@ public static class SceneTable
 		{ "MissionResults.panels", "ScorePanel,ExperiencePanel,RewardsPanel,MissionCompletionPanel,SparksPanel" },
 		{ "RewardsPanel.RewardPrefab", "ResultReward" },
 		{ "SparksPanel.SparkPrefab", "ResultReward" },
+		{ "Minigame.enemySpawner.enemyPrefabs", "Minion_01_Fodder_Car" },
 	};
 
 	/// <summary>
@@ -188,11 +197,18 @@ public static class SceneTable
 		{ "CharacterLevelupStats.labelMeleeDmgInc", new[] { "TweenStat" } },
 		{ "CharacterLevelupStats.labelRangedDmgInc", new[] { "TweenStat" } },
 		{ "CharacterLevelupStats.labelLevelInc", new[] { "TweenStat" } },
+		{ "Minigame.playerController", new[] { "PlayerMotor", "PlayerShootBehavior", "ComboController", "PlayerCollectiblesHandler" } },
+		{ "Minigame.hudController", new[] { "PersistentSceneObjects" } },
+		{ "Minigame.hudController.objectiveManager.objectiveIntroText", new[] { "TweenScale", "TweenAlpha" } },
+		{ "Minigame.hudController.objectiveManager.objectiveProgress", new[] { "TweenScale" } },
+		{ "Character.CarNode", new[] { "PlayerAnimEvents" } },
+		{ "Character.RobotNode", new[] { "PlayerAnimEvents", "CharacterWeaponPlacementManager" } },
 	};
 
 	/// <summary>
-	/// Fields whose blank child's script is filled in turn (its own component fields pointing at blank children of
-	/// that child), by "Owner.field", as the scene file sets up the parts of a nested control.
+	/// Fields whose blank child's scripts are filled in turn (their own component fields pointing at blank children of
+	/// that child), by "Owner.field", as the scene file sets up the parts of a nested control; the child is then the
+	/// owner "Owner.field" of the other tables.
 	/// </summary>
 	public static readonly HashSet<string> FilledFields = new HashSet<string>
 	{
@@ -200,6 +216,8 @@ public static class SceneTable
 		"TopHUD.overlayMenu",
 		"MissionSelect.missionLocationSelector", "MissionSelect.starCountViewController",
 		"GearDetail.sortPanel", "GearDetail.scrollCamera",
+		"Minigame.playerController", "Minigame.hudController", "Minigame.hudController.objectiveManager", "Minigame.minigameManager",
+		"Minigame.enemySpawner",
 	};
 
 	/// <summary>
@@ -210,6 +228,10 @@ public static class SceneTable
 	{
 		{ "TopHUD.overlayMenu.mainBackButton", "backButton" },
 		{ "GearDetail.scrollCamera.rootForBounds", "contentBoundry" },
+		{ "Minigame.playerController.uiController", "hudController" },
+		{ "Minigame.hudController.playerStats", "minigameManager" },
+		{ "Minigame.minigameManager.hudController", "hudController" },
+		{ "Minigame.enemySpawner.playerController", "playerController" },
 	};
 
 	/// <summary>
@@ -238,7 +260,8 @@ public static class SceneTable
 	/// </summary>
 	public static readonly HashSet<string> Unassigned = new HashSet<string>
 	{
-		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController", "StandardPopupController.audioController",
+		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController",
+		"EnvironmentSystem.path", "EnvironmentSystem.gameCam",
 	};
 
 	/// <summary>
@@ -261,6 +284,17 @@ public static class SceneTable
 	};
 
 	/// <summary>
+	/// Array or list fields of named entries that the scene file fills, by "Owner.field": the entries' names. An
+	/// entry's clip is a blank clip named after it.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldEntries = new Dictionary<string, string>
+	{
+		{ "Minigame.enemySpawner.moveEntrances", "Front_Car" },
+		{ "Minigame.enemySpawner.movePatterns", "Transform,Moving_Robot,Escape_Robot,ChargeEscape,GotHit" },
+		{ "PopupAudio.AudioDatas", "Normal,Warning,Error" },
+	};
+
+	/// <summary>
 	/// The scripts that the blank placeholder of an asset from a bundle holds, by the start of the asset's name (as
 	/// the data model names it); the kind is the owner of the placeholder's FieldScripts. A thumbnail's texture is a
 	/// blank one named after the asset.
@@ -273,9 +307,12 @@ public static class SceneTable
 		{ "MeleeIcon", new[] { "ThumbnailHolder" } },
 		{ "RangedIcon", new[] { "ThumbnailHolder" } },
 		{ "Melee", new[] { "MeshFilter" } },
-		{ "Ranged", new[] { "MeshFilter" } },
+		{ "Ranged", new[] { "MeshFilter", "GunController" } },
 		{ "Icon_", new[] { "ThumbnailHolder" } },
 		{ "Map", new[] { "MissionLocation", "UIScrollView" } },
+		{ "Character", new[] { "PlayerTransformer" } },
+		{ "Streets", new[] { "TF2Environment.EnvironmentSystem" } },
+		{ "Canyon", new[] { "TF2Environment.EnvironmentSystem" } },
 	};
 
 	/// <summary>
@@ -292,6 +329,8 @@ public static class SceneTable
 	public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
 		{ "StoreGacha", new[] { "Scroller" } },
+		{ "StoreGachaOffer", new[] { "WebViewParent" } },
+		{ "GachaDetailWebView", new[] { "WebView:WebView_NGUI" } },
 		{ "GachaTypePanel", new[] { "NameLabel:UILabel", "InfoLabel:UILabel", "Image:UITexture", "GachaTypePanel01/TimeLeft:UILabel" } },
 		{ "GachaDetail", new[] { "NameLabel:UILabel", "Image:UITexture", "GachaDetailPanel/TimeLeft:UILabel" } },
 		{ "GachaOffer", new[] { "Banner:UIWidget", "NameLabel:UILabel", "DetailLabel:UILabel", "PriceLabel:UILabel", "SpinLabel:UILabel",
@@ -300,6 +339,7 @@ public static class SceneTable
 			"GachaExtraBox/GiftIcon2:UITexture,ItemIcon", "GachaExtraBox/GiftQuantity2:UILabel" } },
 		{ "GachaBonusItem", new[] { "Count:UILabel" } },
 		{ "MainMenu", new[] { "DebugPanelAccess:DebugPanelAccess" } },
+		{ "MoveEvents", new[] { "ChargeEscape:MoveEventTimer" } },
 		{ "DebugPanel", new[] { "DisableHudCheckbox:DisableHudCheckboxController", "ShowFPSCheckbox:ShowHideFPSCeckboxController" } },
 	};
 
@@ -366,11 +406,6 @@ public static class SceneTable
 		foreach (Type script in scripts) root.AddComponent(script);
 		foreach (Component component in root.GetComponents<Component>()) Player.Fill(component);
 		Furnish(sceneName, root);
-		PersistentSceneObjects listing = root.GetComponent<PersistentSceneObjects>();
-		string[] prefabs;
-		if (listing != null && PersistentPrefabs.TryGetValue(sceneName, out prefabs))
-			foreach (string prefab in prefabs)
-				listing.persistentObjects.Add(new PersistentSceneObject { prefab = Prefab(prefab), parentObject = root });
 		return root;
 	}
 
@@ -443,6 +478,11 @@ public static class SceneTable
 					field.SetValue(component, PrefabAssets(prefab, field.FieldType));
 					continue;
 				}
+				if (FieldEntries.TryGetValue(key, out prefab))
+				{
+					field.SetValue(component, Entries(prefab, field.FieldType));
+					continue;
+				}
 				GameObject child = value is Component ? ((Component)value).gameObject : value as GameObject;
 				if (child == null) continue;
 				if (Unassigned.Contains(field.DeclaringType.Name + "." + field.Name))
@@ -451,14 +491,8 @@ public static class SceneTable
 					field.SetValue(component, null);
 					continue;
 				}
-				if (FilledFields.Contains(key))
-				{
-					Player.Fill(Linked(key, (Component)value, component));
-					foreach (FieldInfo part in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-						if (CheckedToggles.Contains(key + "." + part.Name)) ((UIToggle)part.GetValue(value)).value = true;
-				}
 				if (InactiveFields.Contains(key)) child.SetActive(false);
-				if (FieldPrefabs.TryGetValue(key, out prefab))
+				if (FieldPrefabs.TryGetValue(key, out prefab) || FieldPrefabs.TryGetValue(field.DeclaringType.Name + "." + field.Name, out prefab))
 				{
 					UnityEngine.Object.Destroy(child);
 					field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)Prefab(prefab) : Placed(prefab, field.FieldType, root));
@@ -467,11 +501,23 @@ public static class SceneTable
 					AddScripts(key, scripts, child);
 				else if (FieldEvents.TryGetValue(key, out message) && value is UIToggle)
 					EventDelegate.Add(((UIToggle)value).onChange, () => root.SendMessage(message));
+				if (FilledFields.Contains(key))
+				{
+					foreach (Component part in child.GetComponents<Component>()) Player.Fill(Linked(key, part, component));
+					foreach (FieldInfo part in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+						if (CheckedToggles.Contains(key + "." + part.Name)) ((UIToggle)part.GetValue(value)).value = true;
+					Furnish(key, child);
+				}
 			}
+		PersistentSceneObjects listing = root.GetComponent<PersistentSceneObjects>();
+		string[] prefabs;
+		if (listing != null && PersistentPrefabs.TryGetValue(owner, out prefabs))
+			foreach (string prefab in prefabs)
+				listing.persistentObjects.Add(new PersistentSceneObject { prefab = Prefab(prefab), parentObject = root });
 	}
 
 	/// <summary>
-	/// Points the fields of part named in FieldLinks under key where the owner's fields point.
+	/// Points the fields of part named in FieldLinks under key at the objects where the owner's fields point.
 	/// </summary>
 	static Component Linked(string key, Component part, Component owner)
 	{
@@ -480,7 +526,7 @@ public static class SceneTable
 			if (FieldLinks.TryGetValue(key + "." + field.Name, out link))
 			{
 				object target = owner.GetType().GetField(link).GetValue(owner);
-				field.SetValue(part, field.FieldType == typeof(Transform) ? ((Component)target).transform : target);
+				field.SetValue(part, field.FieldType == typeof(GameObject) ? target : ((Component)target).GetComponent(field.FieldType));
 			}
 		return part;
 	}
@@ -496,16 +542,35 @@ public static class SceneTable
 	}
 
 	/// <summary>
-	/// A field named in FieldAssets points at the prefabs themselves; an array field holds one element a prefab.
+	/// A field named in FieldAssets points at the prefabs themselves; an array or list field holds one element a prefab.
 	/// </summary>
 	static object PrefabAssets(string prefabs, Type type)
 	{
 		string[] names = prefabs.Split(',');
-		Type element = type.IsArray ? type.GetElementType() : type;
+		Type element = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : type;
 		Array assets = Array.CreateInstance(element, names.Length);
 		for (int i = 0; i < names.Length; i++)
 			assets.SetValue(element == typeof(GameObject) ? (object)Prefab(names[i]) : Prefab(names[i]).GetComponent(element), i);
-		return type.IsArray ? assets : assets.GetValue(0);
+		return type.IsArray ? assets : type.IsGenericType ? Activator.CreateInstance(type, assets) : assets.GetValue(0);
+	}
+
+	/// <summary>
+	/// A field named in FieldEntries holds one entry of its element type a name, with a blank clip of that name.
+	/// </summary>
+	static object Entries(string names, Type type)
+	{
+		string[] entries = names.Split(',');
+		Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+		Array values = Array.CreateInstance(element, entries.Length);
+		for (int i = 0; i < entries.Length; i++)
+		{
+			object entry = Activator.CreateInstance(element);
+			element.GetField("name").SetValue(entry, entries[i]);
+			FieldInfo clip = element.GetField("clip");
+			if (clip != null) clip.SetValue(entry, new AudioClip { name = entries[i] });
+			values.SetValue(entry, i);
+		}
+		return type.IsArray ? values : Activator.CreateInstance(type, values);
 	}
 
 	static Array Elements(string key, Type type, int count, GameObject root)

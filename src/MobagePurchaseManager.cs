@@ -112,7 +112,7 @@ public class MobagePurchaseManager : Singleton<MobagePurchaseManager>
 		
 	public static void ShowMobageBankPage(ASCPurchaseCallback callback = null, BankPageCloseCallback closeCallback = null )
 	{
-		MobageService.showBankUI(() => {});
+		MobageService.showBankUI(() => { if (closeCallback != null) closeCallback(); });
 	}
 
 	public static void GetBankBalance(GetBankBalanceCallBack callback, bool showLoading = false )

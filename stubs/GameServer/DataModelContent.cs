@@ -130,7 +130,8 @@ namespace ServerStandIn
 				{ 1, new List<TDM.GachaExtra> { new TDM.GachaExtra(BlueSpark, 5, 50) } },
 				{ 2, new List<TDM.GachaExtra> { new TDM.GachaExtra(EvolutionCore, 1, 100), new TDM.GachaExtra(Synergon, 5, 50) } },
 			};
-			dm.Store = new Dictionary<int, TDM.StoreItem> { { 1, new TDM.StoreItem(1, 10, "energon_refill") } };
+			// A store item's id is the id of the item it sells, one a purchase; Store[1] is the energon refill.
+			dm.Store = new Dictionary<int, TDM.StoreItem> { { 1, new TDM.StoreItem(EnergonFull, 10, "energon_refill") } };
 
 			// Gifts: the reward for connecting Facebook, and one campaign of rewards for inviting friends.
 			dm.CampaignGifts = new Dictionary<string, List<TDM.CampaignGift>> {

@@ -74,6 +74,11 @@ namespace ServerStandIn
 			Add<GetRequest, UserProfileResponse>("/Sync/UserProfile", SyncUserProfile);
 			Add<ThriftTestRequest, ThriftTestResponse>("/Debug/TestThrift", TestThrift);
 			AddMissionRoutes();
+			Add<ThriftProtocol.Equipment.SetEquipmentRequest, ThriftProtocol.Equipment.SetEquipmentResponse>("/Equipment/SetArmor", SetArmor);
+			Add<ThriftProtocol.Equipment.SetEquipmentRequest, ThriftProtocol.Equipment.SetEquipmentResponse>("/Equipment/SetMeleeWeapon", SetMeleeWeapon);
+			Add<ThriftProtocol.Equipment.SetEquipmentRequest, ThriftProtocol.Equipment.SetEquipmentResponse>("/Equipment/SetRangedWeapon", SetRangedWeapon);
+			Add<ThriftProtocol.Equipment.UpgradeGearRequest, ThriftProtocol.Equipment.UpgradeGearResponse>("/Equipment/Upgrade", UpgradeGear);
+			Add<ThriftProtocol.Equipment.SellGearRequest, UserProfileResponse>("/Equipment/SellGear", SellGear);
 			Add<ThriftProtocol.Equipment.UnlockCharacterRequest, ThriftProtocol.Equipment.UnlockCharacterResponse>("/Equipment/UnlockCharacter", UnlockCharacter);
 			Add<ThriftProtocol.Equipment.EvolveCharacterRequest, ThriftProtocol.Equipment.EvolveCharacterResponse>("/Equipment/EvolveCharacter", EvolveCharacter);
 			Add<GachaSpinRequest, GachaSpinResponse>("/Gacha/Spin", Spin);

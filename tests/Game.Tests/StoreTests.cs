@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using ServerStandIn;
+using ThriftProtocol;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The Space Bridge store, spins and their reveal, the platform bank and energon refills, through the host's
+/// scenes against the game-server stand-in.</summary>
+public class StoreTests : EngineTestBase, IDisposable
+{
+	readonly string configuredServer = AppConfig.gameServer;
+	readonly Server server = new Server();
+
+	public StoreTests()
+	{
+		SceneTable.Register();
+		server.Start();
+		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
+		AppConfig.gameServer = server.BaseUrl;
+	}
+
+	public new void Dispose()
+	{
+		foreach (PopupController popup in Object.FindObjectsOfType<PopupController>()) PopupManager.Hide(popup.sceneModel);
+		AppConfig.gameServer = configuredServer;
+		server.Dispose();
+		base.Dispose();
+	}
+
+	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
+
+	static void Connect()
+	{
+		bool ready = false;
+		Singleton<StartupManager>.Instance.Callback(() => ready = true);
+		Assert.True(Player.RunUntil(() => ready, 30f));
+	}
+
+	// Brings the server's profile, changed by the test, to the game.
+	static void Sync()
+	{
+		bool synced = false;
+		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => synced = true);
+		Assert.True(Player.RunUntil(() => synced, 10f));
+	}
+
+	static int[] OpenOffers()
+	{
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.StoreGachaOffer, new StoreGachaOfferSceneModel { gachaTypeId = 1 }, true);
+		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<StoreGachaOfferSceneController>() != null, 10f));
+		Player.RunFor(0.5f);
+		return Object.FindObjectsOfType<GachaOfferBuyController>().Select(o => o.offerData.offerId).ToArray();
+	}
+
+	// Buys the listed offer: its buy button, then PURCHASE on the confirmation.
+	static void Buy(int offerId)
+	{
+		Object.FindObjectsOfType<GachaOfferBuyController>().First(o => o.offerData.offerId == offerId).OnBuyButtonClick();
+		Confirm();
+	}
+
+	static void Confirm()
+	{
+		ConfirmationPopupSceneController confirmation = null;
+		Assert.True(Player.RunUntil(() => (confirmation = Object.FindObjectOfType<ConfirmationPopupSceneController>()) != null, 5f));
+		Player.RunFor(0.2f);
+		confirmation.SendMessage("OnPurchaseButton");
+	}
+
+	static GearModelsHolder Revealed()
+	{
+		GearModelsHolder gear = null;
+		Assert.True(Player.RunUntil(() => (gear = Object.FindObjectOfType<GearModelsHolder>()) != null && gear.unlockedList.Length > 0, 10f));
+		return gear;
+	}
+
+	[Fact]
+	public void TheStoreListsTheGachasWithinTheirWindowAndOpensOnesOffers()
+	{
+		server.DataModel.Gachas[2] = new ThriftDataModel.Gacha(2, "Past gacha", "", "GachaPast", "", 0, 2) { EndAt = "2001-01-01 00:00:00" };
+		Connect();
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.StoreGacha, new StoreGachaSceneModel(), true);
+		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GachaTypeButtonController>() != null, 10f));
+		GachaTypeButtonController gacha = Assert.Single(Object.FindObjectsOfType<GachaTypeButtonController>());
+		Assert.Contains("NameLabel: Standard gacha", Program.ScreenText());
+
+		gacha.OnGetButtonClick();
+		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GachaOfferBuyController>() != null, 10f));
+		Assert.All(Object.FindObjectsOfType<GachaOfferBuyController>(), offer => Assert.Equal(1, offer.offerData.gachaId));
+		Player.RunFor(0.2f);
+		Object.FindObjectOfType<GachaDetailButtonController>().OnButtonClick();
+		Player.RunFor(0.5f);
+		Assert.Equal(server.DataModel.Gachas[1].DetailsURL, Object.FindObjectOfType<WebViewObject>().url);
+	}
+
+	[Fact]
+	public void ASoftSpinSpendsThePriceAndRevealsTheGearTheServerMade()
+	{
+		Connect();
+		int credits = Profile.GetCurrencyCount("credits");
+		OpenOffers();
+		Buy(1);
+		GearModelsHolder reveal = Revealed();
+
+		Assert.Equal(credits - 300, server.Profile.GetCurrencyCount("credits"));
+		Assert.Equal(credits - 300, Profile.GetCurrencyCount("credits"));
+		UserInventory made = server.Profile.Inventory;
+		string name = made.MeleeWeaponMap.Values.Select(g => server.DataModel.WeaponsMelee[g.DefinitionId].Name)
+			.Concat(made.RangedWeaponMap.Values.Select(g => server.DataModel.WeaponsRanged[g.DefinitionId].Name))
+			.Concat(made.ArmorMap.Values.Select(g => server.DataModel.Armor[g.DefinitionId].Name)).Single();
+		GachaRevealObject gear = Assert.Single(reveal.unlockedList);
+		Assert.Equal(name, gear.gearName);
+		Assert.StartsWith("1/", gear.gearLevel);
+		Assert.Equal(reveal.bonusItems.Sum(b => b.Amount), Profile.GetCurrencyCount("blueSpark"));
+	}
+
+	[Fact]
+	public void WithFiftyPiecesOfOneKindTheSpinIsRefusedAsInventoryFull()
+	{
+		Connect();
+		for (int i = 0; i < 50; i++) {
+			Armor armor = new Armor(server.NewInstanceId("armor"), 4, 1, 10, 10);
+			server.Profile.Inventory.ArmorMap[armor.InstanceId] = armor;
+		}
+		Sync();
+		OpenOffers();
+		Object.FindObjectOfType<GachaOfferBuyController>().OnBuyButtonClick();
+		Player.RunFor(1f);
+
+		Assert.Contains("title: Inventory Full", Program.ScreenText());
+		Assert.Null(Object.FindObjectOfType<ConfirmationPopupSceneController>());
+		Assert.Equal(1000, server.Profile.GetCurrencyCount("credits"));
+	}
+
+	[Fact]
+	public void OffersOutsideTheirWindowOrPastTheirClaimLimitAreNotListed()
+	{
+		var offers = server.DataModel.GachaOffers;
+		offers[1].OfferClaimLimit = 1;
+		offers[2].EndAt = "2001-01-01 00:00:00";
+		offers[3] = new ThriftDataModel.GachaOffer(3, 1, "later spin", "", 300, 1, 1, 2, 0, 0, 3) { StartAt = "2999-01-01 00:00:00" };
+		offers[4] = new ThriftDataModel.GachaOffer(4, 1, "open spin", "", 300, 1, 1, 2, 0, 0, 4) {
+			StartAt = "2001-01-01 00:00:00", EndAt = "2999-01-01 00:00:00" };
+		Connect();
+		server.Profile.GachaOffers[1] = new GachaOfferState(1);
+		Sync();
+
+		Assert.Equal(new[] { 4 }, OpenOffers());
+		Assert.Contains("NameLabel: Open Spin", Program.ScreenText());
+		Assert.Contains("PriceLabel: 300", Program.ScreenText());
+	}
+
+	[Fact]
+	public void AHardSpinEndsUnpaidAndSpinsNothingUntilTheTestPaysForIt()
+	{
+		server.DataModel.GachaOffers[2].Price = 0;   // within the platform's balance, which is 0
+		Connect();
+		OpenOffers();
+		Buy(2);
+		Player.RunFor(2f);
+		Assert.Null(Object.FindObjectOfType<GachaRevealSceneController>());
+		Assert.Empty(server.Profile.Inventory.ArmorMap.Keys.Concat(server.Profile.Inventory.MeleeWeaponMap.Keys)
+			.Concat(server.Profile.Inventory.RangedWeaponMap.Keys));
+
+		MobageBankDebit.PayNextPurchase();
+		Buy(2);
+		Assert.Equal(3, Revealed().unlockedList.Length);
+	}
+
+	[Fact]
+	public void TheBadgeShowsWhileSomeListedOfferIsAffordable()
+	{
+		GachaNotification badge = Make<GachaNotification>();
+		Player.Fill(badge);
+		Connect();
+		Player.RunFor(0.2f);
+		Assert.True(badge.gachaOfferBuyUI.activeSelf);
+
+		server.Profile.Wallet.Find(b => b.CurrencyName == "credits").Amount = 100;
+		Sync();
+		Assert.False(badge.gachaOfferBuyUI.activeSelf);
+		Assert.False(GachaNotification.canBuyGacha);
+	}
+
+	[Fact]
+	public void AStoredEnergonRefillFillsEnergon()
+	{
+		Connect();
+		server.Profile.Wallet.Find(b => b.CurrencyName == "energon").Amount = 0;
+		server.Profile.Wallet.Add(new CurrencyBalance("energonFull", 1));
+		Sync();
+		EnergonRechargePopupController popup = ShowRefill();
+		Assert.Contains("ItemCountLabel: X1", Program.ScreenText());
+
+		popup.OnUseButton();
+		Assert.True(Player.RunUntil(() => Profile.GetCurrencyCount("energon") == 10, 5f));
+		Assert.Equal(0, Profile.GetCurrencyCount("energonFull"));
+		Assert.Null(Object.FindObjectOfType<EnergonRechargePopupController>());
+	}
+
+	static EnergonRechargePopupController ShowRefill()
+	{
+		PopupManager.Show(new EnergonRechargePopupModel(5) { scene = SceneRegistry.Scene.EnergonRechargePopup });
+		EnergonRechargePopupController popup = null;
+		Assert.True(Player.RunUntil(() => (popup = Object.FindObjectOfType<EnergonRechargePopupController>()) != null, 5f));
+		Player.RunFor(0.5f);
+		return popup;
+	}
+
+	[Fact]
+	public void ABoughtRefillIsStoredOnlyOnceTheTestPaysForIt()
+	{
+		server.DataModel.Store[1].Price = 0;   // within the platform's balance, which is 0
+		Connect();
+		EnergonRechargePopupController popup = ShowRefill();
+		for (int paid = 0; paid < 2; paid++) {
+			if (paid == 1) MobageBankDebit.PayNextPurchase();
+			popup.OnAddButton();
+			Confirm();
+			Player.RunFor(2f);
+			Assert.Equal(paid, Profile.GetCurrencyCount("energonFull"));
+			Assert.Equal(paid, server.Profile.GetCurrencyCount("energonFull"));
+		}
+	}
+
+	[Fact]
+	public void WhenTheBankClosesTheContinuePopupsButtonsComeBack()
+	{
+		Connect();
+		PopupManager.Show(new ContinueAfterDyingPopupModel { scene = SceneRegistry.Scene.ReviveAfterDyingPopup });
+		ContinueAfterDyingPopupController popup = null;
+		Assert.True(Player.RunUntil(() => (popup = Object.FindObjectOfType<ContinueAfterDyingPopupController>()) != null, 5f));
+		Player.RunFor(0.5f);
+
+		popup.OnRightButton();   // short of the platform's coin: the bank opens, and closes at once
+		Assert.True(popup.rightButton.GetComponent<ButtonController>().IsEnabled());
+		Assert.True(popup.cancelButton.GetComponent<ButtonController>().IsEnabled());
+	}
+}
