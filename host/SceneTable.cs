@@ -235,6 +235,15 @@ public static class SceneTable
 	};
 
 	/// <summary>
+	/// Fields whose blank child the scene file keeps under the child of another field of the owner, by "Owner.field":
+	/// that field.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
+	{
+		{ "Minigame.environmentProxy", "pathManager" },
+	};
+
+	/// <summary>
 	/// Toggles of a FilledFields child's script that the scene file sets checked, by "Owner.field.field".
 	/// </summary>
 	public static readonly HashSet<string> CheckedToggles = new HashSet<string>
@@ -491,6 +500,8 @@ public static class SceneTable
 					field.SetValue(component, null);
 					continue;
 				}
+				if (FieldParents.TryGetValue(key, out message))
+					child.transform.parent = ((Component)component.GetType().GetField(message).GetValue(component)).transform;
 				if (InactiveFields.Contains(key)) child.SetActive(false);
 				if (FieldPrefabs.TryGetValue(key, out prefab) || FieldPrefabs.TryGetValue(field.DeclaringType.Name + "." + field.Name, out prefab))
 				{

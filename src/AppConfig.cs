@@ -18,7 +18,11 @@ public static class AppConfig
 
 	// Set from the debug panel's FPS toggle.
 	public static bool enableFPS = false;
-	public static bool allowDebugPanel = true;
+
+	/// <summary>
+	/// Whether a shake opens the debug panel: on when GAME_DEBUG_PANEL is 1, off by default.
+	/// </summary>
+	public static bool allowDebugPanel = Setting("GAME_DEBUG_PANEL", "0") == "1";
 
 	/// <summary>
 	/// Base address of the game server; request routes are appended to it.
