@@ -151,6 +151,12 @@ public class MissionManager : Singleton<MissionManager>
 				Log.Error("MissionManager: mission {0} could not finish: {1}", request.MissionId, error);
 				return;
 			}
+			if (response.MissionSuccess)
+			{
+				// The mission map reads it on its next visit: what this run unlocked animates open, and a newly
+				// reached map shows its star reward.
+				PlayerPrefs.SetInt(Constants.PlayerPrefKeys.MissionComplete, request.MissionId);
+			}
 			if (callback != null)
 			{
 				callback(response);

@@ -3,3 +3,5 @@ namespace Game.UI { }
 namespace TF2Utils { }
 namespace DataModelManagerUtils { }
 namespace SimpleSceneManager { }
+namespace ThriftAPI { }
+namespace ThriftServiceModel { }
