@@ -77,11 +77,11 @@ public class SparksPanel : ResultsPanel {
     }
 
     /// <summary>
-    /// Adds to itemMap without clearing it first, so calling this a second time on the same
-    /// instance would add keys that are already present.
+    /// Fills itemMap afresh, so calling this a second time on the same instance counts again.
     /// </summary>
     private int CheckSparks(PlayerStatTracker playerStats) {
         PlayerMissionStats pmstat = playerStats.GetMissionStats();
+        itemMap.Clear();
 
         blueSparkItem = Singleton<DataModelManager>.Instance.DataModel.ItemForName("blueSpark");
         if(blueSparkItem != null) {
