@@ -140,9 +140,10 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 		// The bar width is the normalised level progress times the full bar, e.g. 0.25 × 200 px =
 		// 50 px.
 		currentExp.width = (int)(PlayerInventory.GetNormalizedCurrentLevelXp(currentCharacter, Singleton<DataModelManager>.Instance.DataModel) * maxExp.width);
-		characterHp.text = currentCharacter.Hp.ToString("N0");
-		characterRanged.text = currentCharacter.DpRanged.ToString("N0");
-		characterMelee.text = currentCharacter.DpMelee.ToString("N0");
+		// With the gear, as CharacterPrep shows them: CharacterEvolutionSuccess reads these back as the stats before evolving.
+		characterHp.text = PlayerInventory.GetMaxHP(currentCharacter, currentGearSet).ToString("N0");
+		characterRanged.text = PlayerInventory.GetRangedDamageAmount(currentCharacter, rawnge).ToString("N0");
+		characterMelee.text = PlayerInventory.GetMeleeDamageAmount(currentCharacter, melee).ToString("N0");
 		characterXp.text = PlayerInventory.GetLevelXp(currentCharacter, Singleton<DataModelManager>.Instance.DataModel) + "/" +
 			PlayerInventory.GetLevelXpRequired(currentCharacter, Singleton<DataModelManager>.Instance.DataModel) + " xp";
 		edgeDescription.text = Singleton<DataModelManager>.Instance.DataModel.Characters[currentCharacter.DefinitionId].EdgeDescription;

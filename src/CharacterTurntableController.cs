@@ -314,7 +314,8 @@ public class CharacterTurntableController : MonoBehaviour
 	/// </summary>
 	private WaitObject DisplayCharacter(int defId)
 	{
-		if (currentCharacter != null)
+		// The character already shown is left showing: hiding it would stop its holder's animation coroutines.
+		if (currentCharacter != null && currentCharacterDefId != defId)
 		{
 			currentCharacter.IsCurrentlyShowing = false;
 		}

@@ -1,0 +1,190 @@
+using System;
+using ServerStandIn;
+using ThriftProtocol;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The character screens (CharacterPrep, CharacterDetail, the evolve popups) built from the host's scene
+/// table, against the game-server stand-in.</summary>
+public class CharactersTests : EngineTestBase, IDisposable
+{
+	readonly string configuredServer = AppConfig.gameServer;
+	readonly Server server = new Server();
+
+	public CharactersTests()
+	{
+		SceneTable.Register();
+		server.Start();
+		AppConfig.gameServer = server.BaseUrl;
+	}
+
+	public new void Dispose()
+	{
+		Player.RunFor(0.5f);
+		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
+		AppConfig.gameServer = configuredServer;
+		server.Dispose();
+		base.Dispose();
+	}
+
+	// The signed-in player's profile on the server as the test sets it up; then the game starts and connects.
+	UserProfile Start(Action<Character, UserProfile> setUp)
+	{
+		MobageStandIn.Account.SignIn("guest", null, null);
+		UserProfile profile = server.Profile = server.NewPlayerProfile(long.Parse(MobageStandIn.Account.Uid));
+		foreach (Character starter in profile.Inventory.CharacterMap.Values) setUp(starter, profile);
+		bool ready = false;
+		Singleton<StartupManager>.Instance.Callback(() => ready = true);
+		Assert.True(Player.RunUntil(() => ready, 30f));
+		return profile;
+	}
+
+	static void Wallet(UserProfile profile, string currency, int amount)
+	{
+		profile.Wallet.RemoveAll(b => b.CurrencyName == currency);
+		profile.Wallet.Add(new CurrencyBalance(currency, amount));
+	}
+
+	static T Open<T>(SceneRegistry.Scene scene, SceneModel model) where T : Component
+	{
+		SceneTransitionManager.PushToScene(scene, model, true);
+		Player.RunFor(2f);
+		return Object.FindObjectOfType<T>();
+	}
+
+	static T Shown<T>() where T : Component
+	{
+		T shown = null;
+		Assert.True(Player.RunUntil(() => (shown = Object.FindObjectOfType<T>()) != null, 5f));
+		Player.RunFor(0.5f);
+		return shown;
+	}
+
+	static StandardPopupDataModel Popup()
+	{
+		Player.RunFor(1f);
+		return Assert.IsAssignableFrom<StandardPopupDataModel>(PopupManager.CurrentPopupDM);
+	}
+
+	static void Press(string popupScene, string button)
+	{
+		GameObject.Find(popupScene).SendMessage(button);
+		Player.RunFor(1f);
+	}
+
+	static Character Current { get { return Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter; } }
+
+	[Fact]
+	public void CharacterPrepShowsTheCurrentCharacterAndALockedOneWithWhatItsUnlockCosts()
+	{
+		Start((c, p) => { c.Level = 3; c.Xp = 350; c.Hp = 1200; });
+		CharacterPrepSceneController prep = Open<CharacterPrepSceneController>(SceneRegistry.Scene.CharacterPrep, new CharacterPrepSceneModel());
+		Assert.Equal("Scout", prep.characterName.text);
+		Assert.Equal("3", prep.characterLevel.text);
+		Assert.Equal("50/300 xp", prep.characterXp.text);
+		Assert.Equal("1,300", prep.hitPoints.text);
+		Assert.Equal("TIER 1", prep.tier.text);
+		Assert.False(prep.goButton.activeSelf);
+
+		prep.OnTurntableRight();
+		Player.RunFor(1f);
+		Assert.Equal("Bruiser", prep.characterName.text);
+		Assert.Equal("-", prep.hitPoints.text);
+		// 10 synergon owned of the 20 it costs: unlocking stays off, and the locked one is not made current.
+		Assert.Equal("10/20", prep.unlockMaterialCost.text);
+		Assert.False(prep.unlockCharacterButton.IsEnabled());
+		Assert.False(prep.characterDetailsButton.IsEnabled());
+		Assert.Equal(1, Current.DefinitionId);
+	}
+
+	[Fact]
+	public void UnlockingSpendsTheCostAndTheNewCharacterBecomesTheCurrentOne()
+	{
+		UserProfile profile = Start((c, p) => Wallet(p, "synergon", 25));
+		CharacterPrepSceneController prep = Open<CharacterPrepSceneController>(SceneRegistry.Scene.CharacterPrep, new CharacterPrepSceneModel());
+		prep.OnTurntableRight();
+		Player.RunFor(1f);
+		Assert.Equal("20/20", prep.unlockMaterialCost.text);
+		Assert.True(prep.unlockCharacterButton.IsEnabled());
+
+		prep.OnUnlockCharacterPressed();
+		Assert.Equal("UNLOCK CHARACTER", Popup().title);
+		Press("StandardPopupScene", "OnRightButton");
+		StandardPopupDataModel unlocked = Popup();
+		Assert.Equal("UNLOCKED!", unlocked.title);
+		Assert.Equal("Bruiser", unlocked.message);
+		Assert.Equal(5, profile.GetCurrencyCount("synergon"));
+		Assert.Equal(2, Current.DefinitionId);
+
+		Press("StandardPopupScene", "OnRightButton");
+		Assert.Equal("Bruiser", prep.characterName.text);
+		Assert.Equal("1", prep.characterLevel.text);
+		Assert.True(prep.characterDetailsButton.IsEnabled());
+	}
+
+	[Fact]
+	public void DetailsFromCharacterPrepShowTheStatsAndTheTurntableTransformsToTheCarAndBack()
+	{
+		Start((c, p) => { });
+		Open<CharacterPrepSceneController>(SceneRegistry.Scene.CharacterPrep, new CharacterPrepSceneModel()).OnCharacterDetailButtonPressed();
+		CharacterDetailSceneController detail = Shown<CharacterDetailSceneController>();
+		Assert.Equal("1/10", detail.characterLevel.text);
+		Assert.Equal("200", detail.characterHp.text);
+		Assert.Equal("Scout hits harder when cornered.", detail.edgeDescription.text);
+
+		CharacterTurntableHolder holder = Object.FindObjectOfType<CharacterTurntableHolder>();
+		// The fighting pose holds the form button and the input for a second.
+		Player.RunFor(1.5f);
+		Assert.False(UICamera.IsBlockingInput());
+		detail.SendMessage("OnTransformButtonPressed");
+		Player.RunFor(1f);
+		Assert.True(holder.carModel.activeSelf && !holder.robotModel.activeSelf);
+		detail.SendMessage("OnTransformButtonPressed");
+		Player.RunFor(1f);
+		Assert.True(holder.robotModel.activeSelf && !holder.carModel.activeSelf);
+		Assert.False(UICamera.IsBlockingInput());
+	}
+
+	[Fact]
+	public void EvolvingSpendsTheMaterialsAndRaisesTheLevelCapAndTheStatsShown()
+	{
+		UserProfile profile = Start((c, p) => { c.Level = 10; Wallet(p, "evolutionCore", 1); Wallet(p, "blueSpark", 10); });
+		CharacterDetailSceneController detail = Open<CharacterDetailSceneController>(SceneRegistry.Scene.CharacterDetail, new CharacterDetailSceneModel());
+		Assert.Equal("10/10", detail.characterLevel.text);
+		Assert.True(detail.charEvolveButton.IsEnabled());
+
+		detail.OnUpgradeButtonPressed();
+		CharacterUpgradePopupController popup = Shown<CharacterUpgradePopupController>();
+		Assert.Equal("1/1", popup.countLabels[1].text);
+		Assert.Equal("10/10", popup.countLabels[3].text);
+		Assert.True(popup.evolveButton.IsEnabled());
+
+		popup.OnLeftButton();
+		CharacterUpgradeStatsController stats = Shown<CharacterUpgradeStatsController>();
+		Assert.Equal("EVOLVED!", stats.title.text);
+		Assert.Equal("200", stats.labelHP.text);
+		Assert.Equal("+ 50", stats.labelHPInc.text);
+		Assert.Equal("+ 5", stats.labelMeleeDmgInc.text);
+		Assert.Equal("+ 10", stats.labelMaxLevelInc.text);
+		Assert.Equal(0, profile.GetCurrencyCount("evolutionCore"));
+		Assert.Equal(0, profile.GetCurrencyCount("blueSpark"));
+
+		Press("CharacterUpgradeStats", "OnRightButton");
+		Player.RunFor(1.5f);
+		Assert.Equal("10/20", detail.characterLevel.text);
+		Assert.Equal("250", detail.characterHp.text);
+		Assert.Equal(1, Current.EvoCount);
+	}
+
+	[Fact]
+	public void WithAMaterialShortTheEvolveButtonStaysOff()
+	{
+		Start((c, p) => { c.Level = 10; Wallet(p, "evolutionCore", 1); Wallet(p, "blueSpark", 5); });
+		Open<CharacterDetailSceneController>(SceneRegistry.Scene.CharacterDetail, new CharacterDetailSceneModel()).OnUpgradeButtonPressed();
+		CharacterUpgradePopupController popup = Shown<CharacterUpgradePopupController>();
+		Assert.Equal("5/10", popup.countLabels[3].text);
+		Assert.Equal(Color.red, popup.countLabels[3].color);
+		Assert.False(popup.evolveButton.IsEnabled());
+	}
+}
