@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using ServerStandIn;
+using ThriftProtocol;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The gear screen (list and filter, equip, upgrade, sell) through the host's scenes against the game-server
+/// stand-in.</summary>
+public class GearTests : EngineTestBase, IDisposable
+{
+	readonly string configuredServer = AppConfig.gameServer;
+	readonly Server server = new Server();
+
+	public GearTests()
+	{
+		SceneTable.Register();
+		server.Start();
+		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>());
+		AppConfig.gameServer = server.BaseUrl;
+	}
+
+	public new void Dispose()
+	{
+		foreach (PopupController popup in Object.FindObjectsOfType<PopupController>()) PopupManager.Hide(popup.sceneModel);
+		AppConfig.gameServer = configuredServer;
+		server.Dispose();
+		base.Dispose();
+	}
+
+	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
+
+	EquippedGear ServerGear { get { return server.Profile.EquipmentByCharacterId[Profile.CurrentCharacter.InstanceId]; } }
+
+	// Connects, gives the player these pieces of gear on the server and brings the profile to the game.
+	void Start(params object[] gear)
+	{
+		bool ready = false, synced = false;
+		Singleton<StartupManager>.Instance.Callback(() => ready = true);
+		Assert.True(Player.RunUntil(() => ready, 30f));
+		foreach (object piece in gear)
+			if (piece is Armor) server.Profile.Inventory.ArmorMap[((Armor)piece).InstanceId] = (Armor)piece;
+			else server.Profile.Inventory.MeleeWeaponMap[((MeleeWeapon)piece).InstanceId] = (MeleeWeapon)piece;
+		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => synced = true);
+		Assert.True(Player.RunUntil(() => synced, 10f));
+	}
+
+	// Opens the gear screen over the settings screen, which leaving it goes back to.
+	static GearDetailSceneController Open(GearDetailSceneModel model)
+	{
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.Settings, null, true);
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.GearDetail, model, true);
+		GearDetailSceneController screen = null;
+		Assert.True(Player.RunUntil(() => (screen = Object.FindObjectOfType<GearDetailSceneController>()) != null, 10f));
+		Player.RunFor(0.5f);
+		return screen;
+	}
+
+	static GearScrollButtonController Button(string id)
+	{
+		return Object.FindObjectsOfType<GearScrollButtonController>().Single(b => b.gearInstanceId == id);
+	}
+
+	[Fact]
+	public void AFilterThatMatchesNothingShowsItsMessageAndTheSortIsKept()
+	{
+		Start(new Armor("armor-a", 1, 1, 20, 10));
+		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
+		Assert.Equal("1", Button("armor-a").gearLevelLabel.text);
+		Assert.False(screen.emptyListText.activeSelf);
+
+		screen.SendMessage("OnFilterButtonPressed");
+		SortFilterModel panel = screen.sortPanel;
+		panel.filterCommon.value = false;
+		panel.sortRarity.value = false;
+		panel.sortPower.value = true;
+		screen.OnRefreshList();
+		Player.RunFor(0.1f);
+
+		Assert.Empty(Object.FindObjectsOfType<GearScrollButtonController>());
+		Assert.True(screen.emptyListText.activeSelf);
+		Assert.False(screen.noGearOwnedText.activeSelf);
+		Assert.Equal("sortPower", PlayerPrefs.GetString(Constants.PlayerPrefKeys.LastGearSortUsed));
+	}
+
+	[Fact]
+	public void WithNoGearOfTheKindOwnedTheScreenSaysSo()
+	{
+		Start(new Armor("armor-a", 1, 1, 20, 10));
+		GearDetailSceneController screen = Open(new RangedGearDetailSceneModel());
+		Assert.True(screen.noGearOwnedText.activeSelf);
+		Assert.False(screen.emptyListText.activeSelf);
+	}
+
+	[Fact]
+	public void AnEquippedPieceIsSentWhenTheScreenIsLeftAndTheLoadoutShowsIt()
+	{
+		Start(new MeleeWeapon("melee-a", 2, 1, 10) { DpMelee = 4 });
+		GearDetailSceneController screen = Open(new MeleeGearDetailSceneModel());
+		screen.OnItemPreviewButtonPressed(Button("melee-a"));
+		screen.OnEquipButtonPressed();
+		Player.RunFor(0.5f);
+		Assert.Equal(SharedConstants.DefaultGearId, ServerGear.EquippedMeleeWeapon);
+
+		SceneTransitionManagerHelper.PopScene();
+		Assert.True(Player.RunUntil(() => ServerGear.EquippedMeleeWeapon == "melee-a", 10f));
+		string character = Profile.CurrentCharacter.InstanceId;
+		Assert.True(Player.RunUntil(() => Profile.EquipmentByCharacterId[character].EquippedMeleeWeapon == "melee-a", 10f));
+		Assert.Equal(2, PlayerInventory.GetMeleeWeaponDefIdForCharacterId(character));
+	}
+
+	[Fact]
+	public void LeavingWithoutAChangeSendsNothing()
+	{
+		Start(new Armor("armor-a", 2, 1, 20, 10));
+		Open(new ArmorGearDetailSceneModel());
+		ServerGear.EquippedArmor = "armor-a";   // changed on the server only: a request from the game would undo it
+		SceneTransitionManagerHelper.PopScene();
+		Player.RunFor(1f);
+		Assert.Equal("armor-a", ServerGear.EquippedArmor);
+	}
+
+	[Fact]
+	public void AnUpgradeRaisesTheLevelAndSpendsTheGoldTheDataModelNames()
+	{
+		Start(new Armor("armor-a", 1, 2, 40, 10));
+		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
+		int cost = server.DataModel.GearLevelUp[3].Rarity1TotalCoinCost;
+		screen.OnItemPreviewButtonPressed(Button("armor-a"));
+		screen.OnUpgradeButtonPressedSmall();
+		Assert.Equal(cost.ToString(), screen.upgradeButton.GetComponentInChildren<UILabel>().text);
+
+		screen.OnUpgradeButtonPressedExpanded();
+		Assert.True(Player.RunUntil(() => screen.gearLevel.text == "3/5", 10f));
+		Assert.Equal(3, server.Profile.Inventory.ArmorMap["armor-a"].Level);
+		Assert.Equal(1000 - cost, server.Profile.GetCurrencyCount("credits"));
+		Assert.Equal(1000 - cost, Profile.GetCurrencyCount("credits"));
+	}
+
+	[Fact]
+	public void WithTooLittleGoldTheLowCreditPopupOpensAndNothingIsSent()
+	{
+		Start(new Armor("armor-a", 1, 2, 40, 10));
+		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
+		Profile.Wallet.Find(b => b.CurrencyName == "credits").Amount = 10;   // the game's view only: the server could pay
+		screen.OnItemPreviewButtonPressed(Button("armor-a"));
+		screen.OnUpgradeButtonPressedSmall();
+		Assert.Equal(Color.red, screen.upgradeButton.GetComponentInChildren<UILabel>().color);
+		screen.OnUpgradeButtonPressedExpanded();
+		Player.RunFor(1f);
+
+		Assert.Contains("title: Not enough Credits", Program.ScreenText());
+		Assert.Equal(2, server.Profile.Inventory.ArmorMap["armor-a"].Level);
+		Assert.Equal(1000, server.Profile.GetCurrencyCount("credits"));
+	}
+
+	[Fact]
+	public void SellingTwoPiecesCreditsTheirValueAndTheEquippedOneFallsBackToTheDefault()
+	{
+		// Sell values: minSellPrice at level 1 (10); rarity 3 at level 3 of 5: 2/5 * (150 - 30) + 30 = 78.
+		Start(new Armor("armor-a", 1, 1, 20, 10), new Armor("armor-b", 4, 3, 180, 30));
+		ServerGear.EquippedArmor = "armor-a";
+		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => { });
+		Assert.True(Player.RunUntil(() => Profile.CurrentCharacterEquipment.EquippedArmor == "armor-a", 10f));
+		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
+
+		screen.ToggleSellGearMode();   // picks the equipped piece at once
+		screen.OnItemPreviewButtonPressed(Button("armor-b"));
+		Assert.Equal("88", screen.sellModeCurrency.text);
+		screen.OnSellGear();
+		StandardPopupController popup = null;
+		Assert.True(Player.RunUntil(() => (popup = Object.FindObjectOfType<StandardPopupController>()) != null, 5f));
+		Player.RunFor(0.5f);
+		popup.OnRightButton();
+
+		Assert.True(Player.RunUntil(() => Profile.Inventory.ArmorMap.Count == 0 && !screen.sellModeParent.activeSelf, 10f));
+		Assert.Empty(server.Profile.Inventory.ArmorMap);
+		Assert.Equal(1088, server.Profile.GetCurrencyCount("credits"));
+		Assert.Equal(1088, Profile.GetCurrencyCount("credits"));
+		Assert.Equal(SharedConstants.DefaultGearId, ServerGear.EquippedArmor);
+		Assert.Equal(SharedConstants.DefaultGearId, Profile.CurrentCharacterEquipment.EquippedArmor);
+	}
+}
