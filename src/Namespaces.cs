@@ -5,3 +5,4 @@ namespace DataModelManagerUtils { }
 namespace SimpleSceneManager { }
 namespace ThriftAPI { }
 namespace ThriftServiceModel { }
+namespace STDTServiceModel.ThriftDataModelExtensions { }
