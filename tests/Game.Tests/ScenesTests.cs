@@ -33,15 +33,12 @@ public class ScenesTests : EngineTestBase
 	{
 		TransitionLog.Heard.Clear();
 		SceneTable.Register();
-		Player.RegisterSceneBuilder("MainMenu", () => BackButtonOf(SceneTable.Build("MainMenu", typeof(MenuProbe), typeof(TransitionLog), typeof(BackButton))));
-		Player.RegisterSceneBuilder("MissionSelect", () => BackButtonOf(SceneTable.Build("MissionSelect", typeof(MissionSelectProbe), typeof(TransitionLog),
-			typeof(BackButton), typeof(UIPanel), typeof(SceneTransitionUIPanelAlpha))));
+		Player.RegisterSceneBuilder("MainMenu", () => SceneTable.Build("MainMenu", typeof(MenuProbe), typeof(TransitionLog), typeof(BackButton)));
+		Player.RegisterSceneBuilder("MissionSelect", () => SceneTable.Build("MissionSelect", typeof(MissionSelectProbe), typeof(TransitionLog),
+			typeof(BackButton), typeof(UIPanel), typeof(SceneTransitionUIPanelAlpha)));
 		Application.LoadLevel("MainMenu");
 		Player.RunFor(1f);
 	}
-
-	// A scene's own back button has no alternate target (the filled placeholder would take the key instead).
-	static void BackButtonOf(GameObject root) { root.GetComponent<BackButton>().alternateTarget = null; }
 
 	static List<SceneRegistry.Scene> Stack() { return SceneTransitionManager.GetNavigationStack(); }
 
