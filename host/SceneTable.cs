@@ -444,7 +444,8 @@ public static class SceneTable
 
 	/// <summary>
 	/// Points the owner's fields named in FieldPrefabs at their prefabs, gives the children of those named in
-	/// FieldScripts their scripts and wires those named in FieldEvents.
+	/// FieldScripts their scripts, wires those named in FieldEvents, furnishes those named in FilledFields in turn
+	/// and lists the owner's PersistentPrefabs.
 	/// </summary>
 	static void Furnish(string owner, GameObject root)
 	{
@@ -500,8 +501,9 @@ public static class SceneTable
 					field.SetValue(component, null);
 					continue;
 				}
-				if (FieldParents.TryGetValue(key, out message))
-					child.transform.parent = ((Component)component.GetType().GetField(message).GetValue(component)).transform;
+				string parent;
+				if (FieldParents.TryGetValue(key, out parent))
+					child.transform.parent = ((Component)component.GetType().GetField(parent).GetValue(component)).transform;
 				if (InactiveFields.Contains(key)) child.SetActive(false);
 				if (FieldPrefabs.TryGetValue(key, out prefab) || FieldPrefabs.TryGetValue(field.DeclaringType.Name + "." + field.Name, out prefab))
 				{
