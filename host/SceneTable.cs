@@ -105,6 +105,8 @@ public static class SceneTable
 		{ "SparksPanel", new[] { "SparksPanel" } },
 		{ "ResultReward", new[] { "UILabel", "ItemDescriptionButtonController", "ItemIcon" } },
 		{ "Minion_01_Fodder_Car", new[] { "Enemy" } },
+		{ "Minion_07_Shooter_Helicopter", new[] { "Enemy" } },
+		{ "Boss", new[] { "Enemy" } },
 		{ "MoveEvents", new string[0] },
 		{ "PopupAudio", new[] { "UISceneAudioController" } },
 	};
@@ -153,7 +155,7 @@ public static class SceneTable
 		{ "MissionResults.panels", "ScorePanel,ExperiencePanel,RewardsPanel,MissionCompletionPanel,SparksPanel" },
 		{ "RewardsPanel.RewardPrefab", "ResultReward" },
 		{ "SparksPanel.SparkPrefab", "ResultReward" },
-		{ "Minigame.enemySpawner.enemyPrefabs", "Minion_01_Fodder_Car" },
+		{ "Minigame.enemySpawner.enemyPrefabs", "Minion_01_Fodder_Car,Minion_07_Shooter_Helicopter,Boss" },
 	};
 
 	/// <summary>
@@ -298,8 +300,8 @@ public static class SceneTable
 	/// </summary>
 	public static readonly Dictionary<string, string> FieldEntries = new Dictionary<string, string>
 	{
-		{ "Minigame.enemySpawner.moveEntrances", "Front_Car" },
-		{ "Minigame.enemySpawner.movePatterns", "Transform,Moving_Robot,Escape_Robot,ChargeEscape,GotHit" },
+		{ "Minigame.enemySpawner.moveEntrances", "Front_Car,Front_Flyer,Front_Robot" },
+		{ "Minigame.enemySpawner.movePatterns", "Transform,Moving_Robot,Moving_Flyer,Escape_Robot,Escape_Flyer,Melee,ChargeEscape,GotHit" },
 		{ "PopupAudio.AudioDatas", "Normal,Warning,Error" },
 	};
 
@@ -348,7 +350,7 @@ public static class SceneTable
 			"GachaExtraBox/GiftIcon2:UITexture,ItemIcon", "GachaExtraBox/GiftQuantity2:UILabel" } },
 		{ "GachaBonusItem", new[] { "Count:UILabel" } },
 		{ "MainMenu", new[] { "DebugPanelAccess:DebugPanelAccess" } },
-		{ "MoveEvents", new[] { "ChargeEscape:MoveEventTimer" } },
+		{ "MoveEvents", new[] { "ChargeEscape:MoveEventTimer", "Escape_Flyer:MoveEventTimer" } },
 		{ "DebugPanel", new[] { "DisableHudCheckbox:DisableHudCheckboxController", "ShowFPSCheckbox:ShowHideFPSCeckboxController" } },
 	};
 
