@@ -57,7 +57,6 @@ public class SocialTests : EngineTestBase, IDisposable
 		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
 		SceneTable.Register();
 		server.Start();
-		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
 		AppConfig.gameServer = server.BaseUrl;
 		bool ready = false;
 		Singleton<StartupManager>.Instance.Callback(() => ready = true);
