@@ -31,6 +31,8 @@ namespace UnityEngine
 				try
 				{
 					HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+					// Each request on a connection of its own: a pooled one that the server has since closed fails with a broken pipe.
+					request.Headers.ConnectionClose = true;
 					if (postData != null) request.Content = new ByteArrayContent(postData);
 					if (headers != null)
 						foreach (KeyValuePair<string, string> h in headers)
