@@ -30,7 +30,7 @@ namespace ServerStandIn
 			AddItem(dm, Stars, "stars", "Stars", TP.ItemType.Currency, 0);
 			AddItem(dm, Energon, "energon", "Energon", TP.ItemType.Currency, 1).MaxValue = 10;
 			dm.Items[Energon].RechargeRate = 300000;
-			AddItem(dm, EnergonFull, "energonFull", "Energon refill", TP.ItemType.Boost, 1);
+			AddItem(dm, EnergonFull, "energonFull", "Energon refill", TP.ItemType.Currency, 1);
 			AddItem(dm, Synergon, "synergon", "Synergon", TP.ItemType.Currency, 1);
 			AddItem(dm, BlueSpark, "blueSpark", "Blue spark", TP.ItemType.Currency, 2);
 			AddItem(dm, GreenSpark, "greenSpark", "Green spark", TP.ItemType.Currency, 2);
