@@ -7,27 +7,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>The character screens (CharacterPrep, CharacterDetail, the evolve popups) built from the host's scene
 /// table, against the game-server stand-in.</summary>
-public class CharactersTests : EngineTestBase, IDisposable
+public class CharactersTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
-
-	public CharactersTests()
-	{
-		SceneTable.Register();
-		server.Start();
-		AppConfig.gameServer = server.BaseUrl;
-	}
-
-	public new void Dispose()
-	{
-		Player.RunFor(0.5f);
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
-	}
-
 	// The signed-in player's profile on the server as the test sets it up; then the game starts and connects.
 	UserProfile Start(Action<Character, UserProfile> setUp)
 	{

@@ -7,31 +7,22 @@ using Xunit;
 
 /// <summary>The debug panel: opened by a shake in the main menu, its cheats on the game-server stand-in, the simulated
 /// update error and the account reset, through the host's scenes.</summary>
-public class DebugPanelTests : EngineTestBase, IDisposable
+public class DebugPanelTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
 	readonly bool configuredPanel = AppConfig.allowDebugPanel;
-	readonly Server server = new Server();
 
 	public DebugPanelTests()
 	{
 		FB.Logout();
 		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		SceneTable.Register();
-		server.Start();
-		AppConfig.gameServer = server.BaseUrl;
 		bool ready = false;
 		Singleton<StartupManager>.Instance.Callback(() => ready = true);
 		Assert.True(Player.RunUntil(() => ready, 30f));
 	}
 
-	public new void Dispose()
+	public override void Dispose()
 	{
-		Player.RunFor(0.5f);
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
-		AppConfig.gameServer = configuredServer;
 		AppConfig.allowDebugPanel = configuredPanel;
-		server.Dispose();
 		base.Dispose();
 	}
 

@@ -16,7 +16,7 @@ public abstract class EngineTestBase : IDisposable
 		Player.PersistentDataPath = folder;
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Player.Reset();
 		if (Directory.Exists(folder)) Directory.Delete(folder, true);

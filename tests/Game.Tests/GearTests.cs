@@ -8,25 +8,12 @@ using Object = UnityEngine.Object;
 
 /// <summary>The gear screen (list and filter, equip, upgrade, sell) through the host's scenes against the game-server
 /// stand-in.</summary>
-public class GearTests : EngineTestBase, IDisposable
+public class GearTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public GearTests()
 	{
-		SceneTable.Register();
-		server.Start();
 		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>());
-		AppConfig.gameServer = server.BaseUrl;
-	}
-
-	public new void Dispose()
-	{
-		foreach (PopupController popup in Object.FindObjectsOfType<PopupController>()) PopupManager.Hide(popup.sceneModel);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }

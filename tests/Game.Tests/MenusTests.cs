@@ -9,31 +9,18 @@ using Object = UnityEngine.Object;
 
 /// <summary>The overlay menu, back and quit, item information and help, web pages and the inventory, through the
 /// host's scenes and the game-server stand-in.</summary>
-public class MenusTests : EngineTestBase, IDisposable
+public class MenusTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public MenusTests()
 	{
 		FB.Logout();
 		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		SceneTable.Register();
 		// The placeholder art of an icon: its holder and a blank texture named after it.
 		Player.RegisterAssetBuilder(asset => asset.AddComponent<ThumbnailHolder>().thumbnail = new Texture2D(64, 64) { name = asset.name });
-		server.Start();
-		AppConfig.gameServer = server.BaseUrl;
 		bool ready = false;
 		Singleton<StartupManager>.Instance.Callback(() => ready = true);
 		Assert.True(Player.RunUntil(() => ready, 30f));
-	}
-
-	public new void Dispose()
-	{
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static DataModel Model { get { return Singleton<DataModelManager>.Instance.DataModel; } }

@@ -12,28 +12,16 @@ public class MissionResultsProbe : MissionCompleteSceneController
 
 /// <summary>A mission played in the Minigame scene that the host's scene table builds, through MissionManager, against
 /// the game-server stand-in.</summary>
-public class MissionTests : EngineTestBase, IDisposable
+public class MissionTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public MissionTests()
 	{
-		SceneTable.Register();
-		server.Start();
 		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
-		AppConfig.gameServer = server.BaseUrl;
 		Player.RegisterSceneBuilder("MissionResults", () => SceneTable.Build("MissionResults", typeof(MissionResultsProbe)));
 		bool ready = false;
 		Singleton<StartupManager>.Instance.Callback(() => ready = true);
 		Assert.True(Player.RunUntil(() => ready, 30f));
-	}
-
-	public new void Dispose()
-	{
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static MissionManager Missions { get { return Singleton<MissionManager>.Instance; } }

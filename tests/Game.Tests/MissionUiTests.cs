@@ -8,30 +8,15 @@ using Object = UnityEngine.Object;
 using Scene = SceneRegistry.Scene;
 
 /// <summary>The mission map, the loadout's Go, pause and the results, against the game-server stand-in.</summary>
-public class MissionUiTests : EngineTestBase, IDisposable
+public class MissionUiTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public MissionUiTests()
 	{
-		SceneTable.Register();
-		server.Start();
 		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		AppConfig.gameServer = server.BaseUrl;
 		bool ready = false;
 		Singleton<StartupManager>.Instance.Callback(() => ready = true);
 		Assert.True(Player.RunUntil(() => ready, 30f));
-	}
-
-	public new void Dispose()
-	{
-		// Popups outlive engine resets.
-		Player.RunFor(0.5f);
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static UserProfile Profile { get { return UserProfileManager.Instance.UserProfile; } }

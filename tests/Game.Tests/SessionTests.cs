@@ -8,27 +8,12 @@ using Xunit;
 
 /// <summary>SessionManager's connect and requests through the game's request layer (GameServer, GameRequestQueue)
 /// against the game-server stand-in on a free local port.</summary>
-public class SessionTests : EngineTestBase, IDisposable
+public class SessionTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public SessionTests()
 	{
-		SceneTable.Register();
-		server.Start();
 		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
-		AppConfig.gameServer = server.BaseUrl;
-	}
-
-	public new void Dispose()
-	{
-		// Popups stay on PopupManager's stack across engine resets; once none is loading, each Hide removes the top one.
-		Player.RunFor(0.5f);
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static SessionManager Session { get { return Singleton<SessionManager>.Instance; } }

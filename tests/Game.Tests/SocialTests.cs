@@ -46,31 +46,23 @@ sealed class LogServer : IDisposable
 
 /// <summary>The inbox, Facebook, friend invites, settings, reminders and analytics, through the host's scenes and
 /// the game-server stand-in.</summary>
-public class SocialTests : EngineTestBase, IDisposable
+public class SocialTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer, configuredLogServer = AppConfig.logServer;
-	readonly Server server = new Server();
+	readonly string configuredLogServer = AppConfig.logServer;
 
 	public SocialTests()
 	{
 		FB.Logout();
 		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		SceneTable.Register();
-		server.Start();
-		AppConfig.gameServer = server.BaseUrl;
 		bool ready = false;
 		Singleton<StartupManager>.Instance.Callback(() => ready = true);
 		Assert.True(Player.RunUntil(() => ready, 30f));
 	}
 
-	public new void Dispose()
+	public override void Dispose()
 	{
-		Player.RunFor(0.5f);
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
 		FB.Logout();
-		AppConfig.gameServer = configuredServer;
 		AppConfig.logServer = configuredLogServer;
-		server.Dispose();
 		base.Dispose();
 	}
 

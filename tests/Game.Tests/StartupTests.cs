@@ -12,27 +12,12 @@ public class MinigameProbe : SceneController<MinigameSceneModel>
 
 /// <summary>The program's start from the host's first scene (StartupManager, the Login scene on a fresh machine, the
 /// opening scenes, the main menu and its HUD) against the game-server stand-in on a free local port.</summary>
-public class StartupTests : EngineTestBase, IDisposable
+public class StartupTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public StartupTests()
 	{
-		SceneTable.Register();
 		Player.RegisterSceneBuilder("Minigame", () => SceneTable.Build("Minigame", typeof(MinigameProbe)));
-		server.Start();
-		AppConfig.gameServer = server.BaseUrl;
-	}
-
-	public new void Dispose()
-	{
-		// Popups stay on PopupManager's stack across engine resets; once none is loading, each Hide removes the top one.
-		Player.RunFor(0.5f);
-		while (PopupManager.PopupCount > 0) PopupManager.Hide(PopupManager.CurrentPopupDM);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static string Label(string name)

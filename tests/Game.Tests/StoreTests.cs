@@ -8,25 +8,12 @@ using Object = UnityEngine.Object;
 
 /// <summary>The Space Bridge store, spins and their reveal, the platform bank and energon refills, through the host's
 /// scenes against the game-server stand-in.</summary>
-public class StoreTests : EngineTestBase, IDisposable
+public class StoreTests : ServerTestBase
 {
-	readonly string configuredServer = AppConfig.gameServer;
-	readonly Server server = new Server();
 
 	public StoreTests()
 	{
-		SceneTable.Register();
-		server.Start();
 		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
-		AppConfig.gameServer = server.BaseUrl;
-	}
-
-	public new void Dispose()
-	{
-		foreach (PopupController popup in Object.FindObjectsOfType<PopupController>()) PopupManager.Hide(popup.sceneModel);
-		AppConfig.gameServer = configuredServer;
-		server.Dispose();
-		base.Dispose();
 	}
 
 	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
