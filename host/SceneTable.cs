@@ -18,7 +18,8 @@ public static class SceneTable
 	{
 		{ "StoreGacha", new[] { "StoreGachaSceneController", "PersistentSceneObjects" } },
 		{ "StoreGachaOffer", new[] { "StoreGachaOfferSceneController", "PersistentSceneObjects", "UISceneAudioController" } },
-		{ "GachaReveal", new[] { "GachaRevealSceneController" } },
+		{ "GachaReveal", new[] { "GachaRevealSceneController", "InitiatePhase", "PlayPhase", "RevealPhase", "ReviewPhase",
+			"GachaRevealAudioController", "RarityColorHolder" } },
 		{ "GachaBonusPopup", new[] { "GachaBonusPopupController" } },
 		{ "EnergonRechargePopup", new[] { "EnergonRechargePopupController" } },
 		{ "OpeningSplash", new[] { "InitializationManager", "OpeningSplashSceneController" } },
@@ -48,6 +49,52 @@ public static class SceneTable
 		{ "WebViewPopupScene", new[] { "WebviewPopupSceneController" } },
 		{ "Inventory", new[] { "InventorySceneController", "PersistentSceneObjects" } },
 		{ "GearDetail", new[] { "GearDetailSceneController", "PersistentSceneObjects", "SceneTurntableController" } },
+	};
+
+	/// <summary>
+	/// Scripts of a scene's root that the scene file keeps switched off until the code turns them on, by scene.
+	/// </summary>
+	public static readonly Dictionary<string, string[]> DisabledScripts = new Dictionary<string, string[]>
+	{
+		{ "GachaReveal", new[] { "InitiatePhase", "PlayPhase", "RevealPhase", "ReviewPhase" } },
+	};
+
+	/// <summary>
+	/// Fields of a root's script that point at another script of the root, or where a field of that script points, by
+	/// "Owner.Script.field": "Script" or "Script.field".
+	/// </summary>
+	public static readonly Dictionary<string, string> ScriptLinks = new Dictionary<string, string>
+	{
+		{ "GachaReveal.GachaRevealSceneController.startPhase", "InitiatePhase" },
+		{ "GachaReveal.InitiatePhase.nextPhase", "PlayPhase" },
+		{ "GachaReveal.PlayPhase.nextPhase", "RevealPhase" },
+		{ "GachaReveal.RevealPhase.nextPhase", "ReviewPhase" },
+		{ "GachaReveal.PlayPhase.swipe", "InitiatePhase.swipeDetect" },
+		{ "GachaReveal.PlayPhase.gearModels", "GachaRevealSceneController.gearModels" },
+		{ "GachaReveal.RevealPhase.gearModels", "GachaRevealSceneController.gearModels" },
+		{ "GachaReveal.ReviewPhase.gearModels", "GachaRevealSceneController.gearModels" },
+		{ "GachaReveal.RevealPhase.pedestalSpinner", "PlayPhase.pedestalSpinner" },
+		{ "GachaReveal.ReviewPhase.pedestalSpinner", "PlayPhase.pedestalSpinner" },
+		{ "GachaReveal.PlayPhase.rarityColor", "RarityColorHolder" },
+		{ "GachaReveal.RevealPhase.rarityColor", "RarityColorHolder" },
+		{ "GachaReveal.ReviewPhase.rarityColor", "RarityColorHolder" },
+		{ "GachaReveal.PlayPhase.audioController", "GachaRevealAudioController" },
+		{ "GachaReveal.RevealPhase.audioController", "GachaRevealAudioController" },
+	};
+
+	/// <summary>
+	/// Numbers, colours (by name) and arrays of them that the scene file sets, by "Owner.field": the values, comma
+	/// separated.
+	/// </summary>
+	public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>
+	{
+		{ "GachaReveal.maxDrag", "10" },
+		{ "GachaReveal.timeToNextPhase", "3" },
+		{ "GachaReveal.displayWaitTime", "1" },
+		{ "GachaReveal.gearTranslateTime", "0.5" },
+		{ "GachaReveal.rarityValues", "1,2,3,4,5" },
+		{ "GachaReveal.rarityColors", "white,green,blue,red,yellow" },
+		{ "GachaReveal.revealEffect.rarityValues", "1,2,3,4,5" },
 	};
 
 	/// <summary>
@@ -205,6 +252,10 @@ public static class SceneTable
 		{ "Minigame.hudController.objectiveManager.objectiveProgress", new[] { "TweenScale" } },
 		{ "Character.CarNode", new[] { "PlayerAnimEvents" } },
 		{ "Character.RobotNode", new[] { "PlayerAnimEvents", "CharacterWeaponPlacementManager" } },
+		{ "GachaReveal.currentParticleSystem", new[] { "ParticleSystem" } },
+		{ "GachaReveal.sparkCubeParent", new[] { "Animation" } },
+		{ "GachaReveal.pedestalSpinner", new[] { "Animation", "MeshRenderer" } },
+		{ "GachaReveal.revealEffect.rarityFrames", new[] { "ParticleSystem" } },
 	};
 
 	/// <summary>
@@ -219,7 +270,7 @@ public static class SceneTable
 		"MissionSelect.missionLocationSelector", "MissionSelect.starCountViewController",
 		"GearDetail.sortPanel", "GearDetail.scrollCamera",
 		"Minigame.playerController", "Minigame.hudController", "Minigame.hudController.objectiveManager", "Minigame.minigameManager",
-		"Minigame.enemySpawner",
+		"Minigame.enemySpawner", "GachaReveal.revealEffect",
 	};
 
 	/// <summary>
@@ -292,6 +343,9 @@ public static class SceneTable
 		{ "MissionButton.star", 3 },
 		{ "GearDetail.gearStats", 6 },
 		{ "GearDetail.gearStatVals", 6 },
+		{ "GachaReveal.gearStat", 3 },
+		{ "GachaReveal.gearStatVals", 3 },
+		{ "GachaReveal.revealEffect.rarityFrames", 5 },
 	};
 
 	/// <summary>
@@ -417,6 +471,9 @@ public static class SceneTable
 		foreach (Type script in scripts) root.AddComponent(script);
 		foreach (Component component in root.GetComponents<Component>()) Player.Fill(component);
 		Furnish(sceneName, root);
+		string[] disabled;
+		if (DisabledScripts.TryGetValue(sceneName, out disabled))
+			foreach (string script in disabled) ((Behaviour)root.GetComponent(script)).enabled = false;
 		return root;
 	}
 
@@ -479,6 +536,12 @@ public static class SceneTable
 				string message;
 				object value = field.GetValue(component);
 				int count;
+				string text;
+				if (FieldValues.TryGetValue(key, out text))
+				{
+					field.SetValue(component, Value(text, field.FieldType));
+					continue;
+				}
 				if (value is IList && FieldArrays.TryGetValue(key, out count))
 				{
 					Array elements = Elements(key, value is Array ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0], count, root);
@@ -497,6 +560,13 @@ public static class SceneTable
 				}
 				GameObject child = value is Component ? ((Component)value).gameObject : value as GameObject;
 				if (child == null) continue;
+				string link;
+				if (ScriptLinks.TryGetValue(owner + "." + component.GetType().Name + "." + field.Name, out link))
+				{
+					UnityEngine.Object.DestroyImmediate(child);
+					field.SetValue(component, LinkTarget(root, link, field.FieldType));
+					continue;
+				}
 				if (Unassigned.Contains(field.DeclaringType.Name + "." + field.Name))
 				{
 					UnityEngine.Object.Destroy(child);
@@ -544,6 +614,31 @@ public static class SceneTable
 				field.SetValue(part, field.FieldType == typeof(GameObject) ? target : ((Component)target).GetComponent(field.FieldType));
 			}
 		return part;
+	}
+
+	/// <summary>
+	/// The object that a ScriptLinks entry names: a script of the root, or where a field of that script points.
+	/// </summary>
+	static object LinkTarget(GameObject root, string link, Type type)
+	{
+		string[] parts = link.Split('.');
+		Component script = root.GetComponent(parts[0]);
+		object target = parts.Length == 1 ? script : script.GetType().GetField(parts[1]).GetValue(script);
+		return type.IsInstanceOfType(target) ? target : ((Component)target).GetComponent(type);
+	}
+
+	/// <summary>
+	/// The value of a FieldValues entry as the field's type: a number, a colour named as Color names it, or an array.
+	/// </summary>
+	static object Value(string text, Type type)
+	{
+		if (!type.IsArray)
+			return type == typeof(Color) ? typeof(Color).GetProperty(text).GetValue(null)
+				: Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+		string[] items = text.Split(',');
+		Array values = Array.CreateInstance(type.GetElementType(), items.Length);
+		for (int i = 0; i < items.Length; i++) values.SetValue(Value(items[i], type.GetElementType()), i);
+		return values;
 	}
 
 	/// <summary>

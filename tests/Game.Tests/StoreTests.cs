@@ -63,6 +63,15 @@ public class StoreTests : ServerTestBase
 		return gear;
 	}
 
+	// Lets go of the swipe hint, then lets the spin, the reveal and the review's camera move run to the review's labels.
+	static ReviewPhase Reviewed()
+	{
+		Object.FindObjectOfType<InitiatePhase>().swipeDetect.SendMessage("OnPress", false);
+		ReviewPhase review = Object.FindObjectOfType<ReviewPhase>();
+		Assert.True(Player.RunUntil(() => review.recievedCount.text != "", 15f));
+		return review;
+	}
+
 	[Fact]
 	public void TheStoreListsTheGachasWithinTheirWindowAndOpensOnesOffers()
 	{
@@ -97,9 +106,11 @@ public class StoreTests : ServerTestBase
 		string name = made.MeleeWeaponMap.Values.Select(g => server.DataModel.WeaponsMelee[g.DefinitionId].Name)
 			.Concat(made.RangedWeaponMap.Values.Select(g => server.DataModel.WeaponsRanged[g.DefinitionId].Name))
 			.Concat(made.ArmorMap.Values.Select(g => server.DataModel.Armor[g.DefinitionId].Name)).Single();
-		GachaRevealObject gear = Assert.Single(reveal.unlockedList);
-		Assert.Equal(name, gear.gearName);
-		Assert.StartsWith("1/", gear.gearLevel);
+		Assert.Single(reveal.unlockedList);
+		ReviewPhase review = Reviewed();
+		Assert.Equal(name, review.gearName.text);
+		Assert.StartsWith("1/", review.gearLevel.text);
+		Assert.Equal("1/1", review.recievedCount.text);
 		Assert.Equal(reveal.bonusItems.Sum(b => b.Amount), Profile.GetCurrencyCount("blueSpark"));
 	}
 
@@ -154,6 +165,10 @@ public class StoreTests : ServerTestBase
 		MobageBankDebit.PayNextPurchase();
 		Buy(2);
 		Assert.Equal(3, Revealed().unlockedList.Length);
+		ReviewPhase review = Reviewed();
+		Assert.Equal("1/3", review.recievedCount.text);
+		review.OnRightButtonPressed();
+		Assert.Equal("2/3", review.recievedCount.text);
 	}
 
 	[Fact]
