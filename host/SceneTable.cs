@@ -1,9 +1,10 @@
 // The scenes of the game, without scene files: for each scene name, the scripts its root object holds (its
 // controller first after any manager it needs awake before it, then what the controller's own code fetches with
-// GetComponent on itself). A built root is named after its scene, and its serialized fields are filled as Unity's
-// deserializer leaves them (blank child objects for component fields), except where the table says what a field
-// points at (a list row's prefab, a child's further scripts, a toggle's wiring) or names children the code finds by
-// name. Art and prefabs are not rebuilt.
+// GetComponent on itself, or scripts that others on the root point at). A built root is named after its scene, and
+// its serialized fields are filled as Unity's deserializer leaves them (blank child objects for component fields),
+// except where the table says what a field points at or holds (a list row's prefab, a child's further scripts, a
+// toggle's wiring, another script of the root, a number) or names children the code finds by name. Art and prefabs
+// are not rebuilt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -564,7 +565,7 @@ public static class SceneTable
 				if (ScriptLinks.TryGetValue(owner + "." + component.GetType().Name + "." + field.Name, out link))
 				{
 					UnityEngine.Object.DestroyImmediate(child);
-					field.SetValue(component, LinkTarget(root, link, field.FieldType));
+					field.SetValue(component, LinkTarget(root, link));
 					continue;
 				}
 				if (Unassigned.Contains(field.DeclaringType.Name + "." + field.Name))
@@ -619,12 +620,11 @@ public static class SceneTable
 	/// <summary>
 	/// The object that a ScriptLinks entry names: a script of the root, or where a field of that script points.
 	/// </summary>
-	static object LinkTarget(GameObject root, string link, Type type)
+	static object LinkTarget(GameObject root, string link)
 	{
 		string[] parts = link.Split('.');
 		Component script = root.GetComponent(parts[0]);
-		object target = parts.Length == 1 ? script : script.GetType().GetField(parts[1]).GetValue(script);
-		return type.IsInstanceOfType(target) ? target : ((Component)target).GetComponent(type);
+		return parts.Length == 1 ? script : script.GetType().GetField(parts[1]).GetValue(script);
 	}
 
 	/// <summary>
