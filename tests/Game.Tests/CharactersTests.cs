@@ -12,12 +12,10 @@ public class CharactersTests : ServerTestBase
 	// The signed-in player's profile on the server as the test sets it up; then the game starts and connects.
 	UserProfile Start(Action<Character, UserProfile> setUp)
 	{
-		MobageStandIn.Account.SignIn("guest", null, null);
+		SignInAsGuest();
 		UserProfile profile = server.Profile = server.NewPlayerProfile(long.Parse(MobageStandIn.Account.Uid));
 		foreach (Character starter in profile.Inventory.CharacterMap.Values) setUp(starter, profile);
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		Connect();
 		return profile;
 	}
 

@@ -14,10 +14,8 @@ public class DebugPanelTests : ServerTestBase
 	public DebugPanelTests()
 	{
 		FB.Logout();
-		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		SignInAsGuest();
+		Connect();
 	}
 
 	public override void Dispose()

@@ -13,7 +13,7 @@ public class GearTests : ServerTestBase
 
 	public GearTests()
 	{
-		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>());
+		SignInAsGuest();
 	}
 
 	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
@@ -23,14 +23,11 @@ public class GearTests : ServerTestBase
 	// Connects, gives the player these pieces of gear on the server and brings the profile to the game.
 	void Start(params object[] gear)
 	{
-		bool ready = false, synced = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		Connect();
 		foreach (object piece in gear)
 			if (piece is Armor) server.Profile.Inventory.ArmorMap[((Armor)piece).InstanceId] = (Armor)piece;
 			else server.Profile.Inventory.MeleeWeaponMap[((MeleeWeapon)piece).InstanceId] = (MeleeWeapon)piece;
-		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => synced = true);
-		Assert.True(Player.RunUntil(() => synced, 10f));
+		Sync();
 	}
 
 	// Opens the gear screen over the settings screen, which leaving it goes back to.

@@ -15,12 +15,10 @@ public class MenusTests : ServerTestBase
 	public MenusTests()
 	{
 		FB.Logout();
-		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
+		SignInAsGuest();
 		// The placeholder art of an icon: its holder and a blank texture named after it.
 		Player.RegisterAssetBuilder(asset => asset.AddComponent<ThumbnailHolder>().thumbnail = new Texture2D(64, 64) { name = asset.name });
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		Connect();
 	}
 
 	static DataModel Model { get { return Singleton<DataModelManager>.Instance.DataModel; } }
@@ -40,9 +38,7 @@ public class MenusTests : ServerTestBase
 	public void TheOverlayMenuOpensItsScreensAndTheBackKeyReturnsToTheRootAndThenAsksToQuit()
 	{
 		server.GiveGift("Welcome", "", ThriftProtocol.ItemType.Currency, DataModelContent.Credits, 10);
-		bool synced = false;
-		Singleton<SessionManager>.Instance.RefreshUserProfile(new ThriftProtocol.GetRequest(), (error, response) => synced = true);
-		Assert.True(Player.RunUntil(() => synced, 5f));
+		Sync(5f);
 		OverlayMenuController overlay = OpenInventory().overlayMenu;
 		Assert.False(overlay.gameObject.activeSelf);
 

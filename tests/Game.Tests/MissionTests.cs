@@ -17,11 +17,9 @@ public class MissionTests : ServerTestBase
 
 	public MissionTests()
 	{
-		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
+		SignInAsGuest();
 		Player.RegisterSceneBuilder("MissionResults", () => SceneTable.Build("MissionResults", typeof(MissionResultsProbe)));
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		Connect();
 	}
 
 	static MissionManager Missions { get { return Singleton<MissionManager>.Instance; } }

@@ -13,10 +13,8 @@ public class MissionUiTests : ServerTestBase
 
 	public MissionUiTests()
 	{
-		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		SignInAsGuest();
+		Connect();
 	}
 
 	static UserProfile Profile { get { return UserProfileManager.Instance.UserProfile; } }

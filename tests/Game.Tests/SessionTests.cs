@@ -13,7 +13,7 @@ public class SessionTests : ServerTestBase
 
 	public SessionTests()
 	{
-		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
+		SignInAsGuest();
 	}
 
 	static SessionManager Session { get { return Singleton<SessionManager>.Instance; } }
@@ -33,7 +33,7 @@ public class SessionTests : ServerTestBase
 		return () => connected;
 	}
 
-	static void Connect()
+	static void ConnectSession()
 	{
 		Assert.True(Player.RunUntil(StartConnect(), 10f));
 	}
@@ -48,7 +48,7 @@ public class SessionTests : ServerTestBase
 	[Fact]
 	public void ConnectLoadsTheDataModelAndTheProfileAndLeavesTheQueueFree()
 	{
-		Connect();
+		ConnectSession();
 
 		ThriftDataModel.DataModel dataModel = Singleton<DataModelManager>.Instance.DataModel;
 		Assert.NotNull(dataModel);
@@ -70,7 +70,7 @@ public class SessionTests : ServerTestBase
 	[Fact]
 	public void AnAnswerCarryingTheProfileUpdatesItAndRaisesUpdatedBeforeItsCallback()
 	{
-		Connect();
+		ConnectSession();
 		server.Profile.Wallet.Find(b => b.CurrencyName == "credits").Amount = 4321;
 
 		List<string> order = new List<string>();
@@ -107,7 +107,7 @@ public class SessionTests : ServerTestBase
 	[Fact]
 	public void AFatalErrorShowsThePopupItsCodeCallsFor()
 	{
-		Connect();
+		ConnectSession();
 
 		// No answer: the request waits for Retry and is sent again, and only its final answer reaches the callback.
 		using (Server down = new Server()) AppConfig.gameServer = down.BaseUrl;

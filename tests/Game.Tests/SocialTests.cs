@@ -53,10 +53,8 @@ public class SocialTests : ServerTestBase
 	public SocialTests()
 	{
 		FB.Logout();
-		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
+		SignInAsGuest();
+		Connect();
 	}
 
 	public override void Dispose()
@@ -103,9 +101,7 @@ public class SocialTests : ServerTestBase
 
 		server.GiveGift("Welcome back", "A gift for you", ItemType.Currency, DataModelContent.Synergon, 5);
 		server.GiveGift("Old gift", "Too late", ItemType.Currency, DataModelContent.Credits, 100).ExpireAt = Server.NowMs() - 1000;
-		bool synced = false;
-		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => synced = true);
-		Assert.True(Player.RunUntil(() => synced, 5f));
+		Sync(5f);
 		Open(SceneRegistry.Scene.Inbox);
 		Assert.Null(GameObject.Find("EmptyInboxItem"));
 		InboxItemController[] rows = Object.FindObjectsOfType<InboxItemController>();

@@ -92,7 +92,7 @@ public class StartupTests : ServerTestBase
 	[Fact]
 	public void ThePlayerWhoHasPlayedTheTutorialSeesTheNewsOncePerVersion()
 	{
-		MobageStandIn.Account.SignIn("guest", new List<string>(), new List<string>());
+		SignInAsGuest();
 		server.Profile = server.NewPlayerProfile(long.Parse(MobageStandIn.Account.Uid));
 		server.Profile.MissionProgress.Add(9999, new MissionState(9999, 3));
 

@@ -13,25 +13,10 @@ public class StoreTests : ServerTestBase
 
 	public StoreTests()
 	{
-		MobageStandIn.Account.SignIn("guest", new System.Collections.Generic.List<string>(), new System.Collections.Generic.List<string>()); // this machine has signed in to the platform
+		SignInAsGuest();
 	}
 
 	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
-
-	static void Connect()
-	{
-		bool ready = false;
-		Singleton<StartupManager>.Instance.Callback(() => ready = true);
-		Assert.True(Player.RunUntil(() => ready, 30f));
-	}
-
-	// Brings the server's profile, changed by the test, to the game.
-	static void Sync()
-	{
-		bool synced = false;
-		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => synced = true);
-		Assert.True(Player.RunUntil(() => synced, 10f));
-	}
 
 	static int[] OpenOffers()
 	{
