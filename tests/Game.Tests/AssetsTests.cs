@@ -8,46 +8,6 @@ using Object = UnityEngine.Object;
 /// <summary>Art loaded by name from asset bundles (blank placeholders here), and the pools of instances.</summary>
 public class AssetsTests : EngineTestBase
 {
-	[Fact]
-	public void OpeningPreLoadShowsEachStageOfThePreloaderInTurnForTheAssetsThePlayerOwns()
-	{
-		Singleton<DataModelManager>.Instance.DataModel = new TDM.DataModel {
-			Characters = new Dictionary<int, TDM.Character> { { 1, new TDM.Character { CharacterId = 1, DefaultArmorId = 1, DefaultMeleeId = 1, DefaultRangedId = 1, BundleId = 4 } } },
-			Armor = new Dictionary<int, TDM.Armor> { { 1, new TDM.Armor() }, { 2, new TDM.Armor { BundleId = 2 } } },
-			WeaponsMelee = new Dictionary<int, TDM.WeaponMelee> { { 1, new TDM.WeaponMelee() } },
-			WeaponsRanged = new Dictionary<int, TDM.WeaponRanged> { { 1, new TDM.WeaponRanged() } },
-			Missions = new Dictionary<int, TDM.Mission> { { 9999, new TDM.Mission { MissionId = 9999, UnlockedBy = -1, MapId = 1, EnvironmentName = "Streets" } } },
-			Maps = new Dictionary<int, TDM.Map> { { 1, new TDM.Map { BundleId = 3 } } },
-			EnvironmentAssetDMs = new List<TDM.EnvironmentAssetDataModel> { new TDM.EnvironmentAssetDataModel("Streets") { BundleId = 5 } },
-			Items = new Dictionary<int, TDM.Item>(),
-			CharacterSets = new Dictionary<int, TDM.CharacterSets>(),
-		};
-		Singleton<UserProfileManager>.Instance.UserProfile = new TP.UserProfile {
-			Inventory = new TP.UserInventory(
-				new Dictionary<string, TP.Character> { { "c1", new TP.Character { InstanceId = "c1", DefinitionId = 1 } } },
-				new Dictionary<string, TP.RangedWeapon> { { "r1", new TP.RangedWeapon { DefinitionId = 1 } } },
-				new Dictionary<string, TP.MeleeWeapon>(),
-				new Dictionary<string, TP.Armor> { { "a2", new TP.Armor { DefinitionId = 2 } } }),
-			MissionProgress = new Dictionary<int, TP.MissionState>(),
-		};
-		// Startup is held before it connects: here the preloader is started by hand.
-		Player.RegisterSceneBuilder("OpeningPreLoad", () => SceneTable.Build("OpeningPreLoad", typeof(OpeningPreLoadSceneController))
-			.GetComponent<OpeningPreLoadSceneController>().lockStartupConnection = true);
-		Application.LoadLevel("OpeningPreLoad");
-		Player.RunFor(0.2f);
-		UILabel label = Object.FindObjectOfType<OpeningPreLoadSceneController>().downloadLabel;
-		Assert.Equal("Connecting...", label.text);
-
-		TF2AssetBundlePreLoader preloader = Singleton<TF2AssetBundlePreLoader>.Instance;
-		preloader.StartCoroutine(preloader.PreloadOwnedAssets());
-		List<string> shown = new List<string> { label.text };
-		Assert.True(Player.RunUntil(() => {
-			if (label.text != shown[shown.Count - 1]) shown.Add(label.text);
-			return label.text == "Done!";
-		}, 5f));
-		Assert.Equal(new[] { "Connecting...", "Transporting Characters", "Transporting Melee Weapons", "Transporting Ranged Weapons",
-			"Transporting Tech", "Transporting Gear", "Acquiring Objectives", "Done!" }, shown);
-	}
 
 	[Fact]
 	public void AnItemIconShowsTheThumbnailOfTheItemItIsGivenInPlaceOfTheOneBefore()

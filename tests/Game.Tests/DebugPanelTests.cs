@@ -24,7 +24,6 @@ public class DebugPanelTests : ServerTestBase
 		base.Dispose();
 	}
 
-	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
 
 	static DebugPanelSceneController OpenPanel()
 	{

@@ -16,7 +16,6 @@ public class GearTests : ServerTestBase
 		SignInAsGuest();
 	}
 
-	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
 
 	EquippedGear ServerGear { get { return server.Profile.EquipmentByCharacterId[Profile.CurrentCharacter.InstanceId]; } }
 

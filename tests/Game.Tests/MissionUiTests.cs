@@ -17,7 +17,6 @@ public class MissionUiTests : ServerTestBase
 		Connect();
 	}
 
-	static UserProfile Profile { get { return UserProfileManager.Instance.UserProfile; } }
 
 	static void Until(Func<bool> condition) { Assert.True(Player.RunUntil(condition, 10f)); }
 

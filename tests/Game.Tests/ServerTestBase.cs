@@ -19,6 +19,8 @@ public abstract class ServerTestBase : EngineTestBase
 		AppConfig.gameServer = server.BaseUrl;
 	}
 
+	protected static ThriftProtocol.UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
+
 	/// <summary>Signs this machine in to the platform as a guest, as a player who has signed in before.</summary>
 	protected static void SignInAsGuest()
 	{

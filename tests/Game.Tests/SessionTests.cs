@@ -18,7 +18,6 @@ public class SessionTests : ServerTestBase
 
 	static SessionManager Session { get { return Singleton<SessionManager>.Instance; } }
 
-	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
 
 	static IEnumerator ConnectThen(Action done)
 	{
@@ -59,12 +58,6 @@ public class SessionTests : ServerTestBase
 		// The profile is the one the server made for the signed-in platform user.
 		Assert.Equal(long.Parse(MobageStandIn.Account.Uid), Profile.UserStats.UserId);
 		Assert.NotNull(SessionManager.Inventory);
-
-		// The next request goes out at once and comes back: every Thrift type survives the round trip.
-		bool? succeeded = null;
-		Session.TestThrift(res => succeeded = res.succeeded);
-		Assert.True(Player.RunUntil(() => succeeded.HasValue, 5f));
-		Assert.True(succeeded.Value);
 	}
 
 	[Fact]

@@ -64,7 +64,6 @@ public class SocialTests : ServerTestBase
 		base.Dispose();
 	}
 
-	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
 
 	static void Open(SceneRegistry.Scene scene)
 	{

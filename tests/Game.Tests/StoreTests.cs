@@ -16,7 +16,6 @@ public class StoreTests : ServerTestBase
 		SignInAsGuest();
 	}
 
-	static UserProfile Profile { get { return Singleton<UserProfileManager>.Instance.UserProfile; } }
 
 	static int[] OpenOffers()
 	{

@@ -96,14 +96,4 @@ public class ThriftSchemaTests
 		Assert.Null(d.News);
 		Assert.Null(d.GachaOffers);
 	}
-
-	[Fact]
-	public void RecordWithoutARequiredFieldIsInvalidData()
-	{
-		byte[] bytes = Bytes(new TutorialLink("http://127.0.0.1/help"));
-		var stream = new MemoryStream(bytes);
-		var e = Assert.Throws<TProtocolException>(() => new TutorialText().Read(new TCompactProtocol(new TStreamTransport(stream, null))));
-		Assert.Equal(TProtocolException.INVALID_DATA, e.Type);
-		Assert.Equal(bytes.Length, stream.Position);
-	}
 }

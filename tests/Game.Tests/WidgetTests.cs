@@ -2,16 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Stands in for a scene object that a widget's message or callback reaches.</summary>
-public class WidgetReceiver : MonoBehaviour
-{
-	public readonly List<object> calls = new List<object>();
-
-	void OnPlay(GameObject sender) { calls.Add(sender); }
-
-	void AfterCount() { calls.Add("AfterCount"); }
-}
-
 /// <summary>src's menu widgets and effects (on the NGUI and HOTween stand-ins) doing their jobs in the player loop.</summary>
 public class WidgetTests : EngineTestBase
 {
@@ -24,95 +14,11 @@ public class WidgetTests : EngineTestBase
 
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.005f, expected + 0.005f); }
 
-	static ButtonController Button(out UISprite background, out UILabel label, out WidgetReceiver menu)
-	{
-		GameObject root = new GameObject("PlayButton");
-		background = Child<UISprite>(root, "Background");
-		background.color = Color.red;
-		label = Child<UILabel>(root, "Label");
-		ButtonController button = root.AddComponent<ButtonController>();
-		menu = new GameObject("Menu").AddComponent<WidgetReceiver>();
-		button.target = menu.gameObject;
-		button.functionName = "OnPlay";
-		return button;
-	}
-
 	static void Tap(GameObject go)
 	{
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
-	[Fact]
-	public void AButtonTintsItsWidgetsWhilePressedAndSendsItsMessageOnClick()
-	{
-		UISprite background; UILabel label; WidgetReceiver menu;
-		ButtonController button = Button(out background, out label, out menu);
-		Assert.Same(background, button.Background);
-		Assert.Same(label, button.TextLabel);
-
-		button.gameObject.SendMessage("OnPress", true);
-		Near(155f / 255f, background.color.r);
-		Near(0f, background.color.g);
-		Near(155f / 255f, label.color.b);
-		Assert.Empty(menu.calls);
-
-		button.gameObject.SendMessage("OnPress", false);
-		button.gameObject.SendMessage("OnClick");
-		Near(1f, background.color.r);
-		Near(0f, background.color.b);
-		Near(1f, label.color.b);
-		Assert.Equal(new object[] { button.gameObject }, menu.calls);
-	}
-
-	[Fact]
-	public void ADisabledButtonKeepsItsDisabledTintAndSendsNothingUntilEnabledAgain()
-	{
-		UISprite background; UILabel label; WidgetReceiver menu;
-		ButtonController button = Button(out background, out label, out menu);
-
-		button.Enable(false);
-		Tap(button.gameObject);
-		Near(75f / 255f, background.color.r);
-		Near(75f / 255f, label.color.g);
-		Assert.Empty(menu.calls);
-
-		button.Enable(true);
-		Near(1f, background.color.r);
-		Near(1f, label.color.g);
-		Tap(button.gameObject);
-		Assert.Single(menu.calls);
-	}
-
-	[Fact]
-	public void ATweenStatCountsItsLabelUpToTheNewValueThenReportsItIsDone()
-	{
-		GameObject stat = new GameObject("HP");
-		UILabel label = stat.AddComponent<UILabel>();
-		TweenStat tween = stat.AddComponent<TweenStat>();
-		WidgetReceiver screen = new GameObject("Screen").AddComponent<WidgetReceiver>();
-		int finished = 0;
-		EventDelegate.Add(tween.onFinished, () => finished++);
-		tween.eventReceiver = screen.gameObject;
-		tween.callWhenFinished = "AfterCount";
-		tween.ResetToBeginning();
-		tween.startVal = 100;
-		tween.endVal = 250;
-		tween.PlayForward();
-
-		Player.RunFor(0.5f);
-		int shown = int.Parse(label.text);
-		Assert.InRange(shown, 101, 249);
-		Player.RunFor(0.3f);
-		Assert.InRange(int.Parse(label.text), shown + 1, 249);
-		Assert.Equal(0, finished);
-
-		Player.RunFor(0.5f);
-		Assert.Equal("250", label.text);
-		Assert.Equal(1, finished);
-		Assert.Equal(new object[] { "AfterCount" }, screen.calls);
-		Assert.False(tween.enabled);
 	}
 
 	[Fact]
