@@ -6,9 +6,10 @@ using UnityEngine;
 /// <summary>
 /// Moves between scenes and keeps the history of scenes to go back to, each with the model it was opened with.
 /// A scene is loaded additively by the name of its SceneRegistry.Scene value; its controller takes its model as it
-/// wakes (RegisterSceneController). The old and the new scene then play their SceneTransition effects and get
-/// the transition messages, and the old scene's root object is destroyed: a scene returned to is built again
-/// from its stored model. Transitions run one after another on WorkQueue.
+/// wakes (RegisterSceneController). The old scene's transition out begins before the next scene loads (and ends
+/// first where SceneRegistry.WaitForOldSceneBeforeNextLoads says so); the two scenes play their SceneTransition
+/// effects and get the transition messages, and the old scene's root object is destroyed: a scene returned to is
+/// built again from its stored model. Transitions run one after another on WorkQueue.
 /// </summary>
 public static class SceneTransitionManager
 {
@@ -214,14 +215,17 @@ public static class SceneTransitionManager
 		List<SceneTransition> outTransitions = null;
 		waitObjects = null;
 
+		if (oldRoot != null)
+		{
+			outTransitions = Prepare(oldRoot, false);
+			Begin(oldRoot, outTransitions, false);
+		}
 		if (next.controller == null)
 		{
 			int loadingId = LoadingPopupManager.Show(SceneRegistry.ShowLoadingImmediately(next.scene) ? 0f : SceneRegistry.kDefaultSceneLoadingDelay);
 
 			if (oldRoot != null && SceneRegistry.WaitForOldSceneBeforeNextLoads(next.scene))
 			{
-				outTransitions = Prepare(oldRoot, false);
-				Begin(oldRoot, outTransitions, false);
 				yield return runner.StartCoroutine(Pump(outTransitions, null));
 				End(oldRoot, false);
 				oldRoot = null;
@@ -240,10 +244,6 @@ public static class SceneTransitionManager
 
 		current = next.controller;
 		GameObject newRoot = current != null ? current.gameObject : null;
-		if (oldRoot != null)
-		{
-			outTransitions = Prepare(oldRoot, false);
-		}
 		List<SceneTransition> inTransitions = null;
 		if (newRoot != null)
 		{
@@ -252,10 +252,6 @@ public static class SceneTransitionManager
 		}
 		yield return null;
 
-		if (oldRoot != null)
-		{
-			Begin(oldRoot, outTransitions, false);
-		}
 		if (newRoot != null)
 		{
 			Begin(newRoot, inTransitions, true);

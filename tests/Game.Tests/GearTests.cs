@@ -29,10 +29,10 @@ public class GearTests : ServerTestBase
 		Sync();
 	}
 
-	// Opens the gear screen over the settings screen, which leaving it goes back to.
+	// Opens the gear screen over the loadout, which leaving it goes back to.
 	static GearDetailSceneController Open(GearDetailSceneModel model)
 	{
-		SceneTransitionManager.PushToScene(SceneRegistry.Scene.Settings, null, true);
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.CharacterPrep, new CharacterPrepSceneModel(), true);
 		SceneTransitionManager.PushToScene(SceneRegistry.Scene.GearDetail, model, true);
 		GearDetailSceneController screen = null;
 		Assert.True(Player.RunUntil(() => (screen = Object.FindObjectOfType<GearDetailSceneController>()) != null, 10f));
@@ -91,6 +91,11 @@ public class GearTests : ServerTestBase
 		string character = Profile.CurrentCharacter.InstanceId;
 		Assert.True(Player.RunUntil(() => Profile.EquipmentByCharacterId[character].EquippedMeleeWeapon == "melee-a", 10f));
 		Assert.Equal(2, PlayerInventory.GetMeleeWeaponDefIdForCharacterId(character));
+		// The loadout came in showing the piece: the equip was sent as the gear screen began to leave.
+		CharacterPrepSceneController loadout = null;
+		Assert.True(Player.RunUntil(() => (loadout = Object.FindObjectOfType<CharacterPrepSceneController>()) != null, 10f));
+		Player.RunFor(1f);
+		Assert.Equal("1", loadout.meleeLevelLabel.text);
 	}
 
 	[Fact]
