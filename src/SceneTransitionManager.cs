@@ -68,7 +68,8 @@ public static class SceneTransitionManager
 	}
 
 	/// <summary>
-	/// Goes back to the latest history entry of scene. A scene not in the history is opened as the only entry.
+	/// Goes back to the latest history entry of scene. A scene not in the history is opened over the history's root,
+	/// unless the current scene is that root.
 	/// </summary>
 	public static void PopToScene(SceneRegistry.Scene scene)
 	{
@@ -79,13 +80,10 @@ public static class SceneTransitionManager
 		}
 		if (index < 0)
 		{
-			history.Clear();
-			history.Add(new Entry { scene = scene });
+			index = Math.Max(history.Count - 1, 1);
+			history.Insert(index, new Entry { scene = scene });
 		}
-		else
-		{
-			history.RemoveRange(0, index);
-		}
+		history.RemoveRange(0, index);
 		Go(history[0]);
 	}
 

@@ -54,6 +54,21 @@ public class MissionUiTests : ServerTestBase
 	}
 
 	[Fact]
+	public void LeavingTheTutorialForTheMapKeepsTheMainMenuToGoBackTo()
+	{
+		SceneTransitionManager.ClearHistory();
+		SceneTransitionManager.PushToScene(Scene.MainMenu, new MainMenuSceneModel(), false);
+		Until(() => GameObject.Find("StandardPopupScene") != null);   // the first-run prompt: OK plays the tutorial
+		Player.RunFor(0.5f);
+		GameObject.Find("StandardPopupScene").SendMessage("OnRightButton");
+		MinigameSceneController tutorial = null;
+		Until(() => (tutorial = Object.FindObjectOfType<MinigameSceneController>()) != null);
+		tutorial.OnQuit();
+		Map();
+		Assert.Equal(new[] { Scene.MissionSelect, Scene.MainMenu }, SceneTransitionManager.GetNavigationStack());
+	}
+
+	[Fact]
 	public void TheMapShowsWhatIsReachableAndThePickedMissionAndStartOpensTheLoadout()
 	{
 		MissionSelectSceneController map = Map(true);
