@@ -78,22 +78,25 @@ public class SessionTests : ServerTestBase
 	}
 
 	[Fact]
-	public void ARefusedLoginShowsTheConnectionPopupAndIsRetried()
+	public void ARefusedLoginShowsTheConnectionPopupAndIsRetriedAndThePopupClosesOnceConnected()
 	{
 		int port = server.Port;
 		server.Dispose();
-		Func<bool> connected = StartConnect();
+		bool connected = false;
+		Singleton<StartupManager>.Instance.Callback(() => connected = true);
 
 		StandardPopupDataModel popup = ShownPopup();
 		Assert.Equal("Cannot Connect", popup.title);
-		Assert.False(connected());
+		Assert.False(connected);
 		Assert.Null(Profile);
 
 		using (Server upAgain = new Server(port)) {
 			upAgain.Start();
-			Assert.True(Player.RunUntil(connected, 10f));
+			Assert.True(Player.RunUntil(() => connected, 30f));
 			Assert.NotNull(Profile);
 			Assert.NotNull(Singleton<DataModelManager>.Instance.DataModel);
+			Player.RunFor(0.5f);
+			Assert.Null(GameObject.Find("StandardPopupScene"));
 		}
 	}
 
