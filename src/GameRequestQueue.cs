@@ -124,7 +124,7 @@ public class GameRequestQueue
 			return StandardPopupDataModel.Maintenance(error.ErrorString);
 		case ThriftProtocol.ErrorCode.BinaryUpdate:
 			return StandardPopupDataModel.BinaryUpdateRequired(new StandardPopupDataModel.BinaryUpdateRequiredConfig(
-				I18N.text("Update Required"), error.ErrorString, I18N.text("OK"), string.Empty));
+				I18N.text("Update Required"), error.ErrorString, I18N.text("OK"), error.BinaryUpdateParams != null ? error.BinaryUpdateParams.UpdateUrl : string.Empty));
 		default:
 			return StandardPopupDataModel.OutOfSync(error.ErrorString, delegate {
 				SessionManager sessionManager = Singleton<SessionManager>.Instance;

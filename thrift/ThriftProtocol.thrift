@@ -35,7 +35,8 @@ enum ObjectiveType {
 
 struct Error {
   1: required ErrorCode errorCode,
-  2: optional string errorString
+  2: optional string errorString,
+  3: optional BinaryUpdateParams binaryUpdateParams
 }
 
 // src/ThriftProtocol/BinaryUpdateParams.cs

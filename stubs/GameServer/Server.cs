@@ -177,6 +177,8 @@ namespace ServerStandIn
 				answer.Payload = Encode(route.Handle(body));
 			} catch (GameError e) {
 				answer.Error = new Error(e.Code) { ErrorString = e.Message };
+				if (e.Code == ErrorCode.BinaryUpdate)
+					answer.Error.BinaryUpdateParams = new BinaryUpdateParams(BaseUrl + "/Web/update");
 			} catch (TProtocolException e) {
 				answer.Error = new Error(ErrorCode.InvalidRequest) { ErrorString = "malformed request: " + e.Message };
 			}

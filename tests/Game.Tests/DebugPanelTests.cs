@@ -106,7 +106,12 @@ public class DebugPanelTests : ServerTestBase
 		StandardPopupDataModel popup = Assert.IsType<StandardPopupDataModel>(PopupManager.CurrentPopupDM);
 		Assert.Equal("Update Required", popup.title);
 		Assert.Equal("Simulating Binary Out-Of-Date scenario", popup.message);
-		Assert.NotNull(GameObject.Find("StandardPopupScene"));
+
+		// Its OK opens the update address that the server sent with the error.
+		string opened = null;
+		Application.RegisterLogCallback((text, trace, type) => { if (text.StartsWith("Application.OpenURL: ")) opened = text.Substring(21); });
+		GameObject.Find("StandardPopupScene").SendMessage("OnRightButton");
+		Assert.Equal(server.BaseUrl + "/Web/update", opened);
 	}
 
 	[Fact]
