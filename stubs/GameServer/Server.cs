@@ -209,9 +209,11 @@ namespace ServerStandIn
 				|| !long.TryParse(request.Verifier.Substring(prefix.Length), out userId))
 				throw Fail(ErrorCode.InvalidRequest, "the verifier does not match the session's token");
 			session.Authorized = true;
-			if (Profile == null || Profile.UserStats.UserId != userId)
+			if (Profile == null || Profile.UserStats.UserId != userId) {
 				Profile = NewPlayerProfile(userId);
-			else
+				if (!string.IsNullOrEmpty(request.FbToken))
+					LinkFacebook(request.FbToken);
+			} else
 				Profile.UserStats.LastLogin = NowMs();
 			return new LoginAuthorizeResponse(Profile);
 		}

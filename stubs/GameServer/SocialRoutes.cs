@@ -8,7 +8,8 @@
 //    not in the inbox, or is past its expiry date, is refused.
 //  - Connect links the account to Facebook: there is no Facebook to ask whose token it is, so the user is the part
 //    of the token after its last '-' (the Facebook stand-in's tokens are "local-token-<id>"). The first link puts
-//    the gifts of the "fbLogin" campaigns in the inbox; linking again gives nothing more.
+//    the gifts of the "fbLogin" campaigns in the inbox; linking again gives nothing more. A new player whose
+//    authorize carries a Facebook token is linked the same way.
 //  - Invite counts the different friends the player has invited. Each gift of an "fbInvite" campaign whose
 //    inviteNum that count now reaches for the first time goes to the inbox.
 using System.Collections.Generic;
@@ -52,12 +53,17 @@ namespace ServerStandIn
 		{
 			if (string.IsNullOrEmpty(request.AccessToken))
 				throw Fail(ErrorCode.InvalidRequest, "no Facebook token");
-			if (Profile.UserStats.FacebookId == null) {
-				Profile.UserStats.FacebookId = request.AccessToken.Substring(request.AccessToken.LastIndexOf('-') + 1);
-				foreach (TDM.CampaignGift reward in CampaignRewards("fbLogin"))
-					GiveGift("Facebook reward", "Thanks for connecting to Facebook!", reward.ProductType, reward.ProductId, reward.Quantity);
-			}
+			if (Profile.UserStats.FacebookId == null)
+				LinkFacebook(request.AccessToken);
 			return new FacebookConnectResponse(Profile);
+		}
+
+		// Links the profile to the Facebook user of the token, with the gifts of the "fbLogin" campaigns.
+		void LinkFacebook(string accessToken)
+		{
+			Profile.UserStats.FacebookId = accessToken.Substring(accessToken.LastIndexOf('-') + 1);
+			foreach (TDM.CampaignGift reward in CampaignRewards("fbLogin"))
+				GiveGift("Facebook reward", "Thanks for connecting to Facebook!", reward.ProductType, reward.ProductId, reward.Quantity);
 		}
 
 		UserProfileResponse FacebookInvite(FacebookInviteRequest request)

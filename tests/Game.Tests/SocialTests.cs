@@ -146,6 +146,19 @@ public class SocialTests : ServerTestBase
 	}
 
 	[Fact]
+	public void AFacebookSignInMakesANewPlayerLinkedToFacebookWithTheLoginReward()
+	{
+		MobageStandIn.Account.SignOut();
+		Singleton<StartupManager>.Instance.Restart();
+		Assert.True(Player.RunUntil(() => GameObject.Find("Login") != null, 10f));
+		GameObject.Find("Login").SendMessage("OnFacebookLogin");
+		Assert.True(Player.RunUntil(() => Profile != null, 10f));
+		Assert.Equal("Thank you!", PopupTitle());
+		Assert.Equal(FB.UserId, Profile.UserStats.FacebookId);
+		Assert.Equal(DataModelContent.Synergon, Assert.Single(Profile.GiftInbox.Values).ItemId);
+	}
+
+	[Fact]
 	public void AnInviteSendsTheChosenFriendsToTheServerAndToAnalyticsAndEarnsTheReferralReward()
 	{
 		using (LogServer log = new LogServer()) {
