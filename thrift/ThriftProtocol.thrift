@@ -197,7 +197,7 @@ struct GachaSpinResponse {
   1: required list<string> meleeWeaponList,
   2: required list<string> rangedWeaponList,
   3: required list<string> armorList,
-  4: required list<GachaExtraItem> gachaExtraItems,
+  4: optional list<GachaExtraItem> gachaExtraItems,
   5: required UserProfile userProfile
 }
 

@@ -8,7 +8,8 @@
 //    under its claim limit (0 = none). A soft offer spends its price of its currency from the wallet; a hard one
 //    (the platform's coin) takes one closed transaction. Each of its spinCount spins makes a new piece of gear at
 //    level 1, of a definition drawn from all melee weapons, ranged weapons and armour; each extra of the offer is
-//    won with its probability (percent) and goes to the wallet. The offer's claim count goes up by one.
+//    won with its probability (percent) and goes to the wallet (gachaExtraItems is left unset when none is won).
+//    The claim count of an offer with a limit goes up by one; an offer without one records no claim.
 //  - ConsumeCurrency spends the amount from the wallet; spending an energon refill (energonFull) fills energon.
 //  - PurchaseCurrency takes one closed transaction and gives one of the item whose id is the store item's id.
 using System;
@@ -44,7 +45,7 @@ namespace ServerStandIn
 				throw Fail(ErrorCode.InvalidRequest, "gacha offer " + offer.GachaOfferId + " is not on offer now");
 			GachaOfferState state;
 			if (!Profile.GachaOffers.TryGetValue(offer.GachaOfferId, out state))
-				Profile.GachaOffers[offer.GachaOfferId] = state = new GachaOfferState(0);
+				state = new GachaOfferState(0);
 			if (offer.OfferClaimLimit != 0 && state.Count >= offer.OfferClaimLimit)
 				throw Fail(ErrorCode.InvalidRequest, "gacha offer " + offer.GachaOfferId + " is used up");
 
@@ -56,10 +57,11 @@ namespace ServerStandIn
 					throw Fail(ErrorCode.InvalidRequest, "not enough " + wallet.CurrencyName);
 				wallet.Amount -= offer.Price;
 			}
+			if (offer.OfferClaimLimit != 0)
+				Profile.GachaOffers[offer.GachaOfferId] = state;
 			state.Count++;
 
-			var response = new GachaSpinResponse(new List<string>(), new List<string>(), new List<string>(),
-				new List<GachaExtraItem>(), Profile);
+			var response = new GachaSpinResponse(new List<string>(), new List<string>(), new List<string>(), Profile);
 			UserInventory inventory = Profile.Inventory;
 			int kinds = DataModel.WeaponsMelee.Count + DataModel.WeaponsRanged.Count + DataModel.Armor.Count;
 			for (int spin = 0; spin < offer.SpinCount; spin++) {
@@ -90,6 +92,8 @@ namespace ServerStandIn
 				foreach (TDM.GachaExtra extra in extras)
 					if (random.Next(100) < extra.Probability) {
 						WalletOf(DataModel.Items[extra.ProductId].Name).Amount += extra.Quantity;
+						if (response.GachaExtraItems == null)
+							response.GachaExtraItems = new List<GachaExtraItem>();
 						response.GachaExtraItems.Add(new GachaExtraItem(extra.ProductId, extra.Quantity));
 					}
 			return response;

@@ -76,8 +76,9 @@ public class StoreTests : ServerTestBase
 	}
 
 	[Fact]
-	public void ASoftSpinSpendsThePriceAndRevealsTheGearTheServerMade()
+	public void ASoftSpinSpendsThePriceAndRevealsTheGearTheServerMadeAndAnOfferWithoutALimitStaysListed()
 	{
+		server.DataModel.GachaExtra[1][0].Probability = 0;   // the spin wins no extra
 		Connect();
 		int credits = Profile.GetCurrencyCount("credits");
 		OpenOffers();
@@ -95,7 +96,11 @@ public class StoreTests : ServerTestBase
 		Assert.Equal(name, review.gearName.text);
 		Assert.StartsWith("1/", review.gearLevel.text);
 		Assert.Equal("1/1", review.recievedCount.text);
-		Assert.Equal(reveal.bonusItems.Sum(b => b.Amount), Profile.GetCurrencyCount("blueSpark"));
+		Assert.Equal(0, PopupManager.PopupCount);   // no bonus popup
+
+		review.OnContinueButtonPressed();
+		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GachaOfferBuyController>() != null, 10f));
+		Assert.Contains(Object.FindObjectsOfType<GachaOfferBuyController>(), o => o.offerData.offerId == 1);
 	}
 
 	[Fact]
