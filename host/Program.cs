@@ -145,15 +145,19 @@ public static class Program
 		else target.SendMessage(method, argument, SendMessageOptions.RequireReceiver);
 	}
 
-	/// <summary>Types the text into the named input field, or picks it in the named popup list.</summary>
+	/// <summary>Types the text into the named input field, picks it in the named popup list, or sets the named slider
+	/// to the number (0 to 1).</summary>
 	static void TypeText(string name, string text)
 	{
 		GameObject target = Find(name);
 		if (target == null) return;
 		UIInput input = target.GetComponent<UIInput>();
 		UIPopupList list = target.GetComponent<UIPopupList>();
+		UISlider slider = target.GetComponent<UISlider>();
+		float number;
 		if (input != null) input.value = text;
 		else if (list != null && list.items.Contains(text)) list.value = text;
+		else if (slider != null && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) slider.value = number;
 		else Console.WriteLine(list != null ? "choices: " + string.Join(", ", list.items) : name + " takes no text");
 	}
 

@@ -3,7 +3,7 @@
 // GetComponent on itself, or scripts that others on the root point at). A built root is named after its scene, and
 // its serialized fields are filled as Unity's deserializer leaves them (blank child objects for component fields),
 // except where the table says what a field points at or holds (a list row's prefab, a child's further scripts, a
-// toggle's wiring, another script of the root, a number) or names children the code finds by name. Art and prefabs
+// toggle's or slider's wiring, another script of the root, a number) or names children the code finds by name. Art and prefabs
 // are not rebuilt.
 using System;
 using System.Collections;
@@ -62,7 +62,7 @@ public static class SceneTable
 
 	/// <summary>
 	/// Fields of a root's script that point at another script of the root, or where a field of that script points, by
-	/// "Owner.Script.field": "Script" or "Script.field".
+	/// "Owner.Script.field": "Script" or "Script.field" (for an array field, several, comma separated).
 	/// </summary>
 	public static readonly Dictionary<string, string> ScriptLinks = new Dictionary<string, string>
 	{
@@ -81,6 +81,11 @@ public static class SceneTable
 		{ "GachaReveal.ReviewPhase.rarityColor", "RarityColorHolder" },
 		{ "GachaReveal.PlayPhase.audioController", "GachaRevealAudioController" },
 		{ "GachaReveal.RevealPhase.audioController", "GachaRevealAudioController" },
+		{ "CharacterPrep.CharacterPrepSceneController.lockedCharacterUI", "CharacterPrepSceneController.unlockMaterialIcon,"
+			+ "CharacterPrepSceneController.unlockMaterialCost,CharacterPrepSceneController.unlockCharacterButton" },
+		{ "CharacterPrep.CharacterPrepSceneController.unlockedCharacterUI", "CharacterPrepSceneController.armorThumbnail,"
+			+ "CharacterPrepSceneController.meleeThumbnail,CharacterPrepSceneController.rangedThumbnail,"
+			+ "CharacterPrepSceneController.armorLevelLabel,CharacterPrepSceneController.meleeLevelLabel,CharacterPrepSceneController.rangedLevelLabel" },
 	};
 
 	/// <summary>
@@ -96,6 +101,11 @@ public static class SceneTable
 		{ "GachaReveal.rarityValues", "1,2,3,4,5" },
 		{ "GachaReveal.rarityColors", "white,green,blue,red,yellow" },
 		{ "GachaReveal.revealEffect.rarityValues", "1,2,3,4,5" },
+		{ "GearDetail.sortPanel.sortRarity.group", "1" },
+		{ "GearDetail.sortPanel.sortPower.group", "1" },
+		{ "GearDetail.sortPanel.orderAscending.group", "2" },
+		{ "GearDetail.sortPanel.orderDescending.group", "2" },
+		{ "Settings.HelpButton.linkKey", "Default" },
 	};
 
 	/// <summary>
@@ -269,7 +279,8 @@ public static class SceneTable
 		"DebugPanel.addCurrencyButton", "DebugPanel.levelCharacerButton", "DebugPanel.qualitySettingButton",
 		"TopHUD.overlayMenu",
 		"MissionSelect.missionLocationSelector", "MissionSelect.starCountViewController",
-		"GearDetail.sortPanel", "GearDetail.scrollCamera",
+		"GearDetail.sortPanel", "GearDetail.scrollCamera", "GearDetail.sortPanel.sortRarity", "GearDetail.sortPanel.sortPower",
+		"GearDetail.sortPanel.orderAscending", "GearDetail.sortPanel.orderDescending",
 		"Minigame.playerController", "Minigame.hudController", "Minigame.hudController.objectiveManager", "Minigame.minigameManager",
 		"Minigame.enemySpawner", "GachaReveal.revealEffect",
 	};
@@ -295,6 +306,9 @@ public static class SceneTable
 	public static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
 	{
 		{ "Minigame.environmentProxy", "pathManager" },
+		{ "GearDetail.characterSpecificText", "characterSpecificHolder" },
+		{ "GearDetail.sellModeCurrency", "sellModeParent" },
+		{ "MainMenu.InboxCountLabel", "InboxButton" },
 	};
 
 	/// <summary>
@@ -315,6 +329,8 @@ public static class SceneTable
 		"TopHUD.overlayMenu",
 		"CharacterUpgradePopup.itemNameLabels", "CharacterUpgradePopup.countLabels", "CharacterUpgradePopup.iconMaterials",
 		"CharacterUpgradePopup.checkboxMaterials", "CharacterUpgradePopup.borderMaterials",
+		"RewardItem.Claimed", "GearScrollButton.currentlyEquipped", "GearScrollButton.equippedOnOther", "GearScrollButton.sellGearSelection",
+		"GearDetail.sellModeParent",
 	};
 
 	/// <summary>
@@ -323,7 +339,7 @@ public static class SceneTable
 	/// </summary>
 	public static readonly HashSet<string> Unassigned = new HashSet<string>
 	{
-		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController",
+		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController", "ItemIcon.debugIcon",
 		"EnvironmentSystem.path", "EnvironmentSystem.gameCam",
 	};
 
@@ -382,15 +398,20 @@ public static class SceneTable
 	};
 
 	/// <summary>
-	/// Toggles wired as the scene files wire them, by "Owner.field": the message sent to the owner when the toggle changes.
+	/// Toggles and sliders wired as the scene files wire them, by "Owner.field": the message sent to the owner when the
+	/// value changes.
 	/// </summary>
 	public static readonly Dictionary<string, string> FieldEvents = new Dictionary<string, string>
 	{
 		{ "Settings.NotificationCheckbox", "OnNotificationToggle" },
+		{ "Settings.MusicSlider", "OnMusicVolChange" },
+		{ "Settings.SoundSlider", "OnSoundVolChange" },
 	};
 
 	/// <summary>
-	/// Children that the code finds by name or path rather than through a field, by owner: "path:Script,Script".
+	/// Children that the code finds by name or path rather than through a field, or that the scene file places on
+	/// their own (a button, a badge), by owner: "path:Script,Script". The child is then the owner "Owner.path" of the
+	/// other tables.
 	/// </summary>
 	public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
@@ -404,9 +425,13 @@ public static class SceneTable
 			"GachaExtraBox/GiftIcon1:UITexture,ItemIcon", "GachaExtraBox/GiftQuantity1:UILabel",
 			"GachaExtraBox/GiftIcon2:UITexture,ItemIcon", "GachaExtraBox/GiftQuantity2:UILabel" } },
 		{ "GachaBonusItem", new[] { "Count:UILabel" } },
-		{ "MainMenu", new[] { "DebugPanelAccess:DebugPanelAccess" } },
+		{ "MainMenu", new[] { "DebugPanelAccess:DebugPanelAccess", "StoreButton:GachaNotification" } },
+		{ "Settings", new[] { "HelpButton:WebLinkButtonController" } },
+		{ "CharacterDetail", new[] { "BackButton:BackButton" } },
+		{ "RewardItem", new[] { "Icon:UITexture,ItemIcon" } },
 		{ "MoveEvents", new[] { "ChargeEscape:MoveEventTimer", "Escape_Flyer:MoveEventTimer" } },
-		{ "DebugPanel", new[] { "DisableHudCheckbox:DisableHudCheckboxController", "ShowFPSCheckbox:ShowHideFPSCeckboxController" } },
+		{ "DebugPanel", new[] { "DisableHudCheckbox:DisableHudCheckboxController", "ShowFPSCheckbox:ShowHideFPSCeckboxController",
+			"BackButton:BackButton" } },
 	};
 
 	/// <summary>
@@ -523,6 +548,7 @@ public static class SceneTable
 				}
 				if (parts.Length > 1)
 					foreach (Type script in Scripts(owner + "." + parts[0], parts[1].Split(','))) Player.Fill(node.gameObject.AddComponent(script));
+				Furnish(owner + "." + parts[0], node.gameObject);
 				string toggled;
 				GameObject target = node.gameObject;
 				if (ChildEvents.TryGetValue(owner + "." + parts[0], out toggled))
@@ -560,23 +586,26 @@ public static class SceneTable
 					continue;
 				}
 				GameObject child = value is Component ? ((Component)value).gameObject : value as GameObject;
-				if (child == null) continue;
 				string link;
-				if (ScriptLinks.TryGetValue(owner + "." + component.GetType().Name + "." + field.Name, out link))
+				if (ScriptLinks.TryGetValue(owner + "." + component.GetType().Name + "." + field.Name, out link) && (child != null || value is Array))
 				{
-					UnityEngine.Object.DestroyImmediate(child);
-					field.SetValue(component, LinkTarget(root, link));
+					if (child != null) UnityEngine.Object.DestroyImmediate(child);
+					field.SetValue(component, LinkTarget(root, link, field.FieldType));
 					continue;
 				}
+				if (child == null) continue;
 				if (Unassigned.Contains(field.DeclaringType.Name + "." + field.Name))
 				{
-					UnityEngine.Object.Destroy(child);
+					UnityEngine.Object.DestroyImmediate(child);
 					field.SetValue(component, null);
 					continue;
 				}
 				string parent;
 				if (FieldParents.TryGetValue(key, out parent))
-					child.transform.parent = ((Component)component.GetType().GetField(parent).GetValue(component)).transform;
+				{
+					object holder = component.GetType().GetField(parent).GetValue(component);
+					child.transform.parent = holder is GameObject ? ((GameObject)holder).transform : ((Component)holder).transform;
+				}
 				if (InactiveFields.Contains(key)) child.SetActive(false);
 				if (FieldPrefabs.TryGetValue(key, out prefab) || FieldPrefabs.TryGetValue(field.DeclaringType.Name + "." + field.Name, out prefab))
 				{
@@ -585,8 +614,8 @@ public static class SceneTable
 				}
 				else if (FieldScripts.TryGetValue(key, out scripts))
 					AddScripts(key, scripts, child);
-				else if (FieldEvents.TryGetValue(key, out message) && value is UIToggle)
-					EventDelegate.Add(((UIToggle)value).onChange, () => root.SendMessage(message));
+				else if (FieldEvents.TryGetValue(key, out message))
+					EventDelegate.Add((List<EventDelegate>)value.GetType().GetField("onChange").GetValue(value), () => root.SendMessage(message));
 				if (FilledFields.Contains(key))
 				{
 					foreach (Component part in child.GetComponents<Component>()) Player.Fill(Linked(key, part, component));
@@ -618,13 +647,22 @@ public static class SceneTable
 	}
 
 	/// <summary>
-	/// The object that a ScriptLinks entry names: a script of the root, or where a field of that script points.
+	/// The object that a ScriptLinks entry names, as the field's type: a script of the root, or where a field of that
+	/// script points (its object for a GameObject field); for an array field, the objects of the comma separated links.
 	/// </summary>
-	static object LinkTarget(GameObject root, string link)
+	static object LinkTarget(GameObject root, string link, Type type)
 	{
+		if (type.IsArray)
+		{
+			string[] links = link.Split(',');
+			Array targets = Array.CreateInstance(type.GetElementType(), links.Length);
+			for (int i = 0; i < links.Length; i++) targets.SetValue(LinkTarget(root, links[i], type.GetElementType()), i);
+			return targets;
+		}
 		string[] parts = link.Split('.');
 		Component script = root.GetComponent(parts[0]);
-		return parts.Length == 1 ? script : script.GetType().GetField(parts[1]).GetValue(script);
+		object target = parts.Length == 1 ? script : script.GetType().GetField(parts[1]).GetValue(script);
+		return type == typeof(GameObject) && target is Component ? ((Component)target).gameObject : target;
 	}
 
 	/// <summary>

@@ -12,8 +12,7 @@ public class AssetsTests : EngineTestBase
 	[Fact]
 	public void AnItemIconShowsTheThumbnailOfTheItemItIsGivenInPlaceOfTheOneBefore()
 	{
-		// The placeholder art of a thumbnail: its holder and a blank 64x32 texture named after it.
-		Player.RegisterAssetBuilder(asset => asset.AddComponent<ThumbnailHolder>().thumbnail = new Texture2D(64, 32) { name = asset.name });
+		SceneTable.Register();   // the host's placeholder art: a thumbnail holder with a blank 64x64 texture
 		ItemIcon icon = new GameObject("RewardIcon").AddComponent<ItemIcon>();
 		UITexture texture = icon.GetComponent<UITexture>();
 		texture.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
@@ -22,7 +21,7 @@ public class AssetsTests : EngineTestBase
 		icon.setIcon("ArmorIcon1", 2);
 		Assert.True(Player.RunUntil(() => texture.mainTexture != null, 2f));
 		Assert.Equal("ArmorIcon1", texture.mainTexture.name);
-		Assert.Equal(100, texture.width);
+		Assert.Equal(50, texture.width);
 
 		icon.setIcon("Icon_credits", 0);
 		Assert.True(Player.RunUntil(() => texture.mainTexture.name == "Icon_credits", 2f));

@@ -65,11 +65,14 @@ public class CharactersTests : ServerTestBase
 		Assert.Equal("1,300", prep.hitPoints.text);
 		Assert.Equal("TIER 1", prep.tier.text);
 		Assert.False(prep.goButton.activeSelf);
+		Assert.Contains("armorLevelLabel: 5", Program.ScreenText());
+		Assert.DoesNotContain("unlockMaterialCost", Program.ScreenText());
 
 		prep.OnTurntableRight();
 		Player.RunFor(1f);
 		Assert.Equal("Bruiser", prep.characterName.text);
 		Assert.Equal("-", prep.hitPoints.text);
+		Assert.DoesNotContain("armorLevelLabel", Program.ScreenText());
 		// 10 synergon owned of the 20 it costs: unlocking stays off, and the locked one is not made current.
 		Assert.Equal("10/20", prep.unlockMaterialCost.text);
 		Assert.False(prep.unlockCharacterButton.IsEnabled());
@@ -123,6 +126,10 @@ public class CharactersTests : ServerTestBase
 		Player.RunFor(1f);
 		Assert.True(holder.robotModel.activeSelf && !holder.carModel.activeSelf);
 		Assert.False(UICamera.IsBlockingInput());
+
+		Player.PressKey(KeyCode.Escape);
+		Player.RunFor(1.5f);
+		Assert.Equal(SceneRegistry.Scene.CharacterPrep, SceneTransitionManager.GetCurrentScene());
 	}
 
 	[Fact]

@@ -62,6 +62,11 @@ public class DebugPanelTests : ServerTestBase
 		Shake();
 		Assert.Equal(SceneRegistry.Scene.DebugPanel, SceneTransitionManager.GetCurrentScene());
 		Assert.Equal(AppConfig.buildHash, GameObject.Find("hashLabel").GetComponent<UILabel>().text);
+
+		GameObject.Find("StandardPopupScene").SendMessage("OnDismissButton");   // the first-run prompt
+		Player.PressKey(KeyCode.Escape);
+		Player.RunFor(1f);
+		Assert.Equal(SceneRegistry.Scene.MainMenu, SceneTransitionManager.GetCurrentScene());
 	}
 
 	[Fact]

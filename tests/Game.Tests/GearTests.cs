@@ -46,18 +46,29 @@ public class GearTests : ServerTestBase
 	}
 
 	[Fact]
-	public void AFilterThatMatchesNothingShowsItsMessageAndTheSortIsKept()
+	public void TheScreenSaysWhenNoGearOfTheKindIsOwnedOrTheFilterMatchesNothingAndTheSortsAreRadioButtons()
 	{
 		Start(new Armor("armor-a", 1, 1, 20, 10));
-		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
+		GearDetailSceneController screen = Open(new RangedGearDetailSceneModel());
+		Assert.True(screen.noGearOwnedText.activeSelf);
+		Assert.False(screen.emptyListText.activeSelf);
+		SceneTransitionManagerHelper.PopScene();
+		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GearDetailSceneController>() == null, 10f));
+
+		screen = Open(new ArmorGearDetailSceneModel());
 		Assert.Equal("1", Button("armor-a").gearLevelLabel.text);
 		Assert.False(screen.emptyListText.activeSelf);
+		SortFilterModel panel = screen.sortPanel;
+		screen.SendMessage("OnFilterButtonPressed");
+		panel.sortPower.SendMessage("OnClick");
+		Assert.False(panel.sortRarity.value);
+		screen.OnSortClosePressed();   // cancelled: the sort before comes back
+		Assert.True(panel.sortRarity.value);
+		Assert.False(panel.sortPower.value);
 
 		screen.SendMessage("OnFilterButtonPressed");
-		SortFilterModel panel = screen.sortPanel;
-		panel.filterCommon.value = false;
-		panel.sortRarity.value = false;
-		panel.sortPower.value = true;
+		panel.filterCommon.SendMessage("OnClick");
+		panel.sortPower.SendMessage("OnClick");
 		screen.OnRefreshList();
 		Player.RunFor(0.1f);
 
@@ -68,21 +79,15 @@ public class GearTests : ServerTestBase
 	}
 
 	[Fact]
-	public void WithNoGearOfTheKindOwnedTheScreenSaysSo()
-	{
-		Start(new Armor("armor-a", 1, 1, 20, 10));
-		GearDetailSceneController screen = Open(new RangedGearDetailSceneModel());
-		Assert.True(screen.noGearOwnedText.activeSelf);
-		Assert.False(screen.emptyListText.activeSelf);
-	}
-
-	[Fact]
 	public void AnEquippedPieceIsSentWhenTheScreenIsLeftAndTheLoadoutShowsIt()
 	{
 		Start(new MeleeWeapon("melee-a", 2, 1, 10) { DpMelee = 4 });
 		GearDetailSceneController screen = Open(new MeleeGearDetailSceneModel());
 		screen.OnItemPreviewButtonPressed(Button("melee-a"));
+		Assert.False(Button("melee-a").currentlyEquipped.activeSelf);
+		Assert.False(Button("melee-a").sellGearSelection.gameObject.activeSelf);
 		screen.OnEquipButtonPressed();
+		Assert.True(Button("melee-a").currentlyEquipped.activeSelf);
 		Player.RunFor(0.5f);
 		Assert.Equal(SharedConstants.DefaultGearId, ServerGear.EquippedMeleeWeapon);
 
@@ -158,6 +163,9 @@ public class GearTests : ServerTestBase
 		popup.OnRightButton();
 
 		Assert.True(Player.RunUntil(() => Profile.Inventory.ArmorMap.Count == 0 && !screen.sellModeParent.activeSelf, 10f));
+		Player.RunFor(0.1f);
+		Assert.Empty(Object.FindObjectsOfType<GearScrollButtonController>());
+		Assert.DoesNotContain("sellModeCurrency", Program.ScreenText());
 		Assert.Empty(server.Profile.Inventory.ArmorMap);
 		Assert.Equal(1088, server.Profile.GetCurrencyCount("credits"));
 		Assert.Equal(1088, Profile.GetCurrencyCount("credits"));

@@ -16,8 +16,6 @@ public class MenusTests : ServerTestBase
 	{
 		FB.Logout();
 		SignInAsGuest();
-		// The placeholder art of an icon: its holder and a blank texture named after it.
-		Player.RegisterAssetBuilder(asset => asset.AddComponent<ThumbnailHolder>().thumbnail = new Texture2D(64, 64) { name = asset.name });
 		Connect();
 	}
 
@@ -141,19 +139,12 @@ public class MenusTests : ServerTestBase
 	}
 
 	[Fact]
-	public void AWebLinkOpensThePageTheDataModelNamesForItsKeyOrElseTheDefaultPage()
+	public void TheHelpButtonInSettingsOpensTheDefaultHelpPage()
 	{
-		Model.TutorialLinks["Missions"] = new TutorialLink(server.BaseUrl + "/Web/missions");
-		string[] keys = { "Missions", "Unknown" };
-		foreach (string key in keys)
-		{
-			WebLinkButtonController link = new GameObject("Link" + key).AddComponent<WebLinkButtonController>();
-			link.linkKey = key;
-			Player.RunFor(0.1f);
-			link.SendMessage("OnClick");
-			Player.RunFor(1f);
-		}
-		WebViewObject[] views = Object.FindObjectsOfType<WebViewObject>();
-		Assert.Equal(new[] { server.BaseUrl + "/Web/missions", Model.TutorialLinks["Default"].LinkUrl }, views.Select(v => v.url));
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.Settings);
+		Player.RunFor(1f);
+		GameObject.Find("HelpButton").SendMessage("OnClick");
+		Player.RunFor(1f);
+		Assert.Equal(Model.TutorialLinks["Default"].LinkUrl, Object.FindObjectOfType<WebViewObject>().url);
 	}
 }

@@ -154,7 +154,12 @@ public class SocialTests : ServerTestBase
 			Transform list = GameObject.Find("ScrollView").transform;
 			Assert.Equal(new[] { "Refer 1 friend", "Refer 5 friends" },
 				list.Cast<Transform>().Select(t => t.GetComponent<RewardItemController>().TitleLabel.text));
-			Assert.Equal("x500", list.GetChild(0).GetComponent<RewardItemController>().AmountLabel.text);
+			RewardItemController first = list.GetChild(0).GetComponent<RewardItemController>();
+			Assert.Equal("x500", first.AmountLabel.text);
+			Assert.True(Player.RunUntil(() => first.GetComponentInChildren<UITexture>().mainTexture != null, 2f));
+			Assert.False(first.Claimed.activeSelf);
+			first.OnClaim();
+			Assert.True(first.Claimed.activeSelf);
 
 			FB.Login("email", result => { });
 			GameObject.Find("FriendInvite").GetComponent<FacebookInviteButtonController>().OnFacebookInvite();
@@ -174,14 +179,13 @@ public class SocialTests : ServerTestBase
 	[Fact]
 	public void TheVolumesSetInSettingsAreMutedWhileThePlatformUIShowsAndAppliedAfterARestart()
 	{
+		PlayerPrefs.SetInt(Constants.PlayerPrefKeys.PushNotification, 0);
 		Open(SceneRegistry.Scene.Settings);
 		SettingsSceneController settings = Object.FindObjectOfType<SettingsSceneController>();
 		AudioSource music = Object.FindObjectOfType<TopHUDController>().backgroundMusicAudio;
 		Assert.Equal(1f, settings.MusicSlider.value);
 		settings.MusicSlider.value = 0.5f;
-		settings.OnMusicVolChange();
 		settings.SoundSlider.value = 0.25f;
-		settings.OnSoundVolChange();
 		Assert.Equal(0.5f, music.volume);
 
 		Ixdalor.Mobage.NotifyMobageUIVisible(new Ixdalor.IxdalorUIVisibleNotification { visible = true });
@@ -189,10 +193,10 @@ public class SocialTests : ServerTestBase
 		Ixdalor.Mobage.NotifyMobageUIVisible(new Ixdalor.IxdalorUIVisibleNotification { visible = false });
 		Assert.Equal(0.5f, music.volume);
 
-		// The notification toggle is saved as 0/1 (setting it in Start is not a change by the person).
-		Assert.False(PlayerPrefs.HasKey(Constants.PlayerPrefKeys.PushNotification));
-		settings.NotificationCheckbox.value = false;
-		Assert.Equal(0, PlayerPrefs.GetInt(Constants.PlayerPrefKeys.PushNotification));
+		// Notifications saved off: the checkbox starts off, and the first tap turns them on again.
+		Assert.False(settings.NotificationCheckbox.value);
+		settings.NotificationCheckbox.SendMessage("OnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt(Constants.PlayerPrefKeys.PushNotification));
 
 		Player.Reset();
 		Player.PersistentDataPath = TempFolder;

@@ -99,7 +99,7 @@ public class StoreTests : ServerTestBase
 	}
 
 	[Fact]
-	public void WithFiftyPiecesOfOneKindTheSpinIsRefusedAsInventoryFull()
+	public void ASoftSpinIsRefusedWithFiftyPiecesOfOneKindAndCannotBePurchasedWithTooLittleGold()
 	{
 		Connect();
 		for (int i = 0; i < 50; i++) {
@@ -114,6 +114,17 @@ public class StoreTests : ServerTestBase
 		Assert.Contains("title: Inventory Full", Program.ScreenText());
 		Assert.Null(Object.FindObjectOfType<ConfirmationPopupSceneController>());
 		Assert.Equal(1000, server.Profile.GetCurrencyCount("credits"));
+
+		GameObject.Find("StandardPopupScene").SendMessage("OnRightButton");
+		server.Profile.Inventory.ArmorMap.Clear();
+		server.Profile.Wallet.Find(b => b.CurrencyName == "credits").Amount = 100;
+		Sync();
+		Object.FindObjectsOfType<GachaOfferBuyController>().First(o => o.offerData.offerId == 1).OnBuyButtonClick();
+		ConfirmationPopupSceneController confirmation = null;
+		Assert.True(Player.RunUntil(() => (confirmation = Object.FindObjectOfType<ConfirmationPopupSceneController>()) != null, 5f));
+		Player.RunFor(0.2f);
+		Assert.False(confirmation.RightButton.activeSelf);
+		Assert.Contains("BalanceLabel: 100", Program.ScreenText());
 	}
 
 	[Fact]
@@ -156,13 +167,15 @@ public class StoreTests : ServerTestBase
 	}
 
 	[Fact]
-	public void TheBadgeShowsWhileSomeListedOfferIsAffordable()
+	public void TheMainMenuBadgesTheStoreWhileSomeListedOfferIsAffordableAndShowsNoInboxCountWithoutGifts()
 	{
-		GachaNotification badge = Make<GachaNotification>();
-		Player.Fill(badge);
 		Connect();
-		Player.RunFor(0.2f);
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.MainMenu, new MainMenuSceneModel(), false);
+		GachaNotification badge = null;
+		Assert.True(Player.RunUntil(() => (badge = Object.FindObjectOfType<GachaNotification>()) != null, 5f));
+		Player.RunFor(0.5f);
 		Assert.True(badge.gachaOfferBuyUI.activeSelf);
+		Assert.DoesNotContain("InboxCountLabel", Program.ScreenText());
 
 		server.Profile.Wallet.Find(b => b.CurrencyName == "credits").Amount = 100;
 		Sync();
@@ -220,7 +233,14 @@ public class StoreTests : ServerTestBase
 		Assert.True(Player.RunUntil(() => (popup = Object.FindObjectOfType<ContinueAfterDyingPopupController>()) != null, 5f));
 		Player.RunFor(0.5f);
 
-		popup.OnRightButton();   // short of the platform's coin: the bank opens, and closes at once
+		// Short of the platform's coin: the bank opens over the locked buttons, and closes at once.
+		bool lockedWhileOpen = false;
+		Ixdalor.Mobage.MobageUIVisibleNotificationDelegate bank = shown => lockedWhileOpen |= shown.visible
+			&& !popup.rightButton.GetComponent<ButtonController>().IsEnabled() && !popup.cancelButton.GetComponent<ButtonController>().IsEnabled();
+		Ixdalor.Mobage.MobageUIVisible += bank;
+		popup.OnRightButton();
+		Ixdalor.Mobage.MobageUIVisible -= bank;
+		Assert.True(lockedWhileOpen);
 		Assert.True(popup.rightButton.GetComponent<ButtonController>().IsEnabled());
 		Assert.True(popup.cancelButton.GetComponent<ButtonController>().IsEnabled());
 	}

@@ -69,21 +69,19 @@ public class WidgetTests : EngineTestBase
 	}
 
 	[Fact]
-	public void TheHideHudCheckboxRemembersATapForTheNextTimeItOpens()
+	public void TheDebugPanelsHideHudCheckboxRemembersATapForTheNextTimeItOpens()
 	{
-		DisableHudCheckboxController box = new GameObject("HideHud").AddComponent<DisableHudCheckboxController>();
-		UIToggle toggle = box.GetComponent<UIToggle>();
-		EventDelegate.Add(toggle.onChange, box.onToggle);
-		Player.RunFor(Step);
+		SceneTable.Register();
+		Application.LoadLevel("DebugPanel");
+		Player.RunFor(0.1f);
 
-		Tap(box.gameObject);
-		Assert.True(toggle.value);
+		Tap(GameObject.Find("DisableHudCheckbox"));
+		Assert.True(GameObject.Find("DisableHudCheckbox").GetComponent<UIToggle>().value);
 		Assert.Equal(1, PlayerPrefs.GetInt("disableHud"));
 
-		Object.Destroy(box.gameObject);
-		DisableHudCheckboxController again = new GameObject("HideHud").AddComponent<DisableHudCheckboxController>();
-		Player.RunFor(Step);
-		Assert.True(again.GetComponent<UIToggle>().value);
+		Application.LoadLevel("DebugPanel");
+		Player.RunFor(0.1f);
+		Assert.True(GameObject.Find("DisableHudCheckbox").GetComponent<UIToggle>().value);
 	}
 
 	[Fact]
