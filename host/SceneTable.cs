@@ -330,7 +330,7 @@ public static class SceneTable
 		"CharacterUpgradePopup.itemNameLabels", "CharacterUpgradePopup.countLabels", "CharacterUpgradePopup.iconMaterials",
 		"CharacterUpgradePopup.checkboxMaterials", "CharacterUpgradePopup.borderMaterials",
 		"RewardItem.Claimed", "GearScrollButton.currentlyEquipped", "GearScrollButton.equippedOnOther", "GearScrollButton.sellGearSelection",
-		"GearDetail.sellModeParent",
+		"GearDetail.sellModeParent", "GearDetail.sortPanel.sortPanelDisplay",
 	};
 
 	/// <summary>

@@ -97,7 +97,7 @@ public class SortFilterModel : MonoBehaviour {
     {
         get {
             int flagIndex = 0;
-            return ((saveStateFlags[flagIndex++] != orderAscending.value)
+            return !sortPanelDisplay.activeSelf || ((saveStateFlags[flagIndex++] != orderAscending.value)
                 || (saveStateFlags[flagIndex++] != sortRarity.value)
                 || (saveStateFlags[flagIndex++] != filterCommon.value)
                 || (saveStateFlags[flagIndex++] != filterUncommon.value)

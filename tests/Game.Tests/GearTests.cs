@@ -152,6 +152,8 @@ public class GearTests : ServerTestBase
 		Singleton<SessionManager>.Instance.RefreshUserProfile(new GetRequest(), (error, response) => { });
 		Assert.True(Player.RunUntil(() => Profile.CurrentCharacterEquipment.EquippedArmor == "armor-a", 10f));
 		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
+		screen.SendMessage("OnFilterButtonPressed");   // opened and closed unchanged: the list is still rebuilt after the sale
+		screen.OnSortClosePressed();
 
 		screen.ToggleSellGearMode();   // picks the equipped piece at once
 		screen.OnItemPreviewButtonPressed(Button("armor-b"));
