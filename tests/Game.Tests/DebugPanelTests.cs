@@ -65,7 +65,7 @@ public class DebugPanelTests : ServerTestBase
 
 		GameObject.Find("StandardPopupScene").SendMessage("OnDismissButton");   // the first-run prompt
 		Player.PressKey(KeyCode.Escape);
-		Player.RunFor(1f);
+		Assert.True(Player.RunUntil(() => PopupManager.PopupCount > 0, 5f));   // back in the main menu, whose prompt comes again
 		Assert.Equal(SceneRegistry.Scene.MainMenu, SceneTransitionManager.GetCurrentScene());
 	}
 

@@ -172,8 +172,7 @@ public class StoreTests : ServerTestBase
 		Connect();
 		SceneTransitionManager.PushToScene(SceneRegistry.Scene.MainMenu, new MainMenuSceneModel(), false);
 		GachaNotification badge = null;
-		Assert.True(Player.RunUntil(() => (badge = Object.FindObjectOfType<GachaNotification>()) != null, 5f));
-		Player.RunFor(0.5f);
+		Assert.True(Player.RunUntil(() => (badge = Object.FindObjectOfType<GachaNotification>()) != null && PopupManager.PopupCount > 0, 5f));
 		Assert.True(badge.gachaOfferBuyUI.activeSelf);
 		Assert.DoesNotContain("InboxCountLabel", Program.ScreenText());
 
