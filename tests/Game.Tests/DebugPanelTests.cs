@@ -102,6 +102,17 @@ public class DebugPanelTests : ServerTestBase
 	}
 
 	[Fact]
+	public void TheHideHudCheckboxRemembersATapForTheNextTimeThePanelOpens()
+	{
+		OpenPanel();
+		GameObject.Find("DisableHudCheckbox").SendMessage("OnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("disableHud"));
+
+		OpenPanel();
+		Assert.True(GameObject.Find("DisableHudCheckbox").GetComponent<UIToggle>().value);
+	}
+
+	[Fact]
 	public void ASimulatedBinaryUpdateErrorShowsTheUpdatePopup()
 	{
 		OpenPanel();

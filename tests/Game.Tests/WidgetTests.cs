@@ -14,13 +14,6 @@ public class WidgetTests : EngineTestBase
 
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.005f, expected + 0.005f); }
 
-	static void Tap(GameObject go)
-	{
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	[Fact]
 	public void AnAnimateInChainFadesInDrawsItsPathInDashesAndFadesInItsLastLink()
 	{
@@ -66,22 +59,6 @@ public class WidgetTests : EngineTestBase
 		Player.RunFor(0.6f);
 		Near(1f, lastSprite.color.a);
 		Near(1f, first.GetComponent<UISprite>().color.a);
-	}
-
-	[Fact]
-	public void TheDebugPanelsHideHudCheckboxRemembersATapForTheNextTimeItOpens()
-	{
-		SceneTable.Register();
-		Application.LoadLevel("DebugPanel");
-		Player.RunFor(0.1f);
-
-		Tap(GameObject.Find("DisableHudCheckbox"));
-		Assert.True(GameObject.Find("DisableHudCheckbox").GetComponent<UIToggle>().value);
-		Assert.Equal(1, PlayerPrefs.GetInt("disableHud"));
-
-		Application.LoadLevel("DebugPanel");
-		Player.RunFor(0.1f);
-		Assert.True(GameObject.Find("DisableHudCheckbox").GetComponent<UIToggle>().value);
 	}
 
 	[Fact]
