@@ -62,6 +62,11 @@ public class DebugPanelTests : ServerTestBase
 		Shake();
 		Assert.Equal(SceneRegistry.Scene.DebugPanel, SceneTransitionManager.GetCurrentScene());
 		Assert.Equal(AppConfig.buildHash, GameObject.Find("hashLabel").GetComponent<UILabel>().text);
+
+		GameObject.Find("StandardPopupScene").SendMessage("OnDismissButton");   // the first-run prompt
+		Player.PressKey(KeyCode.Escape);
+		Assert.True(Player.RunUntil(() => PopupManager.PopupCount > 0, 5f));   // back in the main menu, whose prompt comes again
+		Assert.Equal(SceneRegistry.Scene.MainMenu, SceneTransitionManager.GetCurrentScene());
 	}
 
 	[Fact]
@@ -94,6 +99,17 @@ public class DebugPanelTests : ServerTestBase
 		Assert.Equal(4, character.Level);
 		Assert.Equal(server.DataModel.CharacterXP[3].CumulativeXP, character.Xp);
 		Assert.Equal(4, Profile.Inventory.CharacterMap[bruiser].Level);
+	}
+
+	[Fact]
+	public void TheHideHudCheckboxRemembersATapForTheNextTimeThePanelOpens()
+	{
+		OpenPanel();
+		GameObject.Find("DisableHudCheckbox").SendMessage("OnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("disableHud"));
+
+		OpenPanel();
+		Assert.True(GameObject.Find("DisableHudCheckbox").GetComponent<UIToggle>().value);
 	}
 
 	[Fact]

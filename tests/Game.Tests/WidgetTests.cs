@@ -14,13 +14,6 @@ public class WidgetTests : EngineTestBase
 
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.005f, expected + 0.005f); }
 
-	static void Tap(GameObject go)
-	{
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	[Fact]
 	public void AnAnimateInChainFadesInDrawsItsPathInDashesAndFadesInItsLastLink()
 	{
@@ -66,24 +59,6 @@ public class WidgetTests : EngineTestBase
 		Player.RunFor(0.6f);
 		Near(1f, lastSprite.color.a);
 		Near(1f, first.GetComponent<UISprite>().color.a);
-	}
-
-	[Fact]
-	public void TheHideHudCheckboxRemembersATapForTheNextTimeItOpens()
-	{
-		DisableHudCheckboxController box = new GameObject("HideHud").AddComponent<DisableHudCheckboxController>();
-		UIToggle toggle = box.GetComponent<UIToggle>();
-		EventDelegate.Add(toggle.onChange, box.onToggle);
-		Player.RunFor(Step);
-
-		Tap(box.gameObject);
-		Assert.True(toggle.value);
-		Assert.Equal(1, PlayerPrefs.GetInt("disableHud"));
-
-		Object.Destroy(box.gameObject);
-		DisableHudCheckboxController again = new GameObject("HideHud").AddComponent<DisableHudCheckboxController>();
-		Player.RunFor(Step);
-		Assert.True(again.GetComponent<UIToggle>().value);
 	}
 
 	[Fact]
