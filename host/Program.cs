@@ -14,6 +14,9 @@ public static class Program
 	// A frame never advances the game by more than this, however long the machine took.
 	const double MaxFrameSeconds = 0.1;
 
+	// While the application is in the background (pause on), the player runs no frames.
+	static bool paused;
+
 	public static int Main()
 	{
 		SceneTable.Register();
@@ -34,7 +37,7 @@ public static class Program
 		while (!Player.QuitRequested)
 		{
 			double now = clock.Elapsed.TotalSeconds;
-			Player.Frame((float)Math.Min(now - lastFrame, MaxFrameSeconds));
+			if (!paused) Player.Frame((float)Math.Min(now - lastFrame, MaxFrameSeconds));
 			lastFrame = now;
 
 			string command;
@@ -88,11 +91,23 @@ public static class Program
 			case "shake":
 				Shake();
 				return 0;
+			case "swipe":
+				int way = words.Length == 2 ? Array.IndexOf(new[] { "left", "right", "up", "down" }, words[1]) : -1;
+				if (way >= 0) { Swipe(new[] { -Vector2.right, Vector2.right, Vector2.up, -Vector2.up }[way]); return 0; }
+				break;
+			case "pause":
+				if (words.Length == 2 && (words[1] == "on" || words[1] == "off"))
+				{
+					paused = words[1] == "on";
+					Player.Pause(paused);
+					return 0;
+				}
+				break;
 			case "quit":
 				Application.Quit();
 				return 0;
 		}
-		Console.WriteLine("commands: wait S | screen | tree | click NAME | send NAME METHOD [ARG] | type NAME TEXT | shake | key escape | quit");
+		Console.WriteLine("commands: wait S | screen | tree | click NAME | send NAME METHOD [ARG] | type NAME TEXT | shake | swipe left|right|up|down | pause on|off | key escape | quit");
 		return 0;
 	}
 
@@ -110,6 +125,7 @@ public static class Program
 		return text.ToString();
 	}
 
+	/// <summary>An active object, its scripts and, once it has moved from its parent, where it stands; then its children.</summary>
 	static void Tree(GameObject go, string indent, StringBuilder into)
 	{
 		if (!go.activeInHierarchy) return;
@@ -121,7 +137,9 @@ public static class Program
 			into.Append(separator).Append(c.GetType().Name);
 			separator = ", ";
 		}
-		into.AppendLine(separator == ", " ? "]" : "");
+		into.Append(separator == ", " ? "]" : "");
+		if (go.transform.localPosition != Vector3.zero) into.Append(" at ").Append(go.transform.position);
+		into.AppendLine();
 		foreach (Transform child in go.transform) Tree(child.gameObject, indent + "  ", into);
 	}
 
@@ -164,6 +182,20 @@ public static class Program
 		Player.Acceleration = rest + new Vector3(3f, 0f, 0f);
 		Player.Frame(Time.fixedDeltaTime);
 		Player.Acceleration = rest;
+	}
+
+	/// <summary>A finger touches the middle of the screen, travels a third of the screen's height that way, a frame a
+	/// step, and is lifted: the touches that the engine reports for a swipe.</summary>
+	static void Swipe(Vector2 direction)
+	{
+		Vector2 start = new Vector2(Screen.width, Screen.height) * 0.5f;
+		TouchPhase[] phases = { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended };
+		for (int step = 0; step < phases.Length; step++)
+		{
+			Player.Touches = new[] { new Touch { phase = phases[step], position = start + direction * (Screen.height / 6f * step) } };
+			Player.Frame(1f / 30f);
+		}
+		Player.Touches = null;
 	}
 
 	/// <summary>The active object of that name; of several (popups stacked on each other), the last made, which is on top.</summary>
