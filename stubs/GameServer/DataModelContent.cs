@@ -1,6 +1,6 @@
 // Stand-in for the game server's data: the plainest working form of the game's definitions, the data-model
 // file that GET /DataModel serves (compact protocol), and the enemy waves that the server hands out per
-// mission. Three characters with their default gear and one more piece of each kind, two maps, four
+// mission. Three characters with their default gear and one more piece of each kind, two maps, five
 // missions (the tutorial 9999 and 1001 among them) with objectives and waves, one gacha with two offers,
 // and the items, store, gifts, news, links and tables that the game's code looks up by key.
 using System.Collections.Generic;
@@ -90,7 +90,8 @@ namespace ServerStandIn
 				dm.GearLevelUp[level] = new TDM.GearLevelUp(cost, cost * 2, cost * 3, cost * 4, cost * 5);
 			}
 
-			// Missions: map 1 holds the tutorial, 1001 and 1002; map 2 holds 1003, the last, with a boss.
+			// Missions: map 1 holds the tutorial, 1001, 1002 and 1004, for the Vanguard set's characters only (its first
+			// objective asks for Bruiser); map 2 holds 1003, the last, with a boss.
 			dm.Maps = new Dictionary<int, TDM.Map> {
 				{ 1, new TDM.Map(1, "City", "MapCity", Synergon, 5) },
 				{ 2, new TDM.Map(2, "Canyon", "MapCanyon", Synergon, 10) },
@@ -111,6 +112,8 @@ namespace ServerStandIn
 			AddMission(dm, 1001, "First patrol", 1, -1, false, 1, "Streets", 1, 2, 3);
 			AddMission(dm, 1002, "Night watch", 1, 1001, false, 2, "Streets", 4, 5, 2);
 			AddMission(dm, 1003, "Canyon pass", 2, 1002, false, 3, "Canyon", 5, 6, 3);
+			AddMission(dm, 1004, "Vanguard drill", 1, 1001, false, 2, "Streets", 6, 4, 2);
+			dm.Missions[1004].CharacterReqId = 1;
 			dm.Enemies = new Dictionary<int, TDM.Enemy> {
 				{ 1, NewEnemy(1, "Fodder", "Car", "None", 30, false) },
 				{ 2, NewEnemy(2, "Shooter", "Flyer", "Plasma", 50, false) },
@@ -170,6 +173,7 @@ namespace ServerStandIn
 				{ 1001, new List<EnemyWave> { Wave(10, 1, 1, 1), Wave(15, 1, 2, 1) } },
 				{ 1002, new List<EnemyWave> { Wave(10, 2, 1, 2), Wave(15, 2, 2, 2) } },
 				{ 1003, new List<EnemyWave> { Wave(10, 1, 2, 2), Wave(30, 3) } },
+				{ 1004, new List<EnemyWave> { Wave(10, 1, 1, 2) } },
 			};
 		}
 

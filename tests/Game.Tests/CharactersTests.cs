@@ -102,6 +102,39 @@ public class CharactersTests : ServerTestBase
 		Assert.True(prep.characterDetailsButton.IsEnabled());
 	}
 
+	// Mission 1004 is for the Vanguard set (Scout, Bruiser), and its first objective asks for Bruiser.
+	[Fact]
+	public void AMissionForOneSetListsOnlyItsCharactersAndGoRefusesAnyButTheOneItsObjectiveAsks()
+	{
+		UserProfile profile = Start((c, p) => p.MissionProgress[1001] = new MissionState(1001, 1));
+		Character[] others = { server.NewCharacter(2), server.NewCharacter(3) };
+		foreach (Character other in others)
+		{
+			profile.Inventory.CharacterMap[other.InstanceId] = other;
+			profile.EquipmentByCharacterId[other.InstanceId] = Server.DefaultGear();
+		}
+		Sync();
+		SessionManager.Inventory.SelectCharacter(others[1].InstanceId);
+		CharacterPrepSceneModel mission = new CharacterPrepSceneModel();
+		mission.missionId = 1004;
+		CharacterPrepSceneController prep = Open<CharacterPrepSceneController>(SceneRegistry.Scene.CharacterPrep, mission);
+		Assert.Equal("Vanguard LOADOUT", Object.FindObjectOfType<TopHUDController>().heading.text);
+		// Ranger, the current character, is not of the set: the set's last one is put on, and the turntable
+		// turns between the two of the set.
+		Assert.Equal(2, Current.DefinitionId);
+		prep.OnTurntableRight();
+		Assert.Equal("Scout", prep.characterName.text);
+
+		prep.OnGoButtonPressed();
+		Assert.Equal("You do not have the required character to run this mission!", Popup().message);
+		Press("StandardPopupScene", "OnRightButton");
+		prep.OnTurntableRight();
+		Assert.Equal("Bruiser", prep.characterName.text);
+		prep.OnGoButtonPressed();
+		Assert.True(Player.RunUntil(() => SceneTransitionManager.GetCurrentScene() == SceneRegistry.Scene.Minigame, 10f));
+		Assert.Equal(1004, Singleton<MissionManager>.Instance.missionId);
+	}
+
 	[Fact]
 	public void DetailsFromCharacterPrepShowTheStatsAndTheTurntableTransformsToTheCarAndBack()
 	{
