@@ -81,6 +81,7 @@ public static class SceneTable
 		{ "GachaReveal.ReviewPhase.rarityColor", "RarityColorHolder" },
 		{ "GachaReveal.PlayPhase.audioController", "GachaRevealAudioController" },
 		{ "GachaReveal.RevealPhase.audioController", "GachaRevealAudioController" },
+		{ "MissionPathSegment.AnimateInPath.segment", "MissionPathSegment" },
 	};
 
 	/// <summary>
@@ -96,6 +97,9 @@ public static class SceneTable
 		{ "GachaReveal.rarityValues", "1,2,3,4,5" },
 		{ "GachaReveal.rarityColors", "white,green,blue,red,yellow" },
 		{ "GachaReveal.revealEffect.rarityValues", "1,2,3,4,5" },
+		{ "MissionSelect.transitionSpeed", "1200" },
+		{ "MissionPathSegment.dashLength", "8" },
+		{ "MissionPathSegment.stepDelay", "0.05" },
 	};
 
 	/// <summary>
@@ -141,8 +145,8 @@ public static class SceneTable
 		{ "InventoryItem", new[] { "InventoryItem" } },
 		{ "GearScrollButton", new[] { "UIWidget", "GearScrollButtonController", "UIDragCamera", "HolographicPrefabProxy" } },
 		{ "MissionHotSpot", new[] { "MissionHotSpot", "UIAnchor" } },
-		{ "MissionButton", new[] { "MissionButton" } },
-		{ "MissionPathSegment", new[] { "MissionPathSegment", "AnimateIn" } },
+		{ "MissionButton", new[] { "MissionButton", "UISprite", "AnimateInFade" } },
+		{ "MissionPathSegment", new[] { "MissionPathSegment", "AnimateInPath" } },
 		{ "MissionDetailPanel", new[] { "UIPanel", "MissionDetailPanel" } },
 		{ "ObjectiveUI", new[] { "ObjectiveUI" } },
 		{ "MapRewardPopup", new[] { "StarCountViewController" } },
@@ -315,6 +319,7 @@ public static class SceneTable
 		"TopHUD.overlayMenu",
 		"CharacterUpgradePopup.itemNameLabels", "CharacterUpgradePopup.countLabels", "CharacterUpgradePopup.iconMaterials",
 		"CharacterUpgradePopup.checkboxMaterials", "CharacterUpgradePopup.borderMaterials",
+		"GachaReveal.revealEffect",
 	};
 
 	/// <summary>
@@ -324,7 +329,7 @@ public static class SceneTable
 	public static readonly HashSet<string> Unassigned = new HashSet<string>
 	{
 		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController",
-		"EnvironmentSystem.path", "EnvironmentSystem.gameCam",
+		"EnvironmentSystem.path", "EnvironmentSystem.gameCam", "AnimateIn.nextObject",
 	};
 
 	/// <summary>

@@ -1,17 +1,14 @@
+using System;
 using System.Collections.Generic;
+using ThriftProtocol;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
-/// <summary>src's menu widgets and effects (on the NGUI and HOTween stand-ins) doing their jobs in the player loop.</summary>
-public class WidgetTests : EngineTestBase
+/// <summary>src's menu widgets and effects (on the NGUI and HOTween stand-ins) doing their jobs in the player loop,
+/// in the scenes of the host's table against the game-server stand-in.</summary>
+public class WidgetTests : ServerTestBase
 {
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
-	}
-
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.005f, expected + 0.005f); }
 
 	static void Tap(GameObject go)
@@ -21,51 +18,38 @@ public class WidgetTests : EngineTestBase
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
+	// A first win of 1001: on the map, the path to each mission it opens is drawn and then that mission's button fades in.
 	[Fact]
-	public void AnAnimateInChainFadesInDrawsItsPathInDashesAndFadesInItsLastLink()
+	public void TheMissionsThatAFirstWinOpensComeInAlongTheirPathOnTheMap()
 	{
-		MissionPathSegment segment = new GameObject("Segment").AddComponent<MissionPathSegment>();
-		segment.dashObject = Child<UISprite>(segment.gameObject, "Dash");
-		segment.SetTotalSegmentLength(10, false);
+		SignInAsGuest();
+		Connect();
+		server.Profile.MissionProgress[1001] = new MissionState(1001, 1);
+		Sync();
+		PlayerPrefs.SetInt(Constants.PlayerPrefKeys.MissionComplete, 1001);
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.MissionSelect, new MissionSelectSceneModel(), true);
+		Assert.True(Player.RunUntil(() => GameObject.Find("1004") != null && Sprite("1004") != null, 10f));
 
-		AnimateInFade first = new GameObject("Hotspot").AddComponent<AnimateInFade>();
-		first.gameObject.AddComponent<UISprite>();
-		AnimateInPath path = new GameObject("Path").AddComponent<AnimateInPath>();
-		path.segment = segment;
-		path.dashLength = 4;
-		path.stepDelay = 0.2f;
-		AnimateInFade last = new GameObject("NextHotspot").AddComponent<AnimateInFade>();
-		UISprite lastSprite = last.gameObject.AddComponent<UISprite>();
-		first.nextObject = path.gameObject;
-		path.nextObject = last.gameObject;
-
-		first.PrepareAnimation();
-		Assert.False(first.gameObject.activeSelf);
-		Assert.False(path.gameObject.activeSelf);
-		Assert.False(last.gameObject.activeSelf);
-
-		first.StartAnimating();
-		Player.RunFor(0.25f);
-		float alpha = first.GetComponent<UISprite>().color.a;
-		Assert.InRange(alpha, 0.01f, 0.99f);
-		Assert.False(path.gameObject.activeSelf);
-
-		Player.RunFor(0.35f);
-		Assert.True(path.gameObject.activeSelf);
-		Assert.Equal(0, segment.CurrentSegmentLength());
-		Assert.False(last.gameObject.activeSelf);
-
-		Player.RunFor(0.2f);
-		Assert.Equal(4, segment.CurrentSegmentLength());
-
-		Player.RunFor(0.3f);
-		Assert.Equal(10, segment.CurrentSegmentLength());
-		Assert.True(last.gameObject.activeSelf);
-		Assert.True(lastSprite.color.a < 1f);
+		UISprite[] opened = { Sprite("1002"), Sprite("1004") };
+		foreach (UISprite button in opened)
+			Assert.True(button.gameObject.activeSelf && button.color.a < 0.9f);
+		Assert.Equal(1f, Sprite("1001").color.a);
+		Assert.False(PlayerPrefs.HasKey(Constants.PlayerPrefKeys.MissionComplete));
 
 		Player.RunFor(0.6f);
-		Near(1f, lastSprite.color.a);
-		Near(1f, first.GetComponent<UISprite>().color.a);
+		foreach (UISprite button in opened)
+		{
+			Near(1f, button.color.a);
+			MissionPathSegment[] path = button.transform.parent.GetComponentsInChildren<MissionPathSegment>(true);
+			Assert.True(path[0].gameObject.activeSelf && !path[1].gameObject.activeSelf);
+			Assert.Equal(path[0].TotalSegmentLength(), path[0].CurrentSegmentLength());
+		}
+	}
+
+	static UISprite Sprite(string missionId)
+	{
+		MissionButton[] button = GameObject.Find(missionId).GetComponentsInChildren<MissionButton>(true);
+		return button.Length == 0 ? null : button[0].GetComponent<UISprite>();
 	}
 
 	[Fact]
@@ -86,22 +70,28 @@ public class WidgetTests : EngineTestBase
 		Assert.True(again.GetComponent<UIToggle>().value);
 	}
 
+	// The reveal shows the effect of each piece's rarity in turn, the commonest first.
 	[Fact]
-	public void ARarityFrameShowsOnlyTheFrameOfTheRaritySetEvenBeforeStart()
+	public void TheRevealPlaysTheEffectOfEachPiecesRarityInTurn()
 	{
-		RarityController rarity = new GameObject("Frame").AddComponent<RarityController>();
-		rarity.rarityValues = new[] { 1, 2, 3 };
-		rarity.rarityFrames = new[] { new GameObject("Common"), new GameObject("Rare"), new GameObject("Epic") };
-		rarity.SetRarity(3);
-		Player.RunFor(Step);
+		SignInAsGuest();
+		Connect();
+		server.Profile.Inventory.RangedWeaponMap["ranged-a"] = new RangedWeapon("ranged-a", 4, 1, 10) { DpRanged = 15 };
+		server.Profile.Inventory.ArmorMap["armor-a"] = new Armor("armor-a", 1, 1, 20, 10);
+		Sync();
+		GachaRevealSceneModel drawn = new GachaRevealSceneModel { rangedIds = new List<string> { "ranged-a" },
+			meleeIds = new List<string>(), techIds = new List<string> { "armor-a" } };
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.GachaReveal, drawn, true);
+		InitiatePhase start = null;
+		Assert.True(Player.RunUntil(() => (start = Object.FindObjectOfType<InitiatePhase>()) != null && start.enabled, 10f));
+		start.swipeDetect.SendMessage("OnPress", false);
 
-		Assert.Same(rarity.rarityFrames[2], rarity.CurrentRarityObject);
-		Assert.False(rarity.rarityFrames[0].activeSelf);
-		Assert.False(rarity.rarityFrames[1].activeSelf);
-		Assert.True(rarity.rarityFrames[2].activeSelf);
-
-		rarity.SetRarity(9);
-		Assert.Same(rarity.rarityFrames[2], rarity.CurrentRarityObject);
-		Assert.False(rarity.rarityFrames[2].activeSelf);
+		RevealPhase reveal = Object.FindObjectOfType<RevealPhase>();
+		RarityController effect = reveal.revealEffect;
+		Assert.True(Player.RunUntil(() => effect.CurrentRarityObject != null, 10f));
+		Assert.Equal(new[] { true, false, false, false, false }, Array.ConvertAll(effect.rarityFrames, frame => frame.activeSelf));
+		Assert.True(Player.RunUntil(() => effect.rarityFrames[2].activeSelf, 5f));
+		Assert.Same(effect.rarityFrames[2], effect.CurrentRarityObject);
+		Assert.False(effect.rarityFrames[0].activeSelf);
 	}
 }
