@@ -86,6 +86,7 @@ public static class SceneTable
 		{ "CharacterPrep.CharacterPrepSceneController.unlockedCharacterUI", "CharacterPrepSceneController.armorThumbnail,"
 			+ "CharacterPrepSceneController.meleeThumbnail,CharacterPrepSceneController.rangedThumbnail,"
 			+ "CharacterPrepSceneController.armorLevelLabel,CharacterPrepSceneController.meleeLevelLabel,CharacterPrepSceneController.rangedLevelLabel" },
+		{ "MissionPathSegment.AnimateInPath.segment", "MissionPathSegment" },
 	};
 
 	/// <summary>
@@ -106,6 +107,9 @@ public static class SceneTable
 		{ "GearDetail.sortPanel.orderAscending.group", "2" },
 		{ "GearDetail.sortPanel.orderDescending.group", "2" },
 		{ "Settings.HelpButton.linkKey", "Default" },
+		{ "MissionSelect.transitionSpeed", "1200" },
+		{ "MissionPathSegment.dashLength", "8" },
+		{ "MissionPathSegment.stepDelay", "0.05" },
 	};
 
 	/// <summary>
@@ -151,8 +155,8 @@ public static class SceneTable
 		{ "InventoryItem", new[] { "InventoryItem" } },
 		{ "GearScrollButton", new[] { "UIWidget", "GearScrollButtonController", "UIDragCamera", "HolographicPrefabProxy" } },
 		{ "MissionHotSpot", new[] { "MissionHotSpot", "UIAnchor" } },
-		{ "MissionButton", new[] { "MissionButton" } },
-		{ "MissionPathSegment", new[] { "MissionPathSegment", "AnimateIn" } },
+		{ "MissionButton", new[] { "MissionButton", "UISprite", "AnimateInFade" } },
+		{ "MissionPathSegment", new[] { "MissionPathSegment", "AnimateInPath" } },
 		{ "MissionDetailPanel", new[] { "UIPanel", "MissionDetailPanel" } },
 		{ "ObjectiveUI", new[] { "ObjectiveUI" } },
 		{ "MapRewardPopup", new[] { "StarCountViewController" } },
@@ -331,6 +335,7 @@ public static class SceneTable
 		"CharacterUpgradePopup.checkboxMaterials", "CharacterUpgradePopup.borderMaterials",
 		"RewardItem.Claimed", "GearScrollButton.currentlyEquipped", "GearScrollButton.equippedOnOther", "GearScrollButton.sellGearSelection",
 		"GearDetail.sellModeParent", "GearDetail.sortPanel.sortPanelDisplay",
+		"GachaReveal.revealEffect",
 	};
 
 	/// <summary>
@@ -340,7 +345,7 @@ public static class SceneTable
 	public static readonly HashSet<string> Unassigned = new HashSet<string>
 	{
 		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController", "ItemIcon.debugIcon",
-		"EnvironmentSystem.path", "EnvironmentSystem.gameCam",
+		"EnvironmentSystem.path", "EnvironmentSystem.gameCam", "AnimateIn.nextObject",
 	};
 
 	/// <summary>
