@@ -125,13 +125,14 @@ public static class Program
 		foreach (Transform child in go.transform) Tree(child.gameObject, indent + "  ", into);
 	}
 
-	/// <summary>Gives the named object NGUI's press, release and click, as a tap on it would.</summary>
+	/// <summary>Gives the named object NGUI's press, and a frame later its release and click, as a tap on it would.</summary>
 	static void Click(string name)
 	{
 		GameObject target = Find(name);
 		if (target == null) return;
 		if (UICamera.IsBlockingInput()) { Console.WriteLine("input is blocked"); return; }
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Player.Frame(1f / 30f);
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}

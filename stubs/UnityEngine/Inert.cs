@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's rendering, audio, particles, animation and physics (UnityEngine assembly).
-// Inert: these types store what is set and return defaults. Nothing is drawn or heard, and physics simulates
-// nothing (no collisions; Raycast, SphereCast and SweepTest find nothing).
+// Stand-in for the Unity engine's rendering, audio, particles and animation (UnityEngine assembly).
+// Inert: these types store what is set and return defaults. Nothing is drawn or heard.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -133,93 +132,5 @@ namespace UnityEngine
 		public bool Play() { return false; }
 		public bool Play(string animation) { return false; }
 		public void Stop() { }
-	}
-
-	// ---- physics ----
-
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
-		public void AddForce(Vector3 force) { }
-		public void AddForce(Vector3 force, ForceMode mode) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
-		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-	}
-
-	public class Collider : Component
-	{
-		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
-	}
-
-	public class BoxCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-	}
-
-	public class Collision
-	{
-		public GameObject gameObject { get; set; }
-		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-	}
-
-	public struct RaycastHit
-	{
-		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-	}
-
-	public static class Physics
-	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-	}
-
-	/// <summary>The project's layers: Unity's built-in ones and those the game names (the project settings).</summary>
-	public struct LayerMask
-	{
-		static readonly string[] layers =
-		{
-			"Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
-			"Ground", "Obstacle", "ObstacleAmbient", "ObstacleTumble", "Wall", "Player", "PlayerProjectile", "Enemy",
-			"EnemyProjectile", "EnemyTumble", "EnemyDebris", "EnemyNoWalls", "Collectible", "3DHud", "HUD",
-		};
-
-		public int value;
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
-		public static int NameToLayer(string layerName) { return System.Array.IndexOf(layers, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Length ? layers[layer] ?? "" : ""; }
 	}
 }

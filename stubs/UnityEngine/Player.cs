@@ -35,9 +35,9 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- the entry for host and tests
 
-		/// <summary>Runs one frame of the player loop: Start of new scripts, FixedUpdate at the fixed step, Update,
-		/// Invoke, coroutines, LateUpdate, then end of frame (WaitForEndOfFrame, deferred Destroy, scene loads).
-		/// <paramref name="deltaTime"/> is the real (unscaled) length of the frame in seconds.</summary>
+		/// <summary>Runs one frame of the player loop: Start of new scripts, FixedUpdate and trigger contacts at the
+		/// fixed step, Update, Invoke, coroutines, LateUpdate, then end of frame (WaitForEndOfFrame, deferred Destroy,
+		/// scene loads). <paramref name="deltaTime"/> is the real (unscaled) length of the frame in seconds.</summary>
 		public static void Frame(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
@@ -51,6 +51,7 @@ namespace UnityEngine
 				Time.fixedTime += Time.fixedDeltaTime;
 				Each("FixedUpdate");
 				Coroutine.ResumeFixed();
+				Physics.Step();
 				Time.inFixedStep = false;
 			}
 			Each("Update");
@@ -139,8 +140,9 @@ namespace UnityEngine
 
 		public static string StreamingAssetsPath = Setting("UNITY_STREAMING_ASSETS_PATH", Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
 
-		/// <summary>Destroys every object (OnDisable, OnDestroy), and clears scenes, builders, coroutines, invokes, time,
-		/// input, the log callback, and the PlayerPrefs and Resources paths (back to their settings), as at a fresh start.</summary>
+		/// <summary>Destroys every object (OnDisable, OnDestroy), and clears scenes, builders, coroutines, invokes,
+		/// contacts, time, input, the log callback, and the PlayerPrefs and Resources paths (back to their settings), as
+		/// at a fresh start.</summary>
 		public static void Reset()
 		{
 			for (int round = 0; round < 5 && objects.Count > 0; round++)
@@ -154,6 +156,7 @@ namespace UnityEngine
 			batchDepth = 0; quitting = false; QuitRequested = false;
 			Coroutine.Running.Clear();
 			Invocation.All.Clear();
+			Physics.Reset();
 			Time.Reset();
 			Input.Reset();
 			Application.Reset();
