@@ -3,8 +3,8 @@
 // GetComponent on itself, or scripts that others on the root point at). A built root is named after its scene, and
 // its serialized fields are filled as Unity's deserializer leaves them (blank child objects for component fields),
 // except where the table says what a field points at or holds (a list row's prefab, a child's further scripts, a
-// toggle's wiring, another script of the root, a number) or names children the code finds by name. Art and prefabs
-// are not rebuilt.
+// toggle's wiring, another script of the root, a number) or names children the code finds by name or through their
+// parent (with a button's wiring), and an object's layer. Art and prefabs are not rebuilt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -84,8 +84,9 @@ public static class SceneTable
 	};
 
 	/// <summary>
-	/// Numbers, colours (by name) and arrays of them that the scene file sets, by "Owner.field": the values, comma
-	/// separated.
+	/// Values that the scene file sets, by "Owner.field": numbers, switches, colours (by name), names of enum values,
+	/// prefabs, vectors and serializable classes (their fields space separated), and arrays and lists of them (comma
+	/// separated).
 	/// </summary>
 	public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>
 	{
@@ -96,6 +97,36 @@ public static class SceneTable
 		{ "GachaReveal.rarityValues", "1,2,3,4,5" },
 		{ "GachaReveal.rarityColors", "white,green,blue,red,yellow" },
 		{ "GachaReveal.revealEffect.rarityValues", "1,2,3,4,5" },
+		{ "Minigame.offset", "0 0 60" },
+		{ "Minigame.playerController.acquisitionRange", "80" },
+		{ "Minigame.playerController.sphereCastRadius", "4" },
+		{ "Minigame.playerController.jumpSpeed", "25" },
+		{ "Minigame.playerController.dashSpeed", "50" },
+		{ "Minigame.playerController.returnSpeed", "-40" },
+		{ "Minigame.playerController.jumpUpVelocity", "20" },
+		{ "Minigame.playerController.jumpDownVelocity", "-20" },
+		{ "Minigame.playerController.jumpMaxHeight", "4" },
+		{ "Minigame.enemySpawner.killLaggards", "true" },
+		{ "Minigame.enemySpawner.killDistance", "20" },
+		{ "Minigame.enemySpawner.weaponPrefabs", "Plasma EnemyPlasmaGun,Beam EnemyBeamGun" },
+		{ "Minion_01_Fodder_Car.healthLevels", "0.5 red 0.25" },
+		{ "Minion_01_Fodder_Car.Alt.form", "Alt" },
+		{ "Minion_07_Shooter_Helicopter.healthLevels", "0.5 red 0.25" },
+		{ "Minion_07_Shooter_Helicopter.Alt.form", "Alt" },
+		{ "Boss.healthLevels", "0.5 red 0.25" },
+		{ "PlayerProjectile.instantHitChance", "1" },
+		{ "PlayerProjectile.lifespan", "1" },
+		{ "EnemyPlasmaBolt.speedRelativeToShooter", "false" },
+		{ "EnemyPlasmaBolt.lifespan", "1" },
+		{ "EnemyBeam.lifespan", "5" },
+		{ "GreenSpark.type", "SparkGreen" },
+		{ "RedSpark.type", "SparkRed" },
+		{ "Character.ForwardProbe.isTrigger", "true" },
+		{ "Character.ForwardProbe.size", "4 4 6" },
+		{ "Character.RamProbe.isTrigger", "true" },
+		{ "Character.RamProbe.size", "4 4 6" },
+		{ "Character.carCollectorCollider.isTrigger", "true" },
+		{ "Character.robotCollectorCollider.isTrigger", "true" },
 	};
 
 	/// <summary>
@@ -152,9 +183,17 @@ public static class SceneTable
 		{ "MissionCompletionPanel", new[] { "MissionCompletionPanel" } },
 		{ "SparksPanel", new[] { "SparksPanel" } },
 		{ "ResultReward", new[] { "UILabel", "ItemDescriptionButtonController", "ItemIcon" } },
-		{ "Minion_01_Fodder_Car", new[] { "Enemy" } },
-		{ "Minion_07_Shooter_Helicopter", new[] { "Enemy" } },
-		{ "Boss", new[] { "Enemy" } },
+		{ "Minion_01_Fodder_Car", new[] { "Enemy", "BoxCollider", "HealthFlasher" } },
+		{ "Minion_07_Shooter_Helicopter", new[] { "Enemy", "BoxCollider", "HealthFlasher" } },
+		{ "Boss", new[] { "Enemy", "BoxCollider", "HealthFlasher" } },
+		{ "EnemyPlasmaGun", new[] { "EnemyWeaponInstant" } },
+		{ "EnemyPlasmaBolt", new[] { "Projectile", "Rigidbody" } },
+		{ "EnemyBeamGun", new[] { "EnemyWeaponContinuous" } },
+		{ "EnemyBeam", new[] { "BeamWeapon", "Rigidbody" } },
+		{ "PlayerProjectile", new[] { "Projectile", "Rigidbody" } },
+		{ "BlueSpark", new[] { "Collectible", "SphereCollider" } },
+		{ "GreenSpark", new[] { "Collectible", "SphereCollider" } },
+		{ "RedSpark", new[] { "Collectible", "SphereCollider" } },
 		{ "MoveEvents", new string[0] },
 		{ "PopupAudio", new[] { "UISceneAudioController" } },
 	};
@@ -191,6 +230,12 @@ public static class SceneTable
 		{ "MissionDetailPanel.objectiveObjects", "ObjectiveUI" },
 		{ "MissionCompletionPanel.mapRewardPopup", "MapRewardPopup" },
 		{ "Minigame.enemySpawner.moveEventsPrefab", "MoveEvents" },
+		{ "Minigame.blueSparkPrefab", "BlueSpark" },
+		{ "Minigame.greenSparkPrefab", "GreenSpark" },
+		{ "Minigame.redSparkPrefab", "RedSpark" },
+		{ "Ranged.projectilePrefab", "PlayerProjectile" },
+		{ "EnemyPlasmaGun.projectilePrefab", "EnemyPlasmaBolt" },
+		{ "EnemyBeamGun.projectilePrefab", "EnemyBeam" },
 		{ "StandardPopupController.audioController", "PopupAudio" },
 	};
 
@@ -247,10 +292,15 @@ public static class SceneTable
 		{ "CharacterLevelupStats.labelMeleeDmgInc", new[] { "TweenStat" } },
 		{ "CharacterLevelupStats.labelRangedDmgInc", new[] { "TweenStat" } },
 		{ "CharacterLevelupStats.labelLevelInc", new[] { "TweenStat" } },
-		{ "Minigame.playerController", new[] { "PlayerMotor", "PlayerShootBehavior", "ComboController", "PlayerCollectiblesHandler" } },
-		{ "Minigame.hudController", new[] { "PersistentSceneObjects" } },
+		{ "Minigame.playerController", new[] { "PlayerMotor", "PlayerShootBehavior", "ComboController", "PlayerCollectiblesHandler",
+			"Rigidbody", "BoxCollider" } },
+		{ "Minigame.hudController", new[] { "PersistentSceneObjects", "Camera" } },
+		{ "Minigame.hudController.comboLabel", new[] { "TweenScale" } },
 		{ "Minigame.hudController.objectiveManager.objectiveIntroText", new[] { "TweenScale", "TweenAlpha" } },
 		{ "Minigame.hudController.objectiveManager.objectiveProgress", new[] { "TweenScale" } },
+		{ "Minigame.hudController.objectiveManager.star", new[] { "TweenScale" } },
+		{ "Character.ForwardProbe", new[] { "BoxCollider" } },
+		{ "Character.RamProbe", new[] { "BoxCollider" } },
 		{ "Character.CarNode", new[] { "PlayerAnimEvents" } },
 		{ "Character.RobotNode", new[] { "PlayerAnimEvents", "CharacterWeaponPlacementManager" } },
 		{ "GachaReveal.currentParticleSystem", new[] { "ParticleSystem" } },
@@ -271,7 +321,8 @@ public static class SceneTable
 		"MissionSelect.missionLocationSelector", "MissionSelect.starCountViewController",
 		"GearDetail.sortPanel", "GearDetail.scrollCamera",
 		"Minigame.playerController", "Minigame.hudController", "Minigame.hudController.objectiveManager", "Minigame.minigameManager",
-		"Minigame.enemySpawner", "GachaReveal.revealEffect",
+		"Minigame.enemySpawner", "GachaReveal.revealEffect", "Character.RobotNode", "Character.ForwardProbe", "Character.RamProbe",
+		"Character.carCollectorCollider", "Character.robotCollectorCollider",
 	};
 
 	/// <summary>
@@ -308,13 +359,15 @@ public static class SceneTable
 
 	/// <summary>
 	/// Fields whose child (or, for an array of FieldArrays, whose elements) the scene file keeps inactive until the code
-	/// shows it, by "Owner.field".
+	/// shows it, by "Owner.field", and such Children, by "Owner.path".
 	/// </summary>
 	public static readonly HashSet<string> InactiveFields = new HashSet<string>
 	{
 		"TopHUD.overlayMenu",
 		"CharacterUpgradePopup.itemNameLabels", "CharacterUpgradePopup.countLabels", "CharacterUpgradePopup.iconMaterials",
 		"CharacterUpgradePopup.checkboxMaterials", "CharacterUpgradePopup.borderMaterials",
+		"Minigame.hudController.objectiveManager.star", "Character.ForwardProbe", "Character.RamProbe",
+		"Minigame.InGameMenus/Resume", "Minigame.InGameMenus/Quit",
 	};
 
 	/// <summary>
@@ -324,7 +377,7 @@ public static class SceneTable
 	public static readonly HashSet<string> Unassigned = new HashSet<string>
 	{
 		"BackButton.alternateTarget", "GearScrollButtonController.parentSceneController",
-		"EnvironmentSystem.path", "EnvironmentSystem.gameCam",
+		"EnvironmentSystem.path", "EnvironmentSystem.gameCam", "Projectile.sourceWeapon", "Projectile.gun",
 	};
 
 	/// <summary>
@@ -390,7 +443,8 @@ public static class SceneTable
 	};
 
 	/// <summary>
-	/// Children that the code finds by name or path rather than through a field, by owner: "path:Script,Script".
+	/// Children that the code finds by name or path, or through their parent, rather than through a field, by owner:
+	/// "path:Script,Script". The child is then the owner "Owner.path" of the other tables.
 	/// </summary>
 	public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
@@ -406,7 +460,36 @@ public static class SceneTable
 		{ "GachaBonusItem", new[] { "Count:UILabel" } },
 		{ "MainMenu", new[] { "DebugPanelAccess:DebugPanelAccess" } },
 		{ "MoveEvents", new[] { "ChargeEscape:MoveEventTimer", "Escape_Flyer:MoveEventTimer" } },
+		{ "Minigame", new[] { "InGameMenus/Resume", "InGameMenus/Quit" } },
+		{ "Minigame.hudController", new[] { "buttonManager/ShootButton", "buttonManager/TransformButton", "buttonManager/MeleeButton" } },
+		{ "Minion_01_Fodder_Car", new[] { "Robot:CharacterFormInfo", "Alt:CharacterFormInfo" } },
+		{ "Minion_07_Shooter_Helicopter", new[] { "Robot:CharacterFormInfo", "Alt:CharacterFormInfo" } },
+		{ "Boss", new[] { "Robot:CharacterFormInfo" } },
 		{ "DebugPanel", new[] { "DisableHudCheckbox:DisableHudCheckboxController", "ShowFPSCheckbox:ShowHideFPSCeckboxController" } },
+	};
+
+	/// <summary>
+	/// Buttons among Children wired as the scene files wire them, by "Owner.path": the messages that the button's
+	/// UIButtonMessages send to the scene's root, each "Message" on a click or "Trigger:Message".
+	/// </summary>
+	public static readonly Dictionary<string, string> ButtonMessages = new Dictionary<string, string>
+	{
+		{ "Minigame.InGameMenus/Resume", "OnResume" },
+		{ "Minigame.InGameMenus/Quit", "OnQuit" },
+		{ "Minigame.hudController.buttonManager/ShootButton", "OnPress:OnShootStart,OnRelease:OnShootEnd" },
+		{ "Minigame.hudController.buttonManager/TransformButton", "OnPress:OnTransformStart,OnRelease:OnTransformEnd" },
+		{ "Minigame.hudController.buttonManager/MeleeButton", "OnPress:OnMelee" },
+	};
+
+	/// <summary>
+	/// The layer of an object the table builds, by owner (a scene, a prefab or "Owner.field"): the layer's name.
+	/// </summary>
+	public static readonly Dictionary<string, string> Layers = new Dictionary<string, string>
+	{
+		{ "Minigame.playerController", "Player" },
+		{ "Minion_01_Fodder_Car", "Enemy" },
+		{ "Minion_07_Shooter_Helicopter", "Enemy" },
+		{ "Boss", "Enemy" },
 	};
 
 	/// <summary>
@@ -503,7 +586,8 @@ public static class SceneTable
 	}
 
 	/// <summary>
-	/// Points the owner's fields named in FieldPrefabs at their prefabs, gives the children of those named in
+	/// Makes the owner's Children (wiring their toggles and buttons, and furnishing them in turn), sets its layer,
+	/// points the owner's fields named in FieldPrefabs at their prefabs, gives the children of those named in
 	/// FieldScripts their scripts, wires those named in FieldEvents, furnishes those named in FilledFields in turn
 	/// and lists the owner's PersistentPrefabs.
 	/// </summary>
@@ -527,7 +611,21 @@ public static class SceneTable
 				GameObject target = node.gameObject;
 				if (ChildEvents.TryGetValue(owner + "." + parts[0], out toggled))
 					EventDelegate.Add(target.GetComponent<UIToggle>().onChange, () => target.SendMessage(toggled));
+				string messages;
+				if (ButtonMessages.TryGetValue(owner + "." + parts[0], out messages))
+					foreach (string message in messages.Split(','))
+					{
+						string[] sent = message.Split(':');
+						UIButtonMessage button = target.AddComponent<UIButtonMessage>();
+						button.target = root.transform.root.gameObject;
+						button.functionName = sent[sent.Length - 1];
+						if (sent.Length > 1) button.trigger = (UIButtonMessage.Trigger)Value(sent[0], typeof(UIButtonMessage.Trigger));
+					}
+				if (InactiveFields.Contains(owner + "." + parts[0])) target.SetActive(false);
+				Furnish(owner + "." + parts[0], target);
 			}
+		string layer;
+		if (Layers.TryGetValue(owner, out layer)) root.layer = LayerMask.NameToLayer(layer);
 		foreach (Component component in root.GetComponents<Component>())
 			foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
@@ -628,17 +726,29 @@ public static class SceneTable
 	}
 
 	/// <summary>
-	/// The value of a FieldValues entry as the field's type: a number, a colour named as Color names it, or an array.
+	/// The value of a FieldValues entry as the field's type: a number, a switch, a name of an enum's value, a colour
+	/// named as Color names it, a prefab of the table by name, an array or list (its elements comma separated), or a
+	/// vector or serializable class (its fields in order, space separated).
 	/// </summary>
 	static object Value(string text, Type type)
 	{
-		if (!type.IsArray)
-			return type == typeof(Color) ? typeof(Color).GetProperty(text).GetValue(null)
-				: Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
-		string[] items = text.Split(',');
-		Array values = Array.CreateInstance(type.GetElementType(), items.Length);
-		for (int i = 0; i < items.Length; i++) values.SetValue(Value(items[i], type.GetElementType()), i);
-		return values;
+		if (type.IsArray || type.IsGenericType)
+		{
+			Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+			string[] items = text.Split(',');
+			Array values = Array.CreateInstance(element, items.Length);
+			for (int i = 0; i < items.Length; i++) values.SetValue(Value(items[i], element), i);
+			return type.IsArray ? values : Activator.CreateInstance(type, values);
+		}
+		if (type == typeof(Color)) return typeof(Color).GetProperty(text).GetValue(null);
+		if (type == typeof(GameObject)) return Prefab(text);
+		if (type.IsEnum) return Enum.Parse(type, text);
+		if (type.IsPrimitive) return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+		string[] parts = text.Split(' ');
+		FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
+		object value = Activator.CreateInstance(type);
+		for (int i = 0; i < parts.Length; i++) fields[i].SetValue(value, Value(parts[i], fields[i].FieldType));
+		return value;
 	}
 
 	/// <summary>

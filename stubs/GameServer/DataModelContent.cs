@@ -101,10 +101,10 @@ namespace ServerStandIn
 			dm.Objectives = new Dictionary<int, TDM.Objective> {
 				{ 1, new TDM.Objective(1, TP.ObjectiveType.TotalKills, 5, "Defeat 5 enemies", Credits, 100, -1) },
 				{ 2, new TDM.Objective(2, TP.ObjectiveType.SparksCollected, 10, "Collect 10 sparks", Synergon, 2, -1) },
-				{ 3, new TDM.Objective(3, TP.ObjectiveType.Survive, 60, "Survive 60 seconds", EvolutionCore, 1, -1) },
+				{ 3, new TDM.Objective(3, TP.ObjectiveType.Survive, 1, "Survive the mission", EvolutionCore, 1, -1) },
 				{ 4, new TDM.Objective(4, TP.ObjectiveType.MeleeKills, 3, "Defeat 3 enemies up close", Credits, 150, -1) },
 				{ 5, new TDM.Objective(5, TP.ObjectiveType.RangedKills, 5, "Shoot down 5 enemies", Credits, 150, -1) },
-				{ 6, new TDM.Objective(6, TP.ObjectiveType.LevelScore, 1000, "Score 1000 points as Bruiser", Synergon, 3, 2) },
+				{ 6, new TDM.Objective(6, TP.ObjectiveType.LevelScore, 500, "Score 500 points as Bruiser", Synergon, 3, 2) },
 			};
 			dm.Missions = new Dictionary<int, TDM.Mission>();
 			AddMission(dm, TutorialMissionId, "Training", 1, -1, true, 0, "Streets", 1, 2, 3);
@@ -158,7 +158,7 @@ namespace ServerStandIn
 				new TDM.PlayerRelation("support", baseUrl + "/Web/support"),
 			};
 			dm.LocalNotifications = new List<TDM.LocalNotification> { new TDM.LocalNotification("Your energon is full again.", 60) };
-			dm.Config = new TDM.Config(1003, 5, 1, 0.5, 0.3, 2.0, 0.5, 0.5, 0.5, 0.5);
+			dm.Config = new TDM.Config(1003, 5, 1, 0.5, 0.3, 2.0, 0, 0.5, 0.5, 0.5);
 			return dm;
 		}
 
@@ -166,7 +166,7 @@ namespace ServerStandIn
 		public static Dictionary<int, List<EnemyWave>> EnemyWaves()
 		{
 			return new Dictionary<int, List<EnemyWave>> {
-				{ TutorialMissionId, new List<EnemyWave> { Wave(10, 1, 1, 1) } },
+				{ TutorialMissionId, new List<EnemyWave> { Wave(10, 1, 1, 1, 1, 1) } },
 				{ 1001, new List<EnemyWave> { Wave(10, 1, 1, 1), Wave(15, 1, 2, 1) } },
 				{ 1002, new List<EnemyWave> { Wave(10, 2, 1, 2), Wave(15, 2, 2, 2) } },
 				{ 1003, new List<EnemyWave> { Wave(10, 1, 2, 2), Wave(30, 3) } },
@@ -206,7 +206,7 @@ namespace ServerStandIn
 		static TDM.Enemy NewEnemy(int id, string enemyClass, string initialMode, string weaponType, int hp, bool boss)
 		{
 			return new TDM.Enemy(id, enemyClass, initialMode, "Front", "Moving", weaponType, 20.0, 0, 1, 1.0, 1.0, 3.0,
-				0.5, 5, 5, hp, 5.0, false, boss, false, false, false, 10 * hp);
+				0.5, 50, 5, hp, 5.0, false, boss, false, false, false, hp);
 		}
 	}
 }

@@ -122,9 +122,8 @@ public class MissionUiTests : ServerTestBase
 	{
 		Map(true);
 		MinigameSceneController mission = Open<MinigameSceneController>(Scene.Minigame, new MinigameSceneModel());
-		GameObject menu = new GameObject("Resume");
-		menu.transform.parent = mission.InGameMenus.transform;
-		menu.SetActive(false);
+		GameObject menu = mission.InGameMenus.transform.Find("Resume").gameObject;
+		Assert.False(menu.activeSelf);
 		TimeScaler time = Singleton<TimeScaler>.Instance;
 
 		PopupManager.Show(StandardPopupDataModel.Ok("", "", null, StandardPopupDataModel.StandarPopupType.Normal));
@@ -135,81 +134,117 @@ public class MissionUiTests : ServerTestBase
 
 		mission.OnPause();
 		Assert.True(time.Paused() && menu.activeSelf);
-		mission.OnResume();
+		menu.SendMessage("OnClick");
 		Assert.False(time.Paused() || menu.activeSelf);
 
 		mission.OnPause();
-		mission.OnQuit();
+		mission.InGameMenus.transform.Find("Quit").SendMessage("OnClick");
 		Assert.False(time.Paused());
 		Map();
 	}
 
-	[Fact]
-	public void ResultsShowTheServersCreditsStarAndLevelUpAndOkShowsTheNewMap()
+	static MissionManager Missions { get { return Singleton<MissionManager>.Instance; } }
+
+	// From the map through the loadout's Go, until the mission's play has begun.
+	static void Play(int missionId)
 	{
-		foreach (UserProfile profile in new[] { Profile, server.Profile })
-			profile.MissionProgress[1001] = new MissionState(1001, 1);
+		Map(true);
+		Go(missionId);
+		Until(() => Missions.minigameMgr != null && Missions.minigameMgr.MiniGameStarted());
+	}
+
+	// Skips to the next results panel and lets it show.
+	static T Next<T>(MissionCompleteSceneController screen) where T : Component
+	{
+		screen.OnSkip();
+		T shown = null;
+		Until(() => (shown = Object.FindObjectOfType<T>()) != null);
+		Player.RunFor(0.2f);
+		return shown;
+	}
+
+	static void Press(string button, bool down) { GameObject.Find(button).SendMessage("OnPress", down); }
+
+	static Enemy Wounded()
+	{
+		return Array.Find(Object.FindObjectsOfType<Enemy>(), enemy => enemy.isLive && enemy.GetCurrentHPRatio() < 1f);
+	}
+
+	[Fact]
+	public void AMissionIsWonByShotsAndItsResultsShowTheRewardsAndLevelUpAndOpenTheNextMission()
+	{
 		// Help callouts seen before: no popup holds a panel.
 		PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, ":credits:stars");
-		MissionSelectSceneController map = Map(true);
-		Assert.False(map.missionLocationSelector.rightButton.activeSelf);
+		int sleepTimeout = Screen.sleepTimeout;
+		int level = Profile.CurrentCharacter.Level;
+		Play(1001);
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+		PlayerStatTracker stats = Missions.minigameMgr.GetPlayerStats();
 
-		// MissionManager reports a run of 1002 meeting its first objective: three enemies beaten up close.
-		MissionManager missions = Singleton<MissionManager>.Instance;
-		missions.InitMission(1002);
-		Until(missions.EnemyWavesReady);
-		GameObject rig = new GameObject("Rig");
-		rig.SetActive(false);
-		EnemySpawner.instance = rig.AddComponent<EnemySpawner>();
-		PlayerController.instance = rig.AddComponent<PlayerMotor>().GetComponent<PlayerController>();
-		Enemy enemy = rig.AddComponent<Enemy>();
-		enemy.Id = 1;
-		missions.minigameMgr = new GameObject("Game", typeof(MiniGameManager)).GetComponent<MiniGameManager>();
-		missions.minigameMgr.Init(server.DataModel.Objectives[missions.missionDef.ObjectiveIds[0]]);
-		PlayerStatTracker stats = missions.minigameMgr.GetPlayerStats();
-		for (int i = 0; i < 3; i++) stats.EnemyKilled(enemy, new AttackInfo { damageType = DamageSourceType.Melee }, null, null);
-		CharacterLevelupStatsModel levelUp = new CharacterLevelupStatsModel();
-		levelUp.startLevel = Profile.CurrentCharacter.Level;
-		int credits = server.Profile.GetCurrencyCount("credits");
-		MissionCompleteSceneModel results = null;
-		missions.StartMission(response => results = new MissionCompleteSceneModel { mission = missions.missionDef, levelUpData = levelUp,
-			playerStats = stats, serverResponse = response, missionSuccessful = response.MissionSuccess });
-		missions.EndMission();
-		Until(() => results != null);
+		// The HUD's shoot button held: the enemies ahead in the lane are hit. The shooter outlives the first shot,
+		// and its model flashes the colour of its health level until it is gone.
+		Press("ShootButton", true);
+		Enemy shooter = null;
+		Assert.True(Player.RunUntil(() => (shooter = Wounded()) != null, 40f));
+		Material model = shooter.GetComponent<HealthFlasher>().meshToOverride.material;
+		Player.Frame(Step);
+		Assert.Equal(Color.red, model.GetColor("_Damage_Color"));
+		Until(() => !shooter.isLive);
+		Assert.Equal(Color.white, model.GetColor("_Damage_Color"));
 
-		MissionCompleteSceneController screen = Open<MissionCompleteSceneController>(Scene.MissionResults, results);
+		// The objective's kills end the mission once the waves are in; the server counts them a success.
+		Assert.True(Player.RunUntil(() => !Missions.inProgress, 60f));
+		Assert.True(stats.IsObjectiveComplete);
+		Assert.InRange(stats.GetMissionStats().TotalKills, 5, 6);
+		MissionCompleteSceneController screen = null;
+		Until(() => (screen = Object.FindObjectOfType<MissionCompleteSceneController>()) != null);
+		Assert.Equal(sleepTimeout, Screen.sleepTimeout);
 		Assert.Equal("Mission Completed!", screen.mainTextLabel.text);
-		// Panels one by one: the credits the stand-in counted for the kills, experience, rewards, the star.
-		int counted = server.Profile.GetCurrencyCount("credits") - credits - results.serverResponse.MissionReward.Amount
-			- results.serverResponse.ObjectiveReward.Amount;
-		ScorePanel score = null;
-		Until(() => (score = Object.FindObjectOfType<ScorePanel>()) != null && counted > 0 && score.softCurrencyLabel.text == counted.ToString());
-		foreach (Type panel in new[] { typeof(ExperiencePanel), typeof(RewardsPanel), typeof(MissionCompletionPanel) })
-		{
-			screen.OnSkip();
-			Until(() => Object.FindObjectOfType(panel) != null);
-		}
-		Assert.True(Object.FindObjectOfType<MissionCompletionPanel>().starIcon.enabled && screen.continueButton.gameObject.activeSelf);
+		Assert.Equal(1, server.Profile.StarsEarnedForMission(1001));
 
-		// Then the level-up the stand-in computed.
+		// Panels one by one: score, experience, the rewards of the first win and the objective, the star, the sparks
+		// picked up.
+		Next<ExperiencePanel>(screen);
+		Next<RewardsPanel>(screen);
+		Assert.Contains("X 200", Program.ScreenText());
+		Assert.True(Next<MissionCompletionPanel>(screen).starIcon.enabled);
+		Next<SparksPanel>(screen);
+		Assert.True(screen.continueButton.gameObject.activeSelf);
+
+		// Then the level-up, one level.
 		screen.OnSkip();
 		CharacterLevelupStatsController popup = null;
 		Until(() => (popup = Object.FindObjectOfType<CharacterLevelupStatsController>()) != null);
 		Player.RunFor(0.2f);
-		int level = Profile.CurrentCharacter.Level;
-		Assert.True(level > levelUp.startLevel);
-		Assert.Equal(levelUp.startLevel.ToString(), popup.labelLevel.text);
-		Assert.Equal(level, popup.labelLevelInc.GetComponent<TweenStat>().endVal);
+		Assert.Equal(level + 1, Profile.CurrentCharacter.Level);
+		Assert.Equal(level + 1, popup.labelLevelInc.GetComponent<TweenStat>().endVal);
 
-		// OK: the map shows the star of 1002 and announces the map it opened.
+		// OK: the map shows the star of 1001, and 1002 open.
 		popup.SendMessage("OnQuit");
 		screen.OnOK();
-		Until(() => Object.FindObjectOfType<MissionSelectSceneController>() != map);
-		map = Map();
-		Assert.True(Button(1002).star[0].activeSelf && map.missionLocationSelector.rightObjectFirstTime.activeSelf);
-		Assert.True(map.starCountViewController.progressPanel.activeSelf);
-		map.OnNextLocation();
-		Until(() => map.missionLocationSelector.locationName.text == "Canyon" && Button(1003) != null);
-		Assert.False(Button(1003).locked.activeSelf);
+		Until(() => Object.FindObjectOfType<MissionSelectSceneController>() != null);
+		Map();
+		Assert.True(Button(1001).star[0].activeSelf);
+		Assert.False(Button(1002).locked.activeSelf);
+	}
+
+	[Fact]
+	public void AnEnemysFatalHitOffersTheContinuePopupAndSynergonRevives()
+	{
+		Play(1001);
+		PlayerController player = PlayerController.instance;
+		// Down to its last hit point, the player runs on without shooting until the shooter's shot lands.
+		player.TakeDamage(player.maxHP - 1f);
+		ContinueAfterDyingPopupController popup = null;
+		Assert.True(Player.RunUntil(() => (popup = Object.FindObjectOfType<ContinueAfterDyingPopupController>()) != null, 40f));
+		Assert.True(Singleton<TimeScaler>.Instance.Paused() && Missions.inProgress);
+		Player.RunFor(1f);
+
+		int synergon = server.Profile.GetCurrencyCount("synergon");
+		popup.OnLeftButton();
+		Until(() => !Singleton<TimeScaler>.Instance.Paused());
+		Assert.Equal(synergon - server.DataModel.Config.ContinueSynergonCost, server.Profile.GetCurrencyCount("synergon"));
+		Assert.Equal(player.maxHP, player.GetCurrentHP());
+		Assert.True(Missions.inProgress);
 	}
 }

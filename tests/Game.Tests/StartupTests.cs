@@ -5,21 +5,10 @@ using ThriftProtocol;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The scene the tutorial mission is pushed to, holding only a controller of the game's kind.</summary>
-public class MinigameProbe : SceneController<MinigameSceneModel>
-{
-}
-
 /// <summary>The program's start from the host's first scene (StartupManager, the Login scene on a fresh machine, the
 /// opening scenes, the main menu and its HUD) against the game-server stand-in on a free local port.</summary>
 public class StartupTests : ServerTestBase
 {
-
-	public StartupTests()
-	{
-		Player.RegisterSceneBuilder("Minigame", () => SceneTable.Build("Minigame", typeof(MinigameProbe)));
-	}
-
 	static string Label(string name)
 	{
 		GameObject label = GameObject.Find(name);
