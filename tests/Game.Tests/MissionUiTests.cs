@@ -7,7 +7,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Scene = SceneRegistry.Scene;
 
-/// <summary>The mission map, the loadout's Go, pause and the results, against the game-server stand-in.</summary>
+/// <summary>The mission map, the loadout's Go, missions played from the HUD to a win or a revive, pause and the results,
+/// against the game-server stand-in.</summary>
 public class MissionUiTests : ServerTestBase
 {
 
