@@ -4,6 +4,7 @@
 // sphere's radius) enters. After each fixed step, a trigger that has come to overlap another collider, one of the
 // two under a Rigidbody, sends OnTriggerEnter to both objects and to their Rigidbodies' objects. There is no solver:
 // rigidbodies keep the velocity they are given and do not move, forces do nothing, and SweepTest finds nothing.
+// LayerMask holds the project's layers.
 using System.Collections.Generic;
 
 namespace UnityEngine
