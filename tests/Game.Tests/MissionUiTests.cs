@@ -113,8 +113,6 @@ public class MissionUiTests : ServerTestBase
 	[Fact]
 	public void GoRefusesALockedMissionOffersARefillWhenEnergonIsShortElseStarts()
 	{
-		// The mission scene itself is MissionTests' part.
-		Player.RegisterSceneBuilder("Minigame", () => new GameObject("Minigame"));
 		Go(1002);
 		Assert.Equal("You need to unlock this mission!", ((StandardPopupDataModel)Popup()).message);
 
