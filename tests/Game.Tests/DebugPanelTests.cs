@@ -24,7 +24,6 @@ public class DebugPanelTests : ServerTestBase
 		base.Dispose();
 	}
 
-
 	static DebugPanelSceneController OpenPanel()
 	{
 		SceneTransitionManager.PushToScene(SceneRegistry.Scene.DebugPanel);

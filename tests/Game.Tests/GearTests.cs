@@ -16,7 +16,6 @@ public class GearTests : ServerTestBase
 		SignInAsGuest();
 	}
 
-
 	EquippedGear ServerGear { get { return server.Profile.EquipmentByCharacterId[Profile.CurrentCharacter.InstanceId]; } }
 
 	// Connects, gives the player these pieces of gear on the server and brings the profile to the game.

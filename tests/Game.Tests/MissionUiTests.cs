@@ -18,7 +18,6 @@ public class MissionUiTests : ServerTestBase
 		Connect();
 	}
 
-
 	static void Until(Func<bool> condition) { Assert.True(Player.RunUntil(condition, 10f)); }
 
 	static T Open<T>(Scene scene, SceneModel model) where T : Component

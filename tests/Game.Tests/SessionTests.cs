@@ -18,7 +18,6 @@ public class SessionTests : ServerTestBase
 
 	static SessionManager Session { get { return Singleton<SessionManager>.Instance; } }
 
-
 	static IEnumerator ConnectThen(Action done)
 	{
 		yield return Session.StartCoroutine(Session.Connect());

@@ -64,7 +64,6 @@ public class SocialTests : ServerTestBase
 		base.Dispose();
 	}
 
-
 	static void Open(SceneRegistry.Scene scene)
 	{
 		SceneTransitionManagerHelper.PushToScene(scene, null, true);

@@ -16,7 +16,6 @@ public class StoreTests : ServerTestBase
 		SignInAsGuest();
 	}
 
-
 	static int[] OpenOffers()
 	{
 		SceneTransitionManager.PushToScene(SceneRegistry.Scene.StoreGachaOffer, new StoreGachaOfferSceneModel { gachaTypeId = 1 }, true);
