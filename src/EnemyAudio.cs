@@ -14,12 +14,6 @@ public class EnemyAudio : MonoBehaviour
         /// </summary>
         public enum AudioType
         {
-            Plasma,
-            Beam,
-            Shotgun,
-            Machine,
-            Mine,
-            Missile
         }
 
         public AudioType audioType;

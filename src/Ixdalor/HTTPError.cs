@@ -5,12 +5,5 @@ namespace Ixdalor
     /// </summary>
     public enum HTTPError
     {
-        BadRequest = 400,
-        Unauthorized = 401,
-        Forbidden = 403,
-        NotFound = 404,
-        RequestTimeout = 408,
-        InternalServerError = 500,
-        ServiceUnavailable = 503,
     }
 }

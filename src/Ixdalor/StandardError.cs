@@ -6,12 +6,5 @@ namespace Ixdalor
     /// </summary>
     public enum StandardError
     {
-        NetworkUnavailable = 10001,
-        RequestTimedOut = 10002,
-        InvalidResponse = 10003,
-        NotLoggedIn = 10004,
-        InvalidArgument = 10005,
-        RequestCanceled = 10006,
-        Unknown = 10007,
     }
 }

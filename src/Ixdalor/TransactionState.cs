@@ -5,12 +5,5 @@ namespace Ixdalor
     /// </summary>
     public enum TransactionState
     {
-        New = 0,
-        Authorized = 1,
-        Open = 2,
-        Closed = 3,
-        Canceled = 4,
-        Error = 5,
-        Unknown = 6,
     }
 }

@@ -19,7 +19,6 @@ namespace Thrift.Protocol
 	public enum TType : byte
 	{
 		Stop = 0,
-		Void = 1,
 		Bool = 2,
 		Byte = 3,
 		Double = 4,
@@ -122,7 +121,6 @@ namespace Thrift.Protocol
 		public abstract void WriteSetBegin(TSet set);
 		public abstract void WriteSetEnd();
 		public abstract void WriteBool(bool b);
-		public abstract void WriteByte(sbyte b);
 		public abstract void WriteI16(short i16);
 		public abstract void WriteI32(int i32);
 		public abstract void WriteI64(long i64);
@@ -252,9 +250,6 @@ namespace Thrift.Protocol
 		public const int UNKNOWN = 0;
 		public const int INVALID_DATA = 1;
 		public const int NEGATIVE_SIZE = 2;
-		public const int SIZE_LIMIT = 3;
-		public const int BAD_VERSION = 4;
-		public const int NOT_IMPLEMENTED = 5;
 		public const int DEPTH_LIMIT = 6;
 
 		protected int type_ = UNKNOWN;

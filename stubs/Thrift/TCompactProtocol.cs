@@ -201,11 +201,6 @@ namespace Thrift.Protocol
 			}
 		}
 
-		public override void WriteByte(sbyte b)
-		{
-			WriteByteDirect((byte)b);
-		}
-
 		public override void WriteI16(short i16)
 		{
 			WriteVarint32(IntToZigzag(i16));

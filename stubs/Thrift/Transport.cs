@@ -11,12 +11,6 @@ namespace Thrift.Transport
 
 	public abstract class TTransport
 	{
-		public abstract bool IsOpen { get; }
-
-		public abstract void Open();
-
-		public abstract void Close();
-
 		public abstract int Read(byte[] buf, int off, int len);
 
 		// Reads exactly len bytes or throws when the stream ends first.
@@ -33,8 +27,6 @@ namespace Thrift.Transport
 		}
 
 		public abstract void Write(byte[] buf, int off, int len);
-
-		public virtual void Flush() { }
 	}
 
 	public class TStreamTransport : TTransport
@@ -46,22 +38,6 @@ namespace Thrift.Transport
 		{
 			this.inputStream = inputStream;
 			this.outputStream = outputStream;
-		}
-
-		public override bool IsOpen { get { return inputStream != null || outputStream != null; } }
-
-		public override void Open() { }
-
-		public override void Close()
-		{
-			if (inputStream != null) {
-				inputStream.Close();
-				inputStream = null;
-			}
-			if (outputStream != null) {
-				outputStream.Close();
-				outputStream = null;
-			}
 		}
 
 		public override int Read(byte[] buf, int off, int len)
@@ -76,12 +52,6 @@ namespace Thrift.Transport
 			if (outputStream == null)
 				throw new TTransportException("Cannot write to null outputstream");
 			outputStream.Write(buf, off, len);
-		}
-
-		public override void Flush()
-		{
-			if (outputStream != null)
-				outputStream.Flush();
 		}
 	}
 }

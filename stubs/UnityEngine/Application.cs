@@ -5,9 +5,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+	public enum NetworkReachability { }
+	public enum ScreenOrientation { AutoRotation = 5, Landscape = 3 }
 
 	public sealed class Application
 	{
@@ -19,29 +18,14 @@ namespace UnityEngine
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 
 		public static void LoadLevel(string name) { Player.RequestLoad(name, false); }
-		public static void LoadLevelAdditive(string name) { Player.RequestLoad(name, true); }
-		public static AsyncOperation LoadLevelAsync(string levelName) { return Player.RequestLoad(levelName, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Player.RequestLoad(levelName, true); }
 		public static string loadedLevelName { get { return loadedLevelNameValue; } }
-		public static bool isLoadingLevel { get { return Player.IsLoading; } }
 
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-
-		public static RuntimePlatform platform
-		{
-			get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
-		}
-
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string persistentDataPath { get { return Player.PersistentDataPath; } }
 		public static string streamingAssetsPath { get { return Player.StreamingAssetsPath; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
@@ -55,7 +39,6 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
-		public static float dpi { get { return 160f; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Landscape;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 

@@ -4,27 +4,15 @@ using System;
 
 namespace UnityEngine
 {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Write(LogType.Log, message, ""); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write(LogType.Error, message, ""); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? ""); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void Break() { }
 
 		static void Write(LogType type, object message, string stackTrace)

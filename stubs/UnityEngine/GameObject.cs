@@ -34,8 +34,6 @@ namespace UnityEngine
 
 		public string tag { get { return tagValue; } set { tagValue = value; } }
 
-		public bool CompareTag(string tag) { return tagValue == tag; }
-
 		public bool activeSelf { get { return activeSelfValue; } }
 
 		public bool activeInHierarchy
@@ -159,11 +157,8 @@ namespace UnityEngine
 		// Unity 4 shortcut properties.
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		// ---- messages ----
 
@@ -181,9 +176,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -216,14 +208,6 @@ namespace UnityEngine
 				else if (go.name == name) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Vector2 mainTextureOffset { get; set; }
-		public Texture mainTexture { get; set; }
 		public bool HasProperty(string propertyName) { return propertyName == "_Color" || colors.ContainsKey(propertyName); }
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
@@ -42,11 +41,9 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] materialsValue;
-		public bool enabled { get; set; } = true;
 		public int lightmapIndex { get; set; } = -1;
 		public Material[] materials { get { return materialsValue ?? (materialsValue = new[] { new Material() }); } set { materialsValue = value; } }
 		public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { materials = new[] { value }; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -67,7 +64,6 @@ namespace UnityEngine
 	public sealed class LightmapData
 	{
 		public Texture2D lightmapFar { get; set; }
-		public Texture2D lightmapNear { get; set; }
 	}
 
 	public sealed class LightmapSettings
@@ -93,7 +89,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	// ---- particles and animation ----
@@ -114,7 +109,6 @@ namespace UnityEngine
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public void SetTrigger(string name) { }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
 	}
 
 	public sealed class AnimationState
@@ -129,8 +123,6 @@ namespace UnityEngine
 		{
 			get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(); return s; }
 		}
-		public bool Play() { return false; }
-		public bool Play(string animation) { return false; }
 		public void Stop() { }
 	}
 }

@@ -2,17 +2,15 @@
 // through Player; nothing is read from a device.
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3, Canceled = 4 }
 
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public sealed class Input
@@ -23,11 +21,8 @@ namespace UnityEngine
 		internal static Touch[] touchList = new Touch[0];
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static Vector3 acceleration { get { return accelerationValue; } }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static int touchCount { get { return touchList.Length; } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 
 		internal static void Press(KeyCode key) { pressed.Add(key); }
 		internal static void BeginFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }

@@ -33,8 +33,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { Coroutine.Stop(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, c => c == routine); }
 		public void StopAllCoroutines() { Coroutine.Stop(this, c => true); }
 
 		// ---- invoke ----
@@ -45,11 +43,6 @@ namespace UnityEngine
 		{
 			Invocation.All.Add(new Invocation { owner = this, methodName = methodName, due = Time.time + time, repeatRate = repeatRate });
 		}
-
-		public void CancelInvoke() { Invocation.All.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string methodName) { Invocation.All.RemoveAll(i => i.owner == (object)this && i.methodName == methodName); }
-		public bool IsInvoking() { return Invocation.All.Exists(i => i.owner == (object)this); }
-		public bool IsInvoking(string methodName) { return Invocation.All.Exists(i => i.owner == (object)this && i.methodName == methodName); }
 	}
 
 	/// <summary>A pending Invoke/InvokeRepeating; run by the player loop after Update.</summary>
@@ -88,9 +81,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	/// <summary>A running coroutine. The player loop resumes it when what it yielded is over.</summary>

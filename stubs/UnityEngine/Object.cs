@@ -128,15 +128,6 @@ namespace UnityEngine
 			return go != null ? clone : map[comp];
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return o;
-		}
-
 		internal virtual Object CloneAsset()
 		{
 			Object copy = (Object)MemberwiseClone();

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { VelocityChange = 2 }
 
 	public class Rigidbody : Component
 	{
@@ -17,8 +17,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
-		public void AddForce(Vector3 force) { }
 		public void AddForce(Vector3 force, ForceMode mode) { }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
 		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
@@ -92,7 +90,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 	}
 
 	public class Collision
@@ -219,11 +216,6 @@ namespace UnityEngine
 			"Ground", "Obstacle", "ObstacleAmbient", "ObstacleTumble", "Wall", "Player", "PlayerProjectile", "Enemy",
 			"EnemyProjectile", "EnemyTumble", "EnemyDebris", "EnemyNoWalls", "Collectible", "3DHud", "HUD",
 		};
-
-		public int value;
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
 		public static int NameToLayer(string layerName) { return System.Array.IndexOf(layers, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Length ? layers[layer] ?? "" : ""; }
 	}
 }

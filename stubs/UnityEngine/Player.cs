@@ -365,8 +365,6 @@ namespace UnityEngine
 			return load.op;
 		}
 
-		internal static bool IsLoading { get { return loads.Count > 0; } }
-
 		internal static void RequestQuit() { quitting = true; }
 
 		static void Build(Load load)

@@ -30,8 +30,6 @@ namespace UnityEngine
 			return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 }

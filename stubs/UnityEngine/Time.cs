@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedTime { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; private set; }
 
 		public static float timeScale

@@ -30,7 +30,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotationValue = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale
 		{
@@ -39,7 +38,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		/// <summary>Setting the parent keeps the world position, rotation and scale, as in Unity 4.</summary>
 		public Transform parent
@@ -47,8 +45,6 @@ namespace UnityEngine
 			get { return parentValue; }
 			set { SetParent(value, true); }
 		}
-
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -83,12 +79,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentValue) if (t == parent) return true;
-			return false;
-		}
-
 		/// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
 		public Transform Find(string name)
 		{
@@ -102,13 +92,6 @@ namespace UnityEngine
 				current = next;
 			}
 			return current;
-		}
-
-		public Transform FindChild(string name) { return Find(name); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.parent = null;
 		}
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -125,7 +108,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -134,8 +116,5 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
-
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
-		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 	}
 }

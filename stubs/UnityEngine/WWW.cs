@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -72,10 +71,8 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? errorText : null; } }
 		public byte[] bytes { get { return isDone ? result : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
 		/// <summary>A blank texture: images are not decoded.</summary>
@@ -101,8 +98,6 @@ namespace UnityEngine
 			if (body.Length > 0) body.Append('&');
 			body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
 		}
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
 		public byte[] data { get { return Encoding.UTF8.GetBytes(body.ToString()); } }
 
