@@ -29,9 +29,7 @@ namespace ServerStandIn
 				throw Fail(ErrorCode.InvalidRequest, "character " + request.CharacterId + " is unlocked already");
 			Spend(definition.CostItemId, definition.CostCount);
 
-			Character character = NewCharacter(request.CharacterId);
-			Profile.Inventory.CharacterMap[character.InstanceId] = character;
-			Profile.EquipmentByCharacterId[character.InstanceId] = DefaultGear();
+			GiveCharacter(request.CharacterId);
 			return new UnlockCharacterResponse(Profile);
 		}
 

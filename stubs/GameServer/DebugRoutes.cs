@@ -35,32 +35,19 @@ namespace ServerStandIn
 		DebugResponse UnlockAllCharacters(UnlockAllCharactersRequest request)
 		{
 			foreach (int definitionId in DataModel.Characters.Keys)
-				if (Profile.CharacterInstanceIdForCharachterDefinitionId(definitionId) == null) {
-					Character character = NewCharacter(definitionId);
-					Profile.Inventory.CharacterMap[character.InstanceId] = character;
-					Profile.EquipmentByCharacterId[character.InstanceId] = DefaultGear();
-				}
+				if (Profile.CharacterInstanceIdForCharachterDefinitionId(definitionId) == null)
+					GiveCharacter(definitionId);
 			return new DebugResponse(Profile);
 		}
 
 		DebugResponse AddAllEquipment(AddAllEquipmentRequest request)
 		{
-			UserInventory inventory = Profile.Inventory;
-			foreach (TDM.WeaponMelee melee in DataModel.WeaponsMelee.Values) {
-				var gear = new MeleeWeapon(NewInstanceId("melee"), melee.WeaponId, 1, melee.MinSellPrice) {
-					DpMelee = System.Math.Max(1, melee.DpMax / melee.MaxLevel) };
-				inventory.MeleeWeaponMap[gear.InstanceId] = gear;
-			}
-			foreach (TDM.WeaponRanged ranged in DataModel.WeaponsRanged.Values) {
-				var gear = new RangedWeapon(NewInstanceId("ranged"), ranged.WeaponId, 1, ranged.MinSellPrice) {
-					DpRanged = ranged.DpMin };
-				inventory.RangedWeaponMap[gear.InstanceId] = gear;
-			}
-			foreach (TDM.Armor armor in DataModel.Armor.Values) {
-				var gear = new Armor(NewInstanceId("armor"), armor.ArmorId, 1, System.Math.Max(1, armor.HpMax / armor.MaxLevel),
-					armor.MinSellPrice);
-				inventory.ArmorMap[gear.InstanceId] = gear;
-			}
+			foreach (TDM.WeaponMelee melee in DataModel.WeaponsMelee.Values)
+				GiveMeleeWeapon(melee);
+			foreach (TDM.WeaponRanged ranged in DataModel.WeaponsRanged.Values)
+				GiveRangedWeapon(ranged);
+			foreach (TDM.Armor armor in DataModel.Armor.Values)
+				GiveArmor(armor);
 			return new DebugResponse(Profile);
 		}
 

@@ -7,7 +7,7 @@
 //    the player owns. Character-specific gear (characterReqId other than NoCharacterSpecificRequirement) goes only on a
 //    character of that set. A piece worn by another character leaves it, and that slot falls back to the default.
 //  - Upgrade: the piece must be the player's, of the type asked, and below its maxLevel. Its cost in gold (credits) is
-//    the data model's gearLevelUp[level + 1] for the piece's rarity, as PlayerInventory.GetCostFor*Upgrade reads it.
+//    PlayerInventory.GetCostFor*Upgrade's, the data model's gearLevelUp[level + 1] for the piece's rarity.
 //    Power grows linearly to the definition's maximum at maxLevel: armour hp and melee dp are max * level / maxLevel
 //    (at least 1), ranged dp runs from dpMin at level 1 to dpMax.
 //  - Sell: every id must be a piece the player owns, each once. A piece is worth the sell value the gear screen shows
@@ -28,7 +28,7 @@ namespace ServerStandIn
 		class Piece
 		{
 			public ItemType Type;
-			public int Level, Rarity, MaxLevel, MinSellPrice, MaxSellPrice;
+			public int Level, UpgradeCost, MaxLevel, MinSellPrice, MaxSellPrice;
 			public Action<int> SetLevel;   // sets the level and the power of that level
 			public Action Remove;
 		}
@@ -84,14 +84,10 @@ namespace ServerStandIn
 				throw Fail(ErrorCode.InvalidRequest, request.ItemId + " is not of type " + request.ItemType);
 			if (piece.Level >= piece.MaxLevel)
 				throw Fail(ErrorCode.InvalidRequest, request.ItemId + " is at its highest level");
-			TDM.GearLevelUp costs = DataModel.GearLevelUp[piece.Level + 1];
-			int[] byRarity = { costs.Rarity1TotalCoinCost, costs.Rarity2TotalCoinCost, costs.Rarity3TotalCoinCost,
-				costs.Rarity4TotalCoinCost, costs.Rarity5TotalCoinCost };
-			int cost = piece.Rarity >= 2 && piece.Rarity <= 5 ? byRarity[piece.Rarity - 1] : byRarity[0];
 			CurrencyBalance gold = WalletOf("credits");
-			if (gold.Amount < cost)
-				throw Fail(ErrorCode.InvalidRequest, "not enough credits: " + cost + " needed");
-			gold.Amount -= cost;
+			if (gold.Amount < piece.UpgradeCost)
+				throw Fail(ErrorCode.InvalidRequest, "not enough credits: " + piece.UpgradeCost + " needed");
+			gold.Amount -= piece.UpgradeCost;
 			piece.SetLevel(piece.Level + 1);
 			return new UpgradeGearResponse(Profile);
 		}
@@ -129,24 +125,26 @@ namespace ServerStandIn
 			RangedWeapon ranged;
 			if (inventory.ArmorMap.TryGetValue(id ?? "", out armor)) {
 				TDM.Armor def = DataModel.Armor[armor.DefinitionId];
-				return new Piece { Type = ItemType.Armor, Level = armor.Level, Rarity = def.Rarity, MaxLevel = def.MaxLevel,
+				return new Piece { Type = ItemType.Armor, Level = armor.Level, MaxLevel = def.MaxLevel,
+					UpgradeCost = PlayerInventory.GetCostForArmorUpgrade(armor, def, DataModel),
 					MinSellPrice = def.MinSellPrice, MaxSellPrice = def.MaxSellPrice,
-					SetLevel = level => { armor.Level = level; armor.Hp = Math.Max(1, def.HpMax * level / def.MaxLevel); },
+					SetLevel = level => { armor.Level = level; armor.Hp = ArmorHp(def, level); },
 					Remove = () => inventory.ArmorMap.Remove(id) };
 			}
 			if (inventory.MeleeWeaponMap.TryGetValue(id ?? "", out melee)) {
 				TDM.WeaponMelee def = DataModel.WeaponsMelee[melee.DefinitionId];
-				return new Piece { Type = ItemType.MeleeWeapon, Level = melee.Level, Rarity = def.Rarity, MaxLevel = def.MaxLevel,
+				return new Piece { Type = ItemType.MeleeWeapon, Level = melee.Level, MaxLevel = def.MaxLevel,
+					UpgradeCost = PlayerInventory.GetCostForMeleeUpgrade(melee, def, DataModel),
 					MinSellPrice = def.MinSellPrice, MaxSellPrice = def.MaxSellPrice,
-					SetLevel = level => { melee.Level = level; melee.DpMelee = Math.Max(1, def.DpMax * level / def.MaxLevel); },
+					SetLevel = level => { melee.Level = level; melee.DpMelee = MeleeDp(def, level); },
 					Remove = () => inventory.MeleeWeaponMap.Remove(id) };
 			}
 			if (inventory.RangedWeaponMap.TryGetValue(id ?? "", out ranged)) {
 				TDM.WeaponRanged def = DataModel.WeaponsRanged[ranged.DefinitionId];
-				return new Piece { Type = ItemType.RangedWeapon, Level = ranged.Level, Rarity = def.Rarity, MaxLevel = def.MaxLevel,
+				return new Piece { Type = ItemType.RangedWeapon, Level = ranged.Level, MaxLevel = def.MaxLevel,
+					UpgradeCost = PlayerInventory.GetCostForRangedUpgrade(ranged, def, DataModel),
 					MinSellPrice = def.MinSellPrice, MaxSellPrice = def.MaxSellPrice,
-					SetLevel = level => { ranged.Level = level;
-						ranged.DpRanged = def.DpMin + (def.DpMax - def.DpMin) * (level - 1) / Math.Max(1, def.MaxLevel - 1); },
+					SetLevel = level => { ranged.Level = level; ranged.DpRanged = RangedDp(def, level); },
 					Remove = () => inventory.RangedWeaponMap.Remove(id) };
 			}
 			throw Fail(ErrorCode.InvalidRequest, "no piece of gear " + id);

@@ -1,8 +1,11 @@
 // Stand-in for the game server's account setup: the profile of a new player (the starter character in its
-// default gear, a wallet of credits, full energon and some synergon, nothing else yet) and a new character.
+// default gear, a wallet of credits, full energon and some synergon, nothing else yet), a new character, and the
+// characters and pieces of gear given to the player, with a piece's power at each level.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ThriftProtocol;
+using TDM = ThriftDataModel;
 
 namespace ServerStandIn
 {
@@ -36,6 +39,54 @@ namespace ServerStandIn
 		public Character NewCharacter(int definitionId)
 		{
 			return new Character(NewInstanceId("character"), definitionId, 1, DataModelContent.FirstMaxLevel, 0, 100, 10, 10, 0);
+		}
+
+		// Gives the player a new character of the given definition, in its default gear.
+		void GiveCharacter(int definitionId)
+		{
+			Character character = NewCharacter(definitionId);
+			Profile.Inventory.CharacterMap[character.InstanceId] = character;
+			Profile.EquipmentByCharacterId[character.InstanceId] = DefaultGear();
+		}
+
+		// Each Give* puts a new piece of the definition, at level 1, in the player's inventory and answers its instance id.
+		string GiveMeleeWeapon(TDM.WeaponMelee definition)
+		{
+			var gear = new MeleeWeapon(NewInstanceId("melee"), definition.WeaponId, 1, definition.MinSellPrice) {
+				DpMelee = MeleeDp(definition, 1) };
+			Profile.Inventory.MeleeWeaponMap[gear.InstanceId] = gear;
+			return gear.InstanceId;
+		}
+
+		string GiveRangedWeapon(TDM.WeaponRanged definition)
+		{
+			var gear = new RangedWeapon(NewInstanceId("ranged"), definition.WeaponId, 1, definition.MinSellPrice) {
+				DpRanged = RangedDp(definition, 1) };
+			Profile.Inventory.RangedWeaponMap[gear.InstanceId] = gear;
+			return gear.InstanceId;
+		}
+
+		string GiveArmor(TDM.Armor definition)
+		{
+			var gear = new Armor(NewInstanceId("armor"), definition.ArmorId, 1, ArmorHp(definition, 1), definition.MinSellPrice);
+			Profile.Inventory.ArmorMap[gear.InstanceId] = gear;
+			return gear.InstanceId;
+		}
+
+		// A piece's power at a level, as the upgrade rule in GearRoutes.cs tells it; a new piece has that of level 1.
+		static int MeleeDp(TDM.WeaponMelee definition, int level)
+		{
+			return Math.Max(1, definition.DpMax * level / definition.MaxLevel);
+		}
+
+		static int RangedDp(TDM.WeaponRanged definition, int level)
+		{
+			return definition.DpMin + (definition.DpMax - definition.DpMin) * (level - 1) / Math.Max(1, definition.MaxLevel - 1);
+		}
+
+		static int ArmorHp(TDM.Armor definition, int level)
+		{
+			return Math.Max(1, definition.HpMax * level / definition.MaxLevel);
 		}
 
 		public static EquippedGear DefaultGear()

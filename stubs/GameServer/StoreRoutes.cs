@@ -62,29 +62,15 @@ namespace ServerStandIn
 			state.Count++;
 
 			var response = new GachaSpinResponse(new List<string>(), new List<string>(), new List<string>(), Profile);
-			UserInventory inventory = Profile.Inventory;
 			int kinds = DataModel.WeaponsMelee.Count + DataModel.WeaponsRanged.Count + DataModel.Armor.Count;
 			for (int spin = 0; spin < offer.SpinCount; spin++) {
 				int pick = random.Next(kinds);
-				if (pick < DataModel.WeaponsMelee.Count) {
-					TDM.WeaponMelee melee = new List<TDM.WeaponMelee>(DataModel.WeaponsMelee.Values)[pick];
-					var gear = new MeleeWeapon(NewInstanceId("melee"), melee.WeaponId, 1, melee.MinSellPrice) {
-						DpMelee = Math.Max(1, melee.DpMax / melee.MaxLevel) };
-					inventory.MeleeWeaponMap[gear.InstanceId] = gear;
-					response.MeleeWeaponList.Add(gear.InstanceId);
-				} else if ((pick -= DataModel.WeaponsMelee.Count) < DataModel.WeaponsRanged.Count) {
-					TDM.WeaponRanged ranged = new List<TDM.WeaponRanged>(DataModel.WeaponsRanged.Values)[pick];
-					var gear = new RangedWeapon(NewInstanceId("ranged"), ranged.WeaponId, 1, ranged.MinSellPrice) {
-						DpRanged = ranged.DpMin };
-					inventory.RangedWeaponMap[gear.InstanceId] = gear;
-					response.RangedWeaponList.Add(gear.InstanceId);
-				} else {
-					TDM.Armor armor = new List<TDM.Armor>(DataModel.Armor.Values)[pick - DataModel.WeaponsRanged.Count];
-					var gear = new Armor(NewInstanceId("armor"), armor.ArmorId, 1, Math.Max(1, armor.HpMax / armor.MaxLevel),
-						armor.MinSellPrice);
-					inventory.ArmorMap[gear.InstanceId] = gear;
-					response.ArmorList.Add(gear.InstanceId);
-				}
+				if (pick < DataModel.WeaponsMelee.Count)
+					response.MeleeWeaponList.Add(GiveMeleeWeapon(new List<TDM.WeaponMelee>(DataModel.WeaponsMelee.Values)[pick]));
+				else if ((pick -= DataModel.WeaponsMelee.Count) < DataModel.WeaponsRanged.Count)
+					response.RangedWeaponList.Add(GiveRangedWeapon(new List<TDM.WeaponRanged>(DataModel.WeaponsRanged.Values)[pick]));
+				else
+					response.ArmorList.Add(GiveArmor(new List<TDM.Armor>(DataModel.Armor.Values)[pick - DataModel.WeaponsRanged.Count]));
 			}
 
 			List<TDM.GachaExtra> extras;
