@@ -616,9 +616,9 @@ public static class SceneTable
 
 	/// <summary>
 	/// Makes the owner's Children (wiring their toggles and buttons, and furnishing them in turn), sets its layer,
-	/// points the owner's fields named in FieldPrefabs at their prefabs, gives the children of those named in
-	/// FieldScripts their scripts, wires those named in FieldEvents, furnishes those named in FilledFields in turn
-	/// and lists the owner's PersistentPrefabs.
+	/// points the owner's fields named in FieldPrefabs at their prefabs and its ButtonController fields at the root,
+	/// gives the children of those named in FieldScripts their scripts, wires those named in FieldEvents, furnishes
+	/// those named in FilledFields in turn and lists the owner's PersistentPrefabs.
 	/// </summary>
 	static void Furnish(string owner, GameObject root)
 	{
@@ -695,6 +695,7 @@ public static class SceneTable
 					continue;
 				}
 				if (child == null) continue;
+				if (value.GetType() == typeof(ButtonController)) ((ButtonController)value).target = root.transform.root.gameObject;
 				if (Unassigned.Contains(field.DeclaringType.Name + "." + field.Name))
 				{
 					UnityEngine.Object.DestroyImmediate(child);

@@ -120,10 +120,10 @@ public class GearTests : ServerTestBase
 		GearDetailSceneController screen = Open(new ArmorGearDetailSceneModel());
 		int cost = server.DataModel.GearLevelUp[3].Rarity1TotalCoinCost;
 		screen.OnItemPreviewButtonPressed(Button("armor-a"));
-		screen.OnUpgradeButtonPressedSmall();
+		screen.upgradeButton.SendMessage("OnClick");
 		Assert.Equal(cost.ToString(), screen.upgradeButton.GetComponentInChildren<UILabel>().text);
 
-		screen.OnUpgradeButtonPressedExpanded();
+		screen.upgradeButton.SendMessage("OnClick");
 		Assert.True(Player.RunUntil(() => screen.gearLevel.text == "3/5", 10f));
 		Assert.Equal(3, server.Profile.Inventory.ArmorMap["armor-a"].Level);
 		Assert.Equal(1000 - cost, server.Profile.GetCurrencyCount("credits"));
