@@ -73,7 +73,8 @@ public class HolographicPrefabProxy : PrefabProxy
 	protected virtual IEnumerator ChangeAssetCoroutine(string assetName, int bundleId, Action<HolographicPrefabProxy> callback, Transform debugPreb = null, bool forceAsync = false)
 	{
 		// assetIsReady stays false for the whole load, so AssetLoaded reads false while a swap is
-		// in flight.
+		// in flight. Each load completes the WaitObject that its own call handed out.
+		WaitObject waitObject = this.loadWaitObject;
 		this.assetIsReady = false;
 		yield return this.StartCoroutine(this.ChangeAssetCoroutine(assetName, bundleId, debugPreb, forceAsync));
 		this.assetIsReady = true;
@@ -84,9 +85,9 @@ public class HolographicPrefabProxy : PrefabProxy
 		{
 			callback.Invoke(this);
 		}
-		if (this.loadWaitObject != null)
+		if (waitObject != null)
 		{
-			this.loadWaitObject.Complete = true;
+			waitObject.Complete = true;
 		}
 	}
 }

@@ -17,9 +17,10 @@ public class I18N
         for(int i=0;i<str.Length-1;i++)
         {
             str[i] = str[i].Replace("/n","\n");
-            string[] strKeyValue= str[i].Split(",".ToCharArray());
-            // Add throws on a duplicate key or a second init call. Only the text up to the second
-            // comma is kept.
+            string[] strKeyValue= str[i].Split(",".ToCharArray(), 2);
+            // A line without a comma (a blank line) holds no entry. Add throws on a duplicate key or
+            // a second init call. The value keeps any further commas.
+            if(strKeyValue.Length < 2) continue;
             TextMap.Add(strKeyValue[0], strKeyValue[1]);
         }
     }

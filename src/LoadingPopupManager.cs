@@ -82,6 +82,8 @@ public class LoadingPopupManager
         }
         else
         {
+            // The overlay is up or still loading: a destroy asked for while it loaded no longer holds.
+            destroyLoadingPopup = false;
             Singleton<WorkQueue>.Instance.StartCoroutine(WaitForLoadCompletion(null));
         }
     }

@@ -100,7 +100,7 @@ public class SessionManager : Singleton<SessionManager>
 							dataModelUrl = session.dataModelUrl;
 							tempRequestToken = response.OauthToken;
 						} else {
-							Log.Error("SessionManager: GameServer.LoginRequest: " + err.ErrorString);
+							Log.Error("SessionManager: GameServer.LoginRequest: " + (err != null ? err.ErrorString : "no session"));
 							this.connectError = true;
 						}
 						done = true;
@@ -127,6 +127,8 @@ public class SessionManager : Singleton<SessionManager>
 		// parsed before the Mobage user is queried.
 		yield return StartCoroutine(WaitForDataModel(dataModelDownload));
 		dataModelDone = true;
+		dataModelDownload.Dispose();
+		if(connectError) yield break;
 		
 		// Query mobageID from mobage
 		// This will load the user and will take a while
@@ -199,7 +201,7 @@ public class SessionManager : Singleton<SessionManager>
 		
 		bool userProfileUpdated = false;
 		// Set to null first so the anonymous method can refer to itself and unsubscribe after its
-		// first call. The handler fires at most once per attempt.
+		// first call. The handler fires at most once per attempt, and is removed when the authorize ends.
 		UserProfileManager.UpdatedCallback userProfileUpdatedHandler = null;
 		userProfileUpdatedHandler = delegate(ThriftProtocol.UserProfile newUserProfile) {
 			userProfileUpdated = true;
@@ -258,6 +260,7 @@ public class SessionManager : Singleton<SessionManager>
 			while(!done || !userProfileUpdated) {
 				yield return 0;
 			}
+			Singleton<UserProfileManager>.Instance.Updated -= userProfileUpdatedHandler;
 		}
 		
 		if(connectError) yield break;

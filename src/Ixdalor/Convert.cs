@@ -226,7 +226,7 @@ namespace Ixdalor
                 Marshal.WriteIntPtr(array.elements, i * Marshal.SizeOf(typeof(System.IntPtr)), toC(list[i]));
             }
             GCHandle h = GCHandle.Alloc(array, GCHandleType.Pinned);
-            System.IntPtr retVal = Error.MBCCopyConstructError_Array(GCHandle.ToIntPtr(h), toC_Bool(false));
+            System.IntPtr retVal = Error.MBCCopyConstructError_Array(h.AddrOfPinnedObject(), toC_Bool(false));
             // The handle and the buffer are released only after the native call returns. The
             // native side must not keep using either one afterwards.
             h.Free();
@@ -264,7 +264,7 @@ namespace Ixdalor
                 Marshal.WriteIntPtr(array.elements, i * Marshal.SizeOf(typeof(System.IntPtr)), toC(list[i]));
             }
             GCHandle h = GCHandle.Alloc(array, GCHandleType.Pinned);
-            System.IntPtr retVal = ItemData.MBCCopyConstructItemData_Array(GCHandle.ToIntPtr(h), toC_Bool(false));
+            System.IntPtr retVal = ItemData.MBCCopyConstructItemData_Array(h.AddrOfPinnedObject(), toC_Bool(false));
             h.Free();
             Marshal.FreeHGlobal(array.elements);
             return retVal;
@@ -350,7 +350,7 @@ namespace Ixdalor
                 Marshal.WriteIntPtr(array.elements, i * Marshal.SizeOf(typeof(System.IntPtr)), toC(list[i]));
             }
             GCHandle h = GCHandle.Alloc(array, GCHandleType.Pinned);
-            System.IntPtr retVal = User.MBCCopyConstructUser_Array(GCHandle.ToIntPtr(h), toC_Bool(false));
+            System.IntPtr retVal = User.MBCCopyConstructUser_Array(h.AddrOfPinnedObject(), toC_Bool(false));
             h.Free();
             Marshal.FreeHGlobal(array.elements);
             return retVal;

@@ -33,10 +33,21 @@ public class EngineJobsTests : EngineTestBase
 	[Fact]
 	public void I18NReadsItsTableFromTheResourcesFolder()
 	{
-		File.WriteAllText(Path.Combine(TempFolder, "I18N.zhcn.txt"), "EngineTests.Greeting,Hello/nWorld\n");
+		// A blank line holds no entry, and a value keeps its commas.
+		File.WriteAllText(Path.Combine(TempFolder, "I18N.zhcn.txt"), "EngineTests.Greeting,Hello/nWorld\n\nEngineTests.List,one, two\n");
 		Player.ResourcesPath = TempFolder;
 		I18N.init();
 		Assert.Equal("Hello\nWorld", I18N.text("EngineTests.Greeting"));
+		Assert.Equal("one, two", I18N.text("EngineTests.List"));
 		Assert.Equal("EngineTests.Missing", I18N.text("EngineTests.Missing"));
+	}
+
+	[Fact]
+	public void AProxyAskedForASecondAssetBeforeTheFirstArrivedCompletesBothWaits()
+	{
+		HolographicPrefabProxy proxy = Make<HolographicPrefabProxy>();
+		WaitObject first = proxy.LoadAssetAsync("EngineTests.First", 1, null, null, true);
+		WaitObject second = proxy.LoadAssetAsync("EngineTests.Second", 1, null, null, true);
+		Assert.True(Player.RunUntil(() => first.Complete && second.Complete, 2f));
 	}
 }
