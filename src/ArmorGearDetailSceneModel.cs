@@ -275,7 +275,7 @@ public class ArmorGearDetailSceneModel : GearDetailSceneModel
 		public int Compare (object x, object y)
 		{
 			// Higher HP sorts earlier.
-			return ((Armor)x).Hp > ((Armor)y).Hp ? -1 : 0;
+			return ((Armor)y).Hp.CompareTo(((Armor)x).Hp);
 		}
 		#endregion
 	}
@@ -291,7 +291,7 @@ public class ArmorGearDetailSceneModel : GearDetailSceneModel
 		public int Compare (object x, object y)
 		{
 			// Higher rarity sorts earlier.
-			return gearData[((Armor)x).DefinitionId].Rarity > gearData[((Armor)y).DefinitionId].Rarity ? -1 : 0;
+			return gearData[((Armor)y).DefinitionId].Rarity.CompareTo(gearData[((Armor)x).DefinitionId].Rarity);
 		}
 		#endregion
 	}
@@ -302,7 +302,7 @@ public class ArmorGearDetailSceneModel : GearDetailSceneModel
 		public int Compare (object x, object y)
 		{
 			// Higher level sorts earlier.
-			return ((Armor)x).Level > ((Armor)y).Level ? -1 : 0;
+			return ((Armor)y).Level.CompareTo(((Armor)x).Level);
 		}
 		#endregion
 	}

@@ -280,7 +280,7 @@ public class MeleeGearDetailSceneModel : GearDetailSceneModel
 		public int Compare (object x, object y)
 		{
 			// Higher DpMelee sorts earlier.
-			return ((MeleeWeapon)x).DpMelee > ((MeleeWeapon)y).DpMelee ? -1 : 0;
+			return ((MeleeWeapon)y).DpMelee.CompareTo(((MeleeWeapon)x).DpMelee);
 		}
 		#endregion
 	}
@@ -296,7 +296,7 @@ public class MeleeGearDetailSceneModel : GearDetailSceneModel
 		public int Compare (object x, object y)
 		{
 			// Higher rarity sorts earlier.
-			return gearData[((MeleeWeapon)x).DefinitionId].Rarity > gearData[((MeleeWeapon)y).DefinitionId].Rarity ? -1 : 0;
+			return gearData[((MeleeWeapon)y).DefinitionId].Rarity.CompareTo(gearData[((MeleeWeapon)x).DefinitionId].Rarity);
 		}
 		#endregion
 	}
@@ -307,7 +307,7 @@ public class MeleeGearDetailSceneModel : GearDetailSceneModel
 		public int Compare (object x, object y)
 		{
 			// Higher level sorts earlier.
-			return ((MeleeWeapon)x).Level > ((MeleeWeapon)y).Level ? -1 : 0;
+			return ((MeleeWeapon)y).Level.CompareTo(((MeleeWeapon)x).Level);
 		}
 		#endregion
 	}

@@ -72,8 +72,7 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
     
     public override void SortByPower()
     {
-        // Ordering comes only from the comparer, which never returns 1, so the result depends on
-        // how Array.Sort handles a one-sided comparison.
+        // Ordering comes only from the comparer, which puts the higher DpRanged first.
         Sort(0, rangedList.Length, new RangedSortByPower());
     }
 
@@ -273,19 +272,18 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
 
     
     /// <summary>
-    /// Puts the higher DpRanged first. Returns -1 or 0 only and never 1.
+    /// Puts the higher DpRanged first.
     /// </summary>
     private class RangedSortByPower : IComparer  
     {
         int IComparer.Compare( Object x, Object y )  
         {
-            return ((((ThriftProtocol.RangedWeapon)x).DpRanged > ((ThriftProtocol.RangedWeapon)y).DpRanged) ? -1 : 0);
+            return ((ThriftProtocol.RangedWeapon)y).DpRanged.CompareTo(((ThriftProtocol.RangedWeapon)x).DpRanged);
         }
     }
     
     /// <summary>
-    /// Puts the higher rarity first, looking rarity up through the definition map. Returns only -1
-    /// or 0.
+    /// Puts the higher rarity first, looking rarity up through the definition map.
     /// </summary>
     private class RangedSortByRarity : IComparer  
     {
@@ -298,18 +296,18 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
         
         int IComparer.Compare( Object x, Object y )  
         {
-            return ((gearData[((ThriftProtocol.RangedWeapon)x).DefinitionId].Rarity > gearData[((ThriftProtocol.RangedWeapon)y).DefinitionId].Rarity) ? -1 : 0);
+            return gearData[((ThriftProtocol.RangedWeapon)y).DefinitionId].Rarity.CompareTo(gearData[((ThriftProtocol.RangedWeapon)x).DefinitionId].Rarity);
         }
     }
     
     /// <summary>
-    /// Puts the higher level first. Returns only -1 or 0.
+    /// Puts the higher level first.
     /// </summary>
     private class RangedSortByLevel : IComparer  
     {
         int IComparer.Compare( Object x, Object y )  
         {
-            return ((((ThriftProtocol.RangedWeapon)x).Level > ((ThriftProtocol.RangedWeapon)y).Level) ? -1 : 0);
+            return ((ThriftProtocol.RangedWeapon)y).Level.CompareTo(((ThriftProtocol.RangedWeapon)x).Level);
         }
     }
     

@@ -24,6 +24,7 @@ public class GearTests : ServerTestBase
 		Connect();
 		foreach (object piece in gear)
 			if (piece is Armor) server.Profile.Inventory.ArmorMap[((Armor)piece).InstanceId] = (Armor)piece;
+			else if (piece is RangedWeapon) server.Profile.Inventory.RangedWeaponMap[((RangedWeapon)piece).InstanceId] = (RangedWeapon)piece;
 			else server.Profile.Inventory.MeleeWeaponMap[((MeleeWeapon)piece).InstanceId] = (MeleeWeapon)piece;
 		Sync();
 	}
@@ -75,6 +76,39 @@ public class GearTests : ServerTestBase
 		Assert.True(screen.emptyListText.activeSelf);
 		Assert.False(screen.noGearOwnedText.activeSelf);
 		Assert.Equal("sortPower", PlayerPrefs.GetString(Constants.PlayerPrefKeys.LastGearSortUsed));
+	}
+
+	// The instance ids of the listed pieces, left to right.
+	static string[] Listed()
+	{
+		return Object.FindObjectsOfType<GearScrollButtonController>().OrderBy(b => b.transform.localPosition.x).Select(b => b.gearInstanceId).ToArray();
+	}
+
+	[Fact]
+	public void EachKindIsListedByRarityThenLevelOrByPowerTheHigherFirst()
+	{
+		// Given in this order, of each kind: a common one at level 3 and power 20, a common one at level 1 and power
+		// 60, a rare one (definition 4) at level 2 and power 40.
+		Start(new Armor("armor-a", 1, 3, 20, 10), new Armor("armor-b", 2, 1, 60, 10), new Armor("armor-c", 4, 2, 40, 30),
+			new MeleeWeapon("melee-a", 1, 3, 10) { DpMelee = 20 }, new MeleeWeapon("melee-b", 2, 1, 10) { DpMelee = 60 },
+			new MeleeWeapon("melee-c", 4, 2, 30) { DpMelee = 40 },
+			new RangedWeapon("ranged-a", 1, 3, 10) { DpRanged = 20 }, new RangedWeapon("ranged-b", 2, 1, 10) { DpRanged = 60 },
+			new RangedWeapon("ranged-c", 4, 2, 30) { DpRanged = 40 });
+		foreach (var (kind, model) in new (string, GearDetailSceneModel)[] { ("armor", new ArmorGearDetailSceneModel()),
+			("melee", new MeleeGearDetailSceneModel()), ("ranged", new RangedGearDetailSceneModel()) })
+		{
+			PlayerPrefs.SetString(Constants.PlayerPrefKeys.LastGearSortUsed, "sortRarity");
+			GearDetailSceneController screen = Open(model);
+			Assert.Equal(new[] { kind + "-c", kind + "-a", kind + "-b" }, Listed());
+
+			screen.SendMessage("OnFilterButtonPressed");
+			screen.sortPanel.sortPower.SendMessage("OnClick");
+			screen.OnRefreshList();
+			Player.RunFor(0.1f);
+			Assert.Equal(new[] { kind + "-b", kind + "-c", kind + "-a" }, Listed());
+			SceneTransitionManagerHelper.PopScene();
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GearDetailSceneController>() == null, 10f));
+		}
 	}
 
 	[Fact]
