@@ -675,7 +675,7 @@ protected void SessionReadyCallback() {
 		int missionReqId = missionModel.CharacterReqId;
 		if(missionReqId != -1 && currReqId != missionReqId)
 		{
-			string name = DataModelManager.Instance.DataModel.Characters[missionReqId].CharacterName;
+			string name = DataModelManager.Instance.DataModel.CharacterSets[missionReqId].SetName;
 			ShowErrorDialog("You need to use " + name + " on this mission!");
 			
 			return;

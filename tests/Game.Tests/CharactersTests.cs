@@ -138,6 +138,26 @@ public class CharactersTests : ServerTestBase
 		Assert.Equal(1004, Singleton<MissionManager>.Instance.missionId);
 	}
 
+	// With its first objective met, 1004 asks for no one character but still for the Vanguard set, of which this
+	// player, who holds Ranger alone, has no one unlocked.
+	[Fact]
+	public void GoWithNoCharacterOfTheMissionsSetNamesTheSet()
+	{
+		UserProfile profile = Start((c, p) => { p.MissionProgress[1001] = new MissionState(1001, 1); p.MissionProgress[1004] = new MissionState(1004, 1); });
+		Character ranger = server.NewCharacter(3);
+		profile.Inventory.CharacterMap.Clear();
+		profile.Inventory.CharacterMap[ranger.InstanceId] = ranger;
+		profile.EquipmentByCharacterId[ranger.InstanceId] = Server.DefaultGear();
+		Sync();
+		CharacterPrepSceneModel mission = new CharacterPrepSceneModel();
+		mission.missionId = 1004;
+		CharacterPrepSceneController prep = Open<CharacterPrepSceneController>(SceneRegistry.Scene.CharacterPrep, mission);
+		Assert.Equal(3, Current.DefinitionId);
+
+		prep.OnGoButtonPressed();
+		Assert.Equal("You need to use Vanguard on this mission!", Popup().message);
+	}
+
 	[Fact]
 	public void DetailsFromCharacterPrepShowTheStatsAndTheTurntableTransformsToTheCarAndBack()
 	{
