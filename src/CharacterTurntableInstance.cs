@@ -36,10 +36,7 @@ public class CharacterTurntableInstance : MonoBehaviour
         Quaternion targetRotation = Quaternion.identity;
         Vector3 currPosition = turntableCamera.transform.position;
         Quaternion currRotation = turntableCamera.transform.rotation;
-        // The camera is placed at the target for a moment so that the ScreenToWorldPoint calls
-        // below project from the target view instead of the current one.
-        turntableCamera.transform.position = targetPosition;
-        turntableCamera.transform.rotation = targetRotation;
+        foundCameraLocation = false;
 
         //attempt to find our target camera location
         foreach (TurntableCameraLocation location in cameraLocations)
@@ -49,12 +46,14 @@ public class CharacterTurntableInstance : MonoBehaviour
             {
                 targetPosition = location.locationObject.transform.position;
                 targetRotation = location.locationObject.transform.rotation;
-                // This flag is never reset to false. Once any lookup succeeds, later calls return
-                // true even when nothing matched.
                 foundCameraLocation = true;
                 break;
             }
         }
+        // The camera is placed at the target for a moment so that the ScreenToWorldPoint calls
+        // below project from the target view instead of the current one.
+        turntableCamera.transform.position = targetPosition;
+        turntableCamera.transform.rotation = targetRotation;
 
         //we've just changed the camera : target position and back, so we have the target state.
         //offset the target by a bit to account for the mouse position
