@@ -699,7 +699,7 @@ public class GearDetailSceneController : GameSceneController<GearDetailSceneMode
     	if (gearToSell.Count > 0)
     	{
     		StandardPopupDataModel popup = StandardPopupDataModel.Full(I18N.text("SELL GEAR?"), 
-    			I18N.text("You are about to sell your gear./nThis action cannot be undone."),
+    			I18N.text("You are about to sell your gear.\nThis action cannot be undone."),
     			I18N.text("NO"), null, I18N.text("YES"), this.SellGearServerRequest,
     			StandardPopupDataModel.StandarPopupType.Normal);
     		

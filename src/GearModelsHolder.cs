@@ -169,11 +169,11 @@ public class GearModelsHolder : MonoBehaviour
         {
             totalTime += Time.deltaTime;
             // The ratio can go past 1 on the last frame, and Vector3.Lerp clamps it, so the holder
-            // ends exactly at endPos. A time of 0 gives a ratio of infinity, which also clamps, so
-            // it snaps there.
+            // ends exactly at endPos. A time of 0 skips the loop, and the line below snaps it there.
             transform.localPosition = Vector3.Lerp(startPos, endPos, totalTime / gearTranslateTime);
             yield return null;
         }
+        transform.localPosition = endPos;
     }
 
     /// <summary>
