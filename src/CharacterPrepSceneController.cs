@@ -287,8 +287,8 @@ protected void SessionReadyCallback() {
 		rangedFrame.SetRarity(rangedWeaponDefinition.Rarity);
 		meleeFrame.SetRarity(meleeWeaponDefinition.Rarity);
 		
-		// Restarts the loading tweens before starting the three loads. Each callback hides only
-		// its own indicator once its matching texture arrives.
+		// Shows the loading indicators and restarts their tweens before starting the three loads.
+		// Each callback hides only its own indicator once its matching texture arrives.
 		ResetLoadingGearIcons();
 		StartCoroutine(ShowGearImage(armorDeinition.ThumbnailAsset, datamodel.GetArmorBundleId(armorDeinition), AfterArmorLoaded, 
 				currentArmor.DefinitionId));
@@ -311,6 +311,9 @@ protected void SessionReadyCallback() {
 	}
 	
 	private void ResetLoadingGearIcons() {
+		armorLoading.gameObject.SetActive(true);
+		meleeLoading.gameObject.SetActive(true);
+		rangedLoading.gameObject.SetActive(true);
 		armorLoading.ResetToBeginning();
 		meleeLoading.ResetToBeginning();
 		rangedLoading.ResetToBeginning();
@@ -498,6 +501,7 @@ protected void SessionReadyCallback() {
 		if(proxy.Prefab == null || proxy.Prefab.GetComponent<ThumbnailHolder>() == null || proxy.Prefab.GetComponent<ThumbnailHolder>().thumbnail == null)
 		{
 			Debug.LogError("PrefabProxy failed on gear ID: " + loadedDefId);
+			Destroy(proxy.gameObject);
 			return;
 		}
 		
@@ -523,6 +527,7 @@ protected void SessionReadyCallback() {
 		if(proxy.Prefab == null || proxy.Prefab.GetComponent<ThumbnailHolder>() == null || proxy.Prefab.GetComponent<ThumbnailHolder>().thumbnail == null)
 		{
 			Debug.LogError("PrefabProxy failed on gear ID: " + loadedDefId);
+			Destroy(proxy.gameObject);
 			return;
 		}
 		
@@ -544,6 +549,7 @@ protected void SessionReadyCallback() {
 		if(proxy.Prefab == null || proxy.Prefab.GetComponent<ThumbnailHolder>() == null || proxy.Prefab.GetComponent<ThumbnailHolder>().thumbnail == null)
 		{
 			Debug.LogError("PrefabProxy failed on gear ID: " + loadedDefId);
+			Destroy(proxy.gameObject);
 			return;
 		}
 		

@@ -100,8 +100,10 @@ public class CharacterTurntableHolder : MonoBehaviour
         parentModels.rigidbody.angularVelocity = Vector3.zero;
         parentModels.transform.localRotation = Quaternion.identity;
 
-        // Only the model visibility is restored here. A transformation coroutine still running can
-        // toggle the models again after this call.
+        // A transformation still running is stopped and its lock released, so it cannot toggle the
+        // models again after this call.
+        StopAllCoroutines();
+        isAnimating = false;
         robotModel.SetActive(true);
         carModel.SetActive(false);
     }
