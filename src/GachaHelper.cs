@@ -34,7 +34,7 @@ public class GachaHelper
         }
         else if (startAt != string.Empty && endAt == string.Empty)
         {
-            if (startDate.CompareTo(TimeUtility.ServerDateTime) <= 0)
+            if (DateTime.TryParse(startAt, out startDate) && startDate.CompareTo(TimeUtility.ServerDateTime) <= 0)
             {
                 valid = true;
             }

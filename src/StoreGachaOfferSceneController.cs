@@ -188,9 +188,10 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
                     offerBuyController.offerData.offerPrice = offer.Price;
                     offerBuyController.offerData.SKU = offer.SKU;
 
-                    // SetItemIcon indexes Items[currencyId] directly, so this runs even for the
-                    // warned, unknown currency case.
-                    SetItemIcon(currencyId, current, "CurrencyIcon");
+                    // SetItemIcon indexes Items[currencyId] directly, so the warned, unknown
+                    // currency case gets no icon.
+                    if (items.ContainsKey(currencyId))
+                        SetItemIcon(currencyId, current, "CurrencyIcon");
 
                     shownCount++;
                 }  
@@ -226,8 +227,7 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
     
     /// <summary>
     /// Upper-cases the first character of the string and every character that follows a space. For
-    /// example, "ten spin pack" becomes "Ten Spin Pack". An empty string throws at chars[pos],
-    /// because the loop body runs once before any check.
+    /// example, "ten spin pack" becomes "Ten Spin Pack". An empty string comes back empty.
     /// </summary>
     private string UpperCaseEveryFirstLetter(string str)
     {
@@ -240,7 +240,7 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
         
         do
         {
-            if (chars[pos] != ' ')
+            if (pos < chars.Length && chars[pos] != ' ')
             {
                 c = Char.ToUpper(str[pos]);
                 chars[pos] = c;

@@ -91,10 +91,9 @@ public class StoreGachaSceneController : GameSceneController<StoreGachaSceneMode
 
                 current = CreateScrollButtonWithDefaultsAtPosition(gachaTypePanelPrefab, position);
 
-                // i == 0 is true only when the first sorted gacha is shown. If it is skipped, no
-                // half-width shift is applied and first is never set, so the boundary below is not
-                // updated.
-                if (i == 0)
+                // The first panel shown, even when earlier gachas were skipped, gets the
+                // half-width shift and becomes first for the boundary below.
+                if (first == null)
                 {
                     first = current;
                     position = current.transform.localPosition;
@@ -223,7 +222,7 @@ public class StoreGachaSceneController : GameSceneController<StoreGachaSceneMode
         else if (startAt != string.Empty && endAt == string.Empty)
         {
             // only startAt available
-            if (startTime.CompareTo(TimeUtility.ServerDateTime) <= 0)
+            if (DateTime.TryParse(startAt, out startTime) && startTime.CompareTo(TimeUtility.ServerDateTime) <= 0)
             {
                 isAtDisplayTime = true;
             }

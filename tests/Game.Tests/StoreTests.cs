@@ -56,14 +56,17 @@ public class StoreTests : ServerTestBase
 	}
 
 	[Fact]
-	public void TheStoreListsTheGachasWithinTheirWindowAndOpensOnesOffers()
+	public void TheStoreListsTheGachasWithinTheirWindowFromTheFirstShownAndOpensOnesOffers()
 	{
-		server.DataModel.Gachas[2] = new ThriftDataModel.Gacha(2, "Past gacha", "", "GachaPast", "", 0, 2) { EndAt = "2001-01-01 00:00:00" };
+		// The past gacha comes first in display order: the first gacha shown starts the row and its bounds.
+		server.DataModel.Gachas[2] = new ThriftDataModel.Gacha(2, "Past gacha", "", "GachaPast", "", 0, 0) { EndAt = "2001-01-01 00:00:00" };
 		Connect();
 		SceneTransitionManager.PushToScene(SceneRegistry.Scene.StoreGacha, new StoreGachaSceneModel(), true);
 		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GachaTypeButtonController>() != null, 10f));
 		GachaTypeButtonController gacha = Assert.Single(Object.FindObjectsOfType<GachaTypeButtonController>());
 		Assert.Contains("NameLabel: Standard gacha", Program.ScreenText());
+		Assert.Equal(gacha.GetComponent<UIWidget>().width / 2f, gacha.transform.localPosition.x);
+		Assert.Equal(gacha.transform.position, Object.FindObjectOfType<StoreGachaSceneController>().contentBoundry.transform.position);
 
 		gacha.OnGetButtonClick();
 		Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GachaOfferBuyController>() != null, 10f));
@@ -132,12 +135,13 @@ public class StoreTests : ServerTestBase
 	}
 
 	[Fact]
-	public void OffersOutsideTheirWindowOrPastTheirClaimLimitAreNotListed()
+	public void OffersOutsideTheirWindowWithAnUnreadableStartOrPastTheirClaimLimitAreNotListed()
 	{
 		var offers = server.DataModel.GachaOffers;
 		offers[1].OfferClaimLimit = 1;
 		offers[2].EndAt = "2001-01-01 00:00:00";
 		offers[3] = new ThriftDataModel.GachaOffer(3, 1, "later spin", "", 300, 1, 1, 2, 0, 0, 3) { StartAt = "2999-01-01 00:00:00" };
+		offers[5] = new ThriftDataModel.GachaOffer(5, 1, "misdated spin", "", 300, 1, 1, 2, 0, 0, 5) { StartAt = "2001-13-01 00:00:00" };
 		offers[4] = new ThriftDataModel.GachaOffer(4, 1, "open spin", "", 300, 1, 1, 2, 0, 0, 4) {
 			StartAt = "2001-01-01 00:00:00", EndAt = "2999-01-01 00:00:00" };
 		Connect();
@@ -147,6 +151,14 @@ public class StoreTests : ServerTestBase
 		Assert.Equal(new[] { 4 }, OpenOffers());
 		Assert.Contains("NameLabel: Open Spin", Program.ScreenText());
 		Assert.Contains("PriceLabel: 300", Program.ScreenText());
+	}
+
+	[Fact]
+	public void AnOfferInACurrencyMissingFromTheItemsIsListedAndSoAreTheOffersAfterIt()
+	{
+		server.DataModel.GachaOffers[1].CurrencyId = 99;
+		Connect();
+		Assert.Equal(new[] { 1, 2 }, OpenOffers());
 	}
 
 	[Fact]
