@@ -28,10 +28,10 @@ public class FacebookInviteButtonController : MonoBehaviour {
             return;
         }
         if (result.Text != null) {
-            // The response's "to" array holds the invited user IDs. A missing key throws here
-            // rather than returning null.
+            // The response's "to" array holds the invited user IDs. A closed or cancelled dialog
+            // answers without it, and then nothing is sent.
             JsonData data = JsonMapper.ToObject(result.Text);
-            JsonData targets = data["to"];
+            JsonData targets = data.ContainsKey("to") ? data["to"] : null;
             if (targets != null && targets.IsArray) {
                 List<string> ids = new List<string>();
                 for (int i = 0; i < targets.Count; i++) {

@@ -61,9 +61,9 @@ public class FriendInviteSceneController : SceneController<FriendInviteSceneMode
 				campaignId = campaign.CampaignId;
 			}
 		}			
-		// If no campaign matches, the key is an empty string, and the dictionary indexer throws
-		// when that key is absent.
-		campaignGifts = Singleton<DataModelManager>.Instance.DataModel.CampaignGifts[campaignId];
+		// If no campaign matches, the key is an empty string, and no gifts are listed.
+		if(!Singleton<DataModelManager>.Instance.DataModel.CampaignGifts.TryGetValue(campaignId, out campaignGifts))
+			campaignGifts = new List<CampaignGift>();
 		items = Singleton<DataModelManager>.Instance.DataModel.Items;
 		itemCount = campaignGifts.Count;
 	}
@@ -89,7 +89,7 @@ public class FriendInviteSceneController : SceneController<FriendInviteSceneMode
 
 			// Rows are stacked downward from the origin, one prefab height apart.
 			UnityEngine.GameObject itemObj = NGUITools.AddChild (ScrollView, ItemPrefab);
-			itemObj.GetComponent<RewardItemController>().Initialize(items[itemId].DisplayName,item);
+			itemObj.GetComponent<RewardItemController>().Initialize(GetItemName(itemId, item.ProductType),item);
 			itemObj.transform.localPosition = itemPos;
 			itemPos.y -= itemSpace;
 
@@ -110,6 +110,18 @@ public class FriendInviteSceneController : SceneController<FriendInviteSceneMode
 			});
 			
 			return gList;
+	}
+	
+	// Each item type names its id in its own table, as SetItemIcon looks them up.
+	private string GetItemName(int itemId, ItemType itemType){
+		DataModel dm = Singleton<DataModelManager>.Instance.DataModel;
+		switch(itemType){
+			case ItemType.Armor: return dm.Armor[itemId].Name;
+			case ItemType.MeleeWeapon: return dm.WeaponsMelee[itemId].Name;
+			case ItemType.RangedWeapon: return dm.WeaponsRanged[itemId].Name;
+			case ItemType.Character: return dm.Characters[itemId].CharacterName;
+		}
+		return items[itemId].DisplayName;
 	}
 	
 	private void SetItemIcon(int itemId, ItemType itemType, UnityEngine.GameObject obj){		

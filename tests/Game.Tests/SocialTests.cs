@@ -158,11 +158,17 @@ public class SocialTests : ServerTestBase
 	}
 
 	[Fact]
-	public void AnInviteSendsTheChosenFriendsToTheServerAndToAnalyticsAndEarnsTheReferralReward()
+	public void AnInviteSendsTheChosenFriendsToTheServerAndToAnalyticsAndEarnsTheReferralRewardAndAClosedDialogSendsNothing()
 	{
 		using (LogServer log = new LogServer()) {
 			AppConfig.logServer = log.Url;
 			Open(SceneRegistry.Scene.FriendInvite);
+			FB.Login("email", result => { });
+			FB.CancelNextRequest = true;
+			GameObject.Find("FriendInvite").GetComponent<FacebookInviteButtonController>().OnFacebookInvite();
+			Player.RunFor(1f);
+			Assert.Empty(Profile.GiftInbox);
+
 			Transform list = GameObject.Find("ScrollView").transform;
 			Assert.Equal(new[] { "Refer 1 friend", "Refer 5 friends" },
 				list.Cast<Transform>().Select(t => t.GetComponent<RewardItemController>().TitleLabel.text));
@@ -173,7 +179,6 @@ public class SocialTests : ServerTestBase
 			first.OnClaim();
 			Assert.True(first.Claimed.activeSelf);
 
-			FB.Login("email", result => { });
 			GameObject.Find("FriendInvite").GetComponent<FacebookInviteButtonController>().OnFacebookInvite();
 			Assert.True(Player.RunUntil(() => Profile.GiftInbox.Count == 1, 5f));
 			Gift reward = Profile.GiftInbox.Values.Single();
@@ -186,6 +191,27 @@ public class SocialTests : ServerTestBase
 			Assert.Contains("100000000000002", sent[0] + sent[1]);
 			Assert.Contains("100000000000003", sent[0] + sent[1]);
 		}
+	}
+
+	[Fact]
+	public void AGearOrCharacterInviteRewardIsNamedFromItsOwnTableAndWithoutAnInviteCampaignTheScreenOpensWithNoRewards()
+	{
+		ThriftDataModel.DataModel model = Singleton<DataModelManager>.Instance.DataModel;
+		model.CampaignGifts["invite1"].Add(new ThriftDataModel.CampaignGift(4, ItemType.Armor, 1, 10));
+		model.CampaignGifts["invite1"].Add(new ThriftDataModel.CampaignGift(2, ItemType.Character, 1, 20));
+		Open(SceneRegistry.Scene.FriendInvite);
+		Assert.Equal(new[] { "Credits", "Evolution core", "Prime armor", "Bruiser" },
+			GameObject.Find("ScrollView").transform.Cast<Transform>().Select(t => t.GetComponent<RewardItemController>().NameLabel.text));
+
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, trace, type) => { if (type == LogType.Exception) errors.Add(text); });
+		model.GiftingCampaigns.Remove("invite1");
+		SceneTransitionManager.PopScene();
+		Player.RunFor(1f);
+		Open(SceneRegistry.Scene.FriendInvite);
+		Assert.Empty(errors);
+		Assert.Empty(GameObject.Find("ScrollView").transform.Cast<Transform>());
+		Assert.Contains("heading: FRIENDS", Program.ScreenText());
 	}
 
 	[Fact]

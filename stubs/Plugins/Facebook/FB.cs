@@ -37,6 +37,9 @@ public static class FB
 	// Set by a test: the next Login is cancelled by the person, as the real dialog allows.
 	public static bool CancelNextLogin;
 
+	// Set by a test: the next AppRequest dialog is closed by the person without choosing anyone.
+	public static bool CancelNextRequest;
+
 	public static void Login(string scope, FacebookDelegate callback)
 	{
 		if (CancelNextLogin) {
@@ -67,6 +70,11 @@ public static class FB
 	{
 		if (!loggedIn) {
 			callback(new FBResult { Error = "Not logged in to Facebook." });
+			return;
+		}
+		if (CancelNextRequest) {
+			CancelNextRequest = false;
+			callback(new FBResult { Text = "{\"cancelled\":true}" });
 			return;
 		}
 		string[] targets = to ?? LocalFriendIds;
