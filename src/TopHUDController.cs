@@ -25,6 +25,8 @@ public class TopHUDController : MonoBehaviour
 	public UIProgressBar			energonProgressBar;
 	public UILabel					energonTimer;
 	ThriftDataModel.Item 			energonItem;
+	UserProfileManager.UpdatedCallback updateFunction;
+	MobagePurchaseManager.MobageBalanceUpdatedCallback balanceFunction;
 	public AudioSource				backgroundMusicAudio;
 
 		public void Awake()
@@ -55,25 +57,29 @@ public class TopHUDController : MonoBehaviour
             {
                 Debug.LogError("No currency found for Energon in Items");
             }
-			// Refreshes on every profile update even when energonItem is null, in which case
+			// Refreshes on every profile update, as above only when energonItem was found, since
 			// UpdatePlayerInfo reads its MaxValue.
-			UserProfileManager.UpdatedCallback updateFunction = (newUserProfile) => 
+			updateFunction = (newUserProfile) => 
 			{
+				if(energonItem == null) return;
 				UpdatePlayerInfo(); 
 				RestartEnergonTimers();
 			};
 			Singleton<UserProfileManager>.Instance.Updated += updateFunction;
 			// The label uses the localized name rather than the name returned by the bank.
-			Singleton<MobagePurchaseManager>.Instance.MobageBalanceUpdated += (int newBalance) =>
+			balanceFunction = (int newBalance) =>
 			{
 				hardCurrencyLabel.text = newBalance.ToString("N0") + " " + "Mobacoin".text();
 			};
+			Singleton<MobagePurchaseManager>.Instance.MobageBalanceUpdated += balanceFunction;
 			MobagePurchaseManager.GetBankBalance( (result, balance, name) => {});});
 	}
 	
 	void OnDestroy()
 	{
 		Singleton<VolumeController>.Instance.RemoveVolumeController( SetVolume );
+		Singleton<UserProfileManager>.Instance.Updated -= updateFunction;
+		Singleton<MobagePurchaseManager>.Instance.MobageBalanceUpdated -= balanceFunction;
 	}
 
 	public void SetVolume(float sfxVolume, float musicVolume)

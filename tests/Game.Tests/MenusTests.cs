@@ -94,6 +94,30 @@ public class MenusTests : ServerTestBase
 	}
 
 	[Fact]
+	public void AHudLeftBehindByASceneChangeHearsNoMoreUpdatesAndOneWithoutAnEnergonItemTakesAProfileUpdate()
+	{
+		TopHUDController left = OpenInventory();
+		Application.LoadLevel("Settings");
+		Player.RunFor(1f);
+		TopHUDController hud = Object.FindObjectOfType<TopHUDController>();
+		Assert.True(left == null && hud != null);
+		UILabel leftBalance = left.hardCurrencyLabel;
+		leftBalance.text = string.Empty;   // what a later balance update would write to the left HUD shows here
+		bool answered = false;
+		MobagePurchaseManager.GetBankBalance((result, balance, name) => answered = true);
+		Assert.True(Player.RunUntil(() => answered, 5f));
+		Assert.Equal(string.Empty, leftBalance.text);
+		Assert.Equal("0 Mobacoin", hud.hardCurrencyLabel.text);
+
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, trace, type) => { if (type == LogType.Exception) errors.Add(text); });
+		Model.Items.Remove(DataModelContent.Energon);
+		OpenInventory();
+		Sync(5f);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void TheInventoryListsTheEnabledCategoriesInDisplayOrderWithTheOwnedCountsAndATapDescribesTheItem()
 	{
 		Model.Inventory[2].DisplayOrder = 0;
