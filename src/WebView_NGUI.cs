@@ -40,7 +40,7 @@ public class WebView_NGUI : UIWidget
             viewVisible = value;
 
             //We need to slow down if we have some full screen fades going
-            if(slowDownUnity) {
+            if(slowDownUnity && webView != null) {
                 // When slowing is on, showing the view drops to slowFramerate, e.g. 15, and hiding
                 // restores the saved rate.
                 Application.targetFrameRate = value ? slowFramerate : savedFramerate ;
@@ -77,8 +77,9 @@ public class WebView_NGUI : UIWidget
         
         webView.transform.parent = this.transform; // Hack to force the transform to be inheriting the parents values
         
-        // The view was made hidden so this setter sees a change; it then applies the slow frame
-        // rate and shows the view.
+        // The view was made hidden, so the flag says so and this setter sees a change; it then
+        // applies the slow frame rate and shows the view.
+        viewVisible = false;
         ViewVisible = true;
         DimensionsChanged();
         
