@@ -32,6 +32,8 @@ public class EnergonRechargePopupController : PopupController {
 	
 	private bool showTimer = true;
 	
+	private UserProfileManager.UpdatedCallback userProfileCallback;
+	
 	public void Start(){
 		AudioController.PlayOneShot(AudioController.GetClip("Out_Of_Energy"));
 		model = sceneModel as EnergonRechargePopupModel;
@@ -44,13 +46,17 @@ public class EnergonRechargePopupController : PopupController {
 			Debug.LogError("No currency found for Energon in Items");
 		}
 		
-		// Each profile update restarts the countdown and re-chooses between the use and buy
-		// states. The handler is subscribed but never removed in this class.
-		UserProfileManager.UpdatedCallback userProfileCallback = (ThriftProtocol.UserProfile newUserProfile ) =>{
-			ResetEnergonTimer();
+		// Each profile update re-chooses between the use and buy states, which sets showTimer,
+		// and then restarts the countdown. The handler is removed when the popup is destroyed.
+		userProfileCallback = (ThriftProtocol.UserProfile newUserProfile ) =>{
 			UpdateUI();
+			ResetEnergonTimer();
 		};
 		Singleton<UserProfileManager>.Instance.Updated += userProfileCallback;
+	}
+	
+	void OnDestroy(){
+		Singleton<UserProfileManager>.Instance.Updated -= userProfileCallback;
 	}
 	
 	public override void Awake(){

@@ -27,7 +27,7 @@ public class ExperiencePanel : ResultsPanel
 		int levelAdjust = results.serverResponse.LevelUp ? -1 : 0;
 		// Counts from -XpGained up to zero, one xp per frame, so 300 xp takes about 300 frames.
 		int xpAdjust = -(results.serverResponse.XpGained);
-		while (xpAdjust < 0)
+		while (xpAdjust <= 0)
 		{
 			this.CharacterLevel.text = string.Format("{0}", currCharacter.Level + levelAdjust);
 			this.CharacterXP.text = string.Format("{0}/{1}" + I18N.text(" xp"), PlayerInventory.GetLevelXp(currCharacter, dataModel, levelAdjust, xpAdjust), PlayerInventory.GetLevelXpRequired(currCharacter, dataModel, levelAdjust));

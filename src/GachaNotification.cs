@@ -124,10 +124,10 @@ public class GachaNotification : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribing here keeps the singletons from calling back into a disabled or destroyed
-    /// object.
+    /// Unsubscribing here keeps the singletons from calling back into a destroyed object; a
+    /// disabled one stays subscribed, since Start does not run again when it is enabled.
     /// </summary>
-    void OnDisable()
+    void OnDestroy()
     {
         Singleton<UserProfileManager>.Instance.Updated -= userProfileUpdate;
         Singleton<MobagePurchaseManager>.Instance.MobageBalanceUpdated -= mobageBalanceUpdate;

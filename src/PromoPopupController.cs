@@ -125,5 +125,6 @@ public class PromoPopupController : PopupController {
 			loadingIcon.gameObject.SetActive(false);
 			bigImage.GetComponentInChildren<UITexture>().mainTexture = www.texture;
 		}
+		www.Dispose();
 	}
 }
