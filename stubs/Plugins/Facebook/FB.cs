@@ -1,7 +1,8 @@
 // Stand-in for the Facebook Unity SDK (FB, FBResult, Facebook.HttpMethod). There is no Facebook here:
 // Login signs in a local Facebook user, the Graph call "/me" answers that user's fields as JSON, and
-// AppRequest answers with the friends the request went to. Every callback is answered at once; the
-// login lasts for the run (or until Logout), unless a test cancels it.
+// AppRequest answers with the friends the request went to (with none when a test closes its dialog).
+// Every callback is answered at once; the login lasts for the run (or until Logout), unless a test
+// cancels it.
 using System.Collections.Generic;
 
 namespace Facebook
