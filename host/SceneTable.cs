@@ -131,6 +131,7 @@ public static class SceneTable
 		{ "PlayerProjectile.instantHitChance", "1" },
 		{ "PlayerProjectile.lifespan", "1" },
 		{ "EnemyPlasmaBolt.speedRelativeToShooter", "false" },
+		{ "EnemyPlasmaBolt.damage", "20" },
 		{ "EnemyPlasmaBolt.lifespan", "1" },
 		{ "EnemyBeam.lifespan", "5" },
 		{ "GreenSpark.type", "SparkGreen" },

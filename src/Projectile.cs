@@ -44,6 +44,7 @@ public class Projectile : MonoBehaviour, ICacheable
 	{
 		prefab = prefabIn;
 		age = 0f;
+		damage.damageAmount = prefabIn.GetComponent<Projectile>().damage.damageAmount;
 		damage.targetVector = Vector3.zero;
 		muzzleFlash = null;
 		ParticleSystem[] systems = GetComponentsInChildren<ParticleSystem>();

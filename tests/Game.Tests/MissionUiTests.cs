@@ -260,4 +260,21 @@ public class MissionUiTests : ServerTestBase
 		Assert.Equal(player.maxHP, player.GetCurrentHP());
 		Assert.True(Missions.inProgress);
 	}
+
+	[Fact]
+	public void ShootersWhoseRecordLeavesTheDamageToTheirBoltsHitWithTheBoltsOwnDamageEveryShot()
+	{
+		// The shooters of 1002 fire sure hits, and their record's ranged damage of 0 leaves it to the bolt (20).
+		server.DataModel.Enemies[2].DpRanged = 0;
+		server.Profile.MissionProgress.Add(1001, new MissionState(1001, 1));
+		Singleton<StartupManager>.Instance.Restart();
+		Until(() => DataModelManager.Instance.DataModel.Enemies[2].DpRanged == 0);
+		Sync();
+		Play(1002);
+
+		// The player lets them by: the shots of bolts taken again from the pool take as much as the first.
+		PlayerController player = PlayerController.instance;
+		Assert.True(Player.RunUntil(() => player.GetCurrentHP() <= player.maxHP - 3 * 20f, 30f));
+		Assert.Equal(player.maxHP - 3 * 20f, player.GetCurrentHP());
+	}
 }
