@@ -410,6 +410,12 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		{
 			VolumeController.Instance.ResumeAllTemorary();
 		}
+		// Left by a quit or a load error before the mission-finish callback ran.
+		if(screenTimeoutDisableID != -1)
+		{
+			ScreenTimeout.Instance.EnableTimeout(screenTimeoutDisableID);
+			TF2AssetBundlePreLoader.Instance.lockBackgroundDownloadsLazy = false;
+		}
 		VolumeController.Instance.RemoveVolumeController(SetVolume);
 	}
 	

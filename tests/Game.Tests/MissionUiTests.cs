@@ -131,8 +131,9 @@ public class MissionUiTests : ServerTestBase
 	}
 
 	[Fact]
-	public void PauseStopsTimeUnlessAPopupIsUpAndQuitGoesBackToTheMap()
+	public void PauseStopsTimeUnlessAPopupIsUpAndQuitGoesBackToTheMapAndGivesBackTheScreenTimeoutAndDownloads()
 	{
+		int sleepTimeout = Screen.sleepTimeout;
 		Map(true);
 		MinigameSceneController mission = Open<MinigameSceneController>(Scene.Minigame, new MinigameSceneModel());
 		GameObject menu = mission.InGameMenus.transform.Find("Resume").gameObject;
@@ -154,6 +155,9 @@ public class MissionUiTests : ServerTestBase
 		mission.InGameMenus.transform.Find("Quit").SendMessage("OnClick");
 		Assert.False(time.Paused());
 		Map();
+		// The mission held the screen awake and the background downloads back until it ended; quit lets both go.
+		Assert.Equal(sleepTimeout, Screen.sleepTimeout);
+		Assert.False(Singleton<TF2AssetBundlePreLoader>.Instance.lockBackgroundDownloadsLazy);
 	}
 
 	static MissionManager Missions { get { return Singleton<MissionManager>.Instance; } }
