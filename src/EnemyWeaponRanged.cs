@@ -42,10 +42,11 @@ public class EnemyWeaponRanged : EnemyWeapon
         {
             if (currentAttackTime >= tellTime + attackTime)
             {
-                // Initialize resets the timer and sets attacking to true, so attacking has to be
-                // cleared afterward so cooldown runs from 0.
+                // Initialize resets the timer and sets attacking and raiseWeapon to true, so both
+                // have to be cleared afterward so cooldown runs from 0 with the weapon lowered.
                 Initialize();
                 attacking = false;
+                raiseWeapon = false;
                 enemy.TriggerLowerRangedWeapon(this);
 
                 if (turnWhenNotFiring)
