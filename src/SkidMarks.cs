@@ -83,6 +83,7 @@ public class SkidMarks : MonoBehaviour
                 }
 
             skidding = skidCondition;
+            thisSkidTime = 0.0f;
         }
         else if (skidding)
         {
@@ -98,7 +99,7 @@ public class SkidMarks : MonoBehaviour
                     TrailRenderer tColl = source.GetComponentInChildren<TrailRenderer>();
                     if (tColl != null)
                     {
-                        tColl.transform.parent = transform.parent;
+                        tColl.transform.parent = rb.transform.parent;
 
                         SelfDestruct selfdestruct = tColl.GetComponent<SelfDestruct>();
                         if (selfdestruct) selfdestruct.enabled = true;

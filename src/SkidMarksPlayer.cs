@@ -23,6 +23,7 @@ public class SkidMarksPlayer : MonoBehaviour
     void Start()
     {
         skidding = false;
+        prevPosition = transform.position;
     }
     void Update()
     {
@@ -67,6 +68,12 @@ public class SkidMarksPlayer : MonoBehaviour
                 noSkidRequired = true;
             }
         }
+        else
+        {
+            // Followed while marks are off, so the first frame they are on measures one frame's motion.
+            prevVelocity = (transform.position.z - prevPosition.z) / Time.deltaTime;
+            prevPosition = transform.position;
+        }
 
         if (skidCondition)
         {
@@ -83,6 +90,7 @@ public class SkidMarksPlayer : MonoBehaviour
                 }
 
             skidding = skidCondition;
+            thisSkidTime = 0.0f;
         }
         else if (skidding)
         {
