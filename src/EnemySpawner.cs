@@ -304,6 +304,7 @@ public class EnemySpawner : MonoBehaviour
         // build a bunch of debug waves
         foreach (EnemyWaveSetNode setNode in waveSet.waves)
         {
+            foundProblems = false;
             Debug.Log("Creating debug spawn group for wave " + setNode.waveId);
             SpawnGroup group = new SpawnGroup(setNode.spawnTime);
             debugSpawnGroups.Add(group);
@@ -321,6 +322,7 @@ public class EnemySpawner : MonoBehaviour
                     float val = UnityEngine.Random.Range(0, totalWeight);
 
                     totalWeight = 0;
+                    foundProblems = false;
                     foreach (EnemyWaveNode weightedGroups in wave.groups)
                     {
                         totalWeight += weightedGroups.weight;
