@@ -8,7 +8,10 @@ public class HomeOnPlayer : MonoBehaviour {
 	public void Start(){
 			// Unparents the object so it moves on its own, starting above the player by offset.
 			transform.parent = null;
-			transform.position = PlayerController.instance.transform.position + offset;
+			if(PlayerController.instance != null)
+			{
+				transform.position = PlayerController.instance.transform.position + offset;
+			}
 	}
 	
 	public void Update(){
