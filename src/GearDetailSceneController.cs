@@ -585,8 +585,8 @@ public class GearDetailSceneController : GameSceneController<GearDetailSceneMode
             // The upgraded item is found by id, not by the current selection, because the
             // selection may change before the reply arrives.
             this.model.SetUpgradedDetails(Array.Find(this.scrollItems, gear => gear.gearInstanceId == request.ItemId));
-            // The new power is saved as the start value for the next tween, after StartTweenText
-            // has read the old one.
+            // The power from before the upgrade is kept as the tween's start value;
+            // UpdateSceneUIWithData below sets the new one as its end.
             this.prevGearPower = this.model.currentPower;
             this.model.waitingForServerChangeStatus--;
             if (this.model.UpgradeCost(this.currentlySelectedScrollItem) >= 0)
