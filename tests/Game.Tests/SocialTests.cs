@@ -203,11 +203,10 @@ public class SocialTests : ServerTestBase
 		Assert.Equal(new[] { "Credits", "Evolution core", "Prime armor", "Bruiser" },
 			GameObject.Find("ScrollView").transform.Cast<Transform>().Select(t => t.GetComponent<RewardItemController>().NameLabel.text));
 
+		model.GiftingCampaigns.Remove("invite1");
+		Open(SceneRegistry.Scene.Settings);
 		List<string> errors = new List<string>();
 		Application.RegisterLogCallback((text, trace, type) => { if (type == LogType.Exception) errors.Add(text); });
-		model.GiftingCampaigns.Remove("invite1");
-		SceneTransitionManager.PopScene();
-		Player.RunFor(1f);
 		Open(SceneRegistry.Scene.FriendInvite);
 		Assert.Empty(errors);
 		Assert.Empty(GameObject.Find("ScrollView").transform.Cast<Transform>());
