@@ -27,8 +27,8 @@ public abstract class EngineTestBase : IDisposable
 	protected string TempFolder { get { Directory.CreateDirectory(folder); return folder; } }
 }
 
-/// <summary>The engine-only jobs of src.</summary>
-public class EngineJobsTests : EngineTestBase
+/// <summary>Code of src that runs on the engine stand-in alone, without the game server.</summary>
+public class EngineTests : EngineTestBase
 {
 	[Fact]
 	public void I18NReadsItsTableFromTheResourcesFolder()
