@@ -136,8 +136,8 @@ public class MissionUiTests : ServerTestBase
 		int sleepTimeout = Screen.sleepTimeout;
 		Map(true);
 		MinigameSceneController mission = Open<MinigameSceneController>(Scene.Minigame, new MinigameSceneModel());
-		GameObject menu = mission.InGameMenus.transform.Find("Resume").gameObject;
-		Assert.False(menu.activeSelf);
+		GameObject resume = mission.InGameMenus.transform.Find("Resume").gameObject;
+		Assert.False(resume.activeSelf);
 		TimeScaler time = Singleton<TimeScaler>.Instance;
 
 		PopupManager.Show(StandardPopupDataModel.Ok("", "", null, StandardPopupDataModel.StandarPopupType.Normal));
@@ -147,9 +147,9 @@ public class MissionUiTests : ServerTestBase
 		Popup();
 
 		mission.OnPause();
-		Assert.True(time.Paused() && menu.activeSelf);
-		menu.SendMessage("OnClick");
-		Assert.False(time.Paused() || menu.activeSelf);
+		Assert.True(time.Paused() && resume.activeSelf);
+		resume.SendMessage("OnClick");
+		Assert.False(time.Paused() || resume.activeSelf);
 
 		mission.OnPause();
 		mission.InGameMenus.transform.Find("Quit").SendMessage("OnClick");

@@ -41,8 +41,8 @@ public class WidgetTests : ServerTestBase
 
 	static UISprite Sprite(string missionId)
 	{
-		MissionButton[] button = GameObject.Find(missionId).GetComponentsInChildren<MissionButton>(true);
-		return button.Length == 0 ? null : button[0].GetComponent<UISprite>();
+		MissionButton[] buttons = GameObject.Find(missionId).GetComponentsInChildren<MissionButton>(true);
+		return buttons.Length == 0 ? null : buttons[0].GetComponent<UISprite>();
 	}
 
 	// The reveal shows the effect of each piece's rarity in turn, the commonest first.
