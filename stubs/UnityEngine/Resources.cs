@@ -17,8 +17,7 @@ namespace UnityEngine
 	{
 		public static Object Load(string path)
 		{
-			string dir = Player.ResourcesPath;
-			string file = Path.Combine(dir, path);
+			string file = Path.Combine(Player.ResourcesPath, path);
 			if (!File.Exists(file))
 			{
 				string folder = Path.GetDirectoryName(file);
