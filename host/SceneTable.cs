@@ -537,7 +537,7 @@ public static class SceneTable
 
 	/// <summary>
 	/// Registers the builder of every scene of the table with the engine. A script that is not in the game's build
-	/// yet is left out with a warning.
+	/// is left out with a warning.
 	/// </summary>
 	public static void Register()
 	{
