@@ -61,22 +61,22 @@ public class HolographicPrefabProxy : PrefabProxy
 		this.IsCurrentlyShowing = wasShowing;
 	}
 
-	public virtual WaitObject LoadAssetAsync(string assetName, int bundleId, Action<HolographicPrefabProxy> callback, Transform debugPreb = null, bool forceAsync = false)
+	public virtual WaitObject LoadAssetAsync(string assetName, int bundleId, Action<HolographicPrefabProxy> callback, Transform debugPrefab = null, bool forceAsync = false)
 	{
 		// A fresh WaitObject per call; an earlier caller still holding the previous one is never
 		// completed by this load.
 		this.loadWaitObject = new WaitObject();
-		this.StartCoroutine(this.ChangeAssetCoroutine(assetName, bundleId, callback, debugPreb, forceAsync));
+		this.StartCoroutine(this.ChangeAssetCoroutine(assetName, bundleId, callback, debugPrefab, forceAsync));
 		return this.loadWaitObject;
 	}
 
-	protected virtual IEnumerator ChangeAssetCoroutine(string assetName, int bundleId, Action<HolographicPrefabProxy> callback, Transform debugPreb = null, bool forceAsync = false)
+	protected virtual IEnumerator ChangeAssetCoroutine(string assetName, int bundleId, Action<HolographicPrefabProxy> callback, Transform debugPrefab = null, bool forceAsync = false)
 	{
 		// assetIsReady stays false for the whole load, so AssetLoaded reads false while a swap is
 		// in flight. Each load completes the WaitObject that its own call handed out.
 		WaitObject waitObject = this.loadWaitObject;
 		this.assetIsReady = false;
-		yield return this.StartCoroutine(this.ChangeAssetCoroutine(assetName, bundleId, debugPreb, forceAsync));
+		yield return this.StartCoroutine(this.ChangeAssetCoroutine(assetName, bundleId, debugPrefab, forceAsync));
 		this.assetIsReady = true;
 		// The model is swapped before the callback and the WaitObject fire, so both observe the
 		// new prefab as displayedModel.

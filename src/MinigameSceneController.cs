@@ -408,7 +408,7 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 	{
 		if(didMuteAudioTemporarily)
 		{
-			VolumeController.Instance.ResumeAllTemorary();
+			VolumeController.Instance.ResumeAllTemporary();
 		}
 		// Left by a quit or a load error before the mission-finish callback ran.
 		if(screenTimeoutDisableID != -1)
@@ -465,7 +465,7 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 	public void OnResume()
 	{	
 		didMuteAudioTemporarily = false;
-		VolumeController.Instance.ResumeAllTemorary();
+		VolumeController.Instance.ResumeAllTemporary();
 		TimeScaler.Instance.Unpause();
 		InGameMenus.OnResume();
 	}

@@ -22,11 +22,11 @@ public class PersistentSceneObjects : MonoBehaviour {
 			// Only objects tagged "PersistentSceneObject" are found, so a prefab without that tag
 			// is instantiated again on every scene load.
 			List<GameObject> persistentObjectList = new List<GameObject>(GameObject.FindGameObjectsWithTag("PersistentSceneObject"));
-			foreach(GameObject persistenObjectListItem in persistentObjectList) {
+			foreach(GameObject persistentObjectListItem in persistentObjectList) {
 				// Matching is by substring of the prefab name, which also covers Unity's "(Clone)"
 				// suffix; a prefab whose name contains another's can pick up the wrong instance.
-				if(persistenObjectListItem.name.Contains(prefabHandle) == true) {
-					instance = persistenObjectListItem;
+				if(persistentObjectListItem.name.Contains(prefabHandle) == true) {
+					instance = persistentObjectListItem;
 					break;
 				}
 			}

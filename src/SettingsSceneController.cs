@@ -88,7 +88,7 @@ public class SettingsSceneController : SceneControllerBase
 		
 		// Make sure sounds resume if we were muted just for the Social ui.
 		if (didMuteAudioTemporarily) {
-			VolumeController.Instance.ResumeAllTemorary();
+			VolumeController.Instance.ResumeAllTemporary();
 		}
 	}
 
@@ -98,7 +98,7 @@ public class SettingsSceneController : SceneControllerBase
 		if (notification.visible) {
 			VolumeController.Instance.MuteAllTemporary();
 		} else {
-			VolumeController.Instance.ResumeAllTemorary();
+			VolumeController.Instance.ResumeAllTemporary();
 		}
 	}
 	

@@ -52,7 +52,7 @@ public class VolumeController : Singleton<VolumeController>
 		Notify();
 	}
 
-	public void ResumeAllTemorary()
+	public void ResumeAllTemporary()
 	{
 		allMuted = false;
 		Notify();
