@@ -25,10 +25,8 @@ public static class SceneTransitionManagerHelper
 	public static bool PopScene()
 	{
 		List<SceneRegistry.Scene> stack = SceneTransitionManager.GetNavigationStack();
-		SceneRegistry.Scene tempOtherScene = SceneRegistry.Scene.Error;
-		SceneRegistry.Scene tempDestScene = SceneRegistry.Scene.Error;
-		destScene = tempDestScene;
-		otherScene = tempOtherScene;
+		destScene = SceneRegistry.Scene.Error;
+		otherScene = SceneRegistry.Scene.Error;
 		if (stack.Count > 0)
 		{
 			otherScene = stack[0];

@@ -89,8 +89,7 @@ public class StartupManager : Singleton<StartupManager>
         
         callbacks = null;
 
-        BasicProfiler basicProfiler = Singleton<BasicProfiler>.Instance;
-        basicProfiler.SetAllParams(AppConfig.enableFPS);
+        Singleton<BasicProfiler>.Instance.SetAllParams(AppConfig.enableFPS);
 	}
 
     IEnumerator ConnectToServer()
