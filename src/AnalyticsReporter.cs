@@ -88,14 +88,14 @@ public class AnalyticsReporter : Singleton<AnalyticsReporter>
     {
         string url = AppConfig.logServer + "/log2db";
 
-        WWWForm www = new WWWForm();
-        www.AddField("user_id", Singleton<UserProfileManager>.Instance.UserProfile.UserStats.UserId.ToString());
-        www.AddField("payload_text", payloadData == null ? string.Empty : JsonMapper.ToJson(payloadData));
-        www.AddField("player_state", playerState == null ? string.Empty : JsonMapper.ToJson(playerState));
-        www.AddField("event_name", eventName);
+        WWWForm form = new WWWForm();
+        form.AddField("user_id", Singleton<UserProfileManager>.Instance.UserProfile.UserStats.UserId.ToString());
+        form.AddField("payload_text", payloadData == null ? string.Empty : JsonMapper.ToJson(payloadData));
+        form.AddField("player_state", playerState == null ? string.Empty : JsonMapper.ToJson(playerState));
+        form.AddField("event_name", eventName);
 
         // Fire and forget: the response is awaited but never inspected.
-        StartCoroutine(SendLog(www, url));
+        StartCoroutine(SendLog(form, url));
     }
 
     private IEnumerator SendLog(WWWForm form, string url)

@@ -11,13 +11,13 @@ public class I18N
     public static void init()
     {
         // Each line is expected as "key,value", and a literal /n in the text becomes a newline.
-        string strVal = Resources.Load("I18N.zhcn").ToString();
-        string[] str = strVal.Split("\n".ToCharArray());
+        string table = Resources.Load("I18N.zhcn").ToString();
+        string[] lines = table.Split("\n".ToCharArray());
         // The last split element is skipped, so the file is expected to end with a newline.
-        for(int i=0;i<str.Length-1;i++)
+        for(int i=0;i<lines.Length-1;i++)
         {
-            str[i] = str[i].Replace("/n","\n");
-            string[] strKeyValue= str[i].Split(",".ToCharArray(), 2);
+            lines[i] = lines[i].Replace("/n","\n");
+            string[] strKeyValue= lines[i].Split(",".ToCharArray(), 2);
             // A line without a comma (a blank line) holds no entry. Add throws on a duplicate key or
             // a second init call. The value keeps any further commas.
             if(strKeyValue.Length < 2) continue;
