@@ -104,7 +104,7 @@ public class ButtonController : UIButtonMessage {
 
     private void SetColor(Color color) {
         // Original colors are captured lazily on the first tint, so any color set before then
-        // counts as the original. ForgetOrigonalColors makes the next tint capture them again.
+        // counts as the original. ForgetOriginalColors makes the next tint capture them again.
         if (!hasOriginalColors) {
             hasOriginalColors = true;
 
@@ -166,7 +166,7 @@ public class ButtonController : UIButtonMessage {
         }
     }
 
-    public void ForgetOrigonalColors() {
+    public void ForgetOriginalColors() {
         hasOriginalColors = false;
     }
 
