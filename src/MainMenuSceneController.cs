@@ -45,7 +45,7 @@ public class MainMenuSceneController : GameSceneController<MainMenuSceneModel>
 		yield return StartCoroutine(Singleton<UserProfileManager>.Instance.WaitForUserProfile());
 		
 		// User has not beat the tutorial were getting them going.
-		if (Singleton<UserProfileManager>.Instance.UserProfile.StarsEarnedForMission(9999) == 0) {
+		if (Singleton<UserProfileManager>.Instance.UserProfile.StarsEarnedForMission(Constants.tutMissionId) == 0) {
 			showTutorial = true;
 			
 			string title;
@@ -72,7 +72,7 @@ public class MainMenuSceneController : GameSceneController<MainMenuSceneModel>
 				// Initialize the mission we're going to
 				if (model != null)
 				{
-					Singleton<MissionManager>.Instance.InitMission(9999);
+					Singleton<MissionManager>.Instance.InitMission(Constants.tutMissionId);
 				}
 				
 				// Push to minigame scene
