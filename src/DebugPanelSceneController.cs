@@ -39,8 +39,7 @@ public class DebugPanelSceneController : SceneControllerBase
     public void OnGiveCurrency() 
     {
         ChangeCurrencyRequest request = new ChangeCurrencyRequest();
-        // The quantity is cast to int before sending.
-        request.Amount = (int)addCurrencyButton.getQuantity();
+        request.Amount = addCurrencyButton.getQuantity();
         request.CurrencyName = addCurrencyButton.getTypeName();
 
         Singleton<SessionManager>.Instance.DebugGiveCurrency( request, delegate(Error error, DebugResponse player)
