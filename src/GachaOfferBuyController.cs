@@ -93,9 +93,9 @@ public class GachaOfferBuyController : MonoBehaviour
         MobagePurchaseManager.Result result = MobagePurchaseManager.Result.Success;
 
         done = false;
-        MobagePurchaseManager.PurchaseItem(offerData.SKU, delegate(MobagePurchaseManager.Result res2)
+        MobagePurchaseManager.PurchaseItem(offerData.SKU, delegate(MobagePurchaseManager.Result purchaseResult)
         {
-            result = res2;
+            result = purchaseResult;
             done = true;
         });
 
