@@ -22,7 +22,7 @@ public class DebugPanelSceneController : SceneControllerBase
     #region AddButtonEvents
     public void OnUnlockAllCharacters() 
     {
-        Singleton<SessionManager>.Instance.DebugUnlockCharacters( new UnlockAllCharactersRequest(), delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugUnlockCharacters( new UnlockAllCharactersRequest(), delegate(Error error, DebugResponse response)
         {
             Debug.Log( "Unlock All Characters: "+error );
         });
@@ -30,7 +30,7 @@ public class DebugPanelSceneController : SceneControllerBase
 
     public void OnGiveAllGear() 
     {
-        Singleton<SessionManager>.Instance.DebugGiveEquipment( new AddAllEquipmentRequest(), delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugGiveEquipment( new AddAllEquipmentRequest(), delegate(Error error, DebugResponse response)
         {
             Debug.Log( "Add All Gear: "+error );
         });
@@ -42,7 +42,7 @@ public class DebugPanelSceneController : SceneControllerBase
         request.Amount = addCurrencyButton.getQuantity();
         request.CurrencyName = addCurrencyButton.getTypeName();
 
-        Singleton<SessionManager>.Instance.DebugGiveCurrency( request, delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugGiveCurrency( request, delegate(Error error, DebugResponse response)
         {
             Debug.Log( "Add Currency: "+error );
         });
@@ -54,7 +54,7 @@ public class DebugPanelSceneController : SceneControllerBase
         request.CharacterId = levelCharacerButton.getCharacterId();
         request.TargetLevel = levelCharacerButton.getLevel();
 
-        Singleton<SessionManager>.Instance.DebugLevelCharacter( request, delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugLevelCharacter( request, delegate(Error error, DebugResponse response)
         {
             Debug.Log( "Change Character Level: "+error );
         });
@@ -70,7 +70,7 @@ public class DebugPanelSceneController : SceneControllerBase
         gift.ItemId = 213;
         gift.Quantity = 5;
 
-        Singleton<SessionManager>.Instance.DebugAddGift( gift, delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugAddGift( gift, delegate(Error error, DebugResponse response)
         {
             Debug.Log( "Add Gift: "+error );
         });
@@ -120,7 +120,7 @@ public class DebugPanelSceneController : SceneControllerBase
     public void OnUnlockAllLevels() 
     {
         Debug.Log("Unlocking all levels in the game");
-        Singleton<SessionManager>.Instance.DebugUnlockAllLevels( new GetRequest(), delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugUnlockAllLevels( new GetRequest(), delegate(Error error, DebugResponse response)
         {
             if( error == null )
             {
@@ -151,7 +151,7 @@ public class DebugPanelSceneController : SceneControllerBase
     public void OnResetAccount() 
     {
         Debug.Log("Resetting Game Server Account");
-        Singleton<SessionManager>.Instance.DebugResetAccount( new GetRequest(), delegate(Error error, DebugResponse player)
+        Singleton<SessionManager>.Instance.DebugResetAccount( new GetRequest(), delegate(Error error, DebugResponse response)
         {
             if( error == null )
             {
