@@ -28,11 +28,11 @@ public class AddCurrencyButtonController : MonoBehaviour {
 	private void Init() {
 		displayNameToRealName = new Dictionary<string,string>();
 		ThriftDataModel.DataModel dataModel = Singleton<DataModelManager>.Instance.DataModel;
-		foreach (ThriftDataModel.Item itemName in dataModel.Items.Values) {
+		foreach (ThriftDataModel.Item item in dataModel.Items.Values) {
 			// Items with Id 0 are left out of the selector. Duplicate display names keep the last
 			// item.
-			if (itemName.ProductType == ThriftProtocol.ItemType.Currency && itemName.Id != 0) {
-				displayNameToRealName[itemName.DisplayName] = itemName.Name;
+			if (item.ProductType == ThriftProtocol.ItemType.Currency && item.Id != 0) {
+				displayNameToRealName[item.DisplayName] = item.Name;
 			}
 		}
 		typeSelector.items = displayNameToRealName.Keys.ToList();

@@ -21,29 +21,29 @@ public class GachaRevealSceneController : GameSceneController<GachaRevealSceneMo
 				
 				// Takes only the first non-default id from each gear map. The order of dictionary
 				// keys decides which one that is.
-				foreach (string obj in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.MeleeWeaponMap.Keys)
+				foreach (string gearId in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.MeleeWeaponMap.Keys)
 				{
-					if(obj != SharedConstants.DefaultGearId)
+					if(gearId != SharedConstants.DefaultGearId)
 					{
-						model.meleeIds.Add(obj);
+						model.meleeIds.Add(gearId);
 						break;
 					}
 				}
 				
-				foreach (string obj in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap.Keys)
+				foreach (string gearId in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap.Keys)
 				{
-					if(obj != SharedConstants.DefaultGearId)
+					if(gearId != SharedConstants.DefaultGearId)
 					{
-						model.rangedIds.Add(obj);
+						model.rangedIds.Add(gearId);
 						break;
 					}
 				}
 				
-				foreach (string obj in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.ArmorMap.Keys)
+				foreach (string gearId in Singleton<UserProfileManager>.Instance.UserProfile.Inventory.ArmorMap.Keys)
 				{
-					if(obj != SharedConstants.DefaultGearId)
+					if(gearId != SharedConstants.DefaultGearId)
 					{
-						model.techIds.Add(obj);
+						model.techIds.Add(gearId);
 						break;
 					}
 				}
