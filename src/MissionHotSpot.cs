@@ -32,7 +32,7 @@ public class MissionHotSpot : MonoBehaviour {
 		bool missionValid = Singleton<DataModelManager>.Instance.DataModel.IsMissionDataValid(mission, out validationStatus);
 
 		if (missionValid) {
-			bool isFirstMission = false;
+			bool isAvailable = false;
 
 			missionButtonObj = Instantiate(missionButtonPrefab) as GameObject;
 			missionButtonObj.transform.parent = transform;
@@ -48,7 +48,7 @@ public class MissionHotSpot : MonoBehaviour {
 			if (mission != null) {
 				//accessible level (not on curve and not boss mission level)
 				if (mission.UnlockedBy < 0) {
-                    isFirstMission = true;
+                    isAvailable = true;
 				} else {
 
 					//information for path segments
@@ -60,7 +60,7 @@ public class MissionHotSpot : MonoBehaviour {
 						prereqMissionState = Singleton<UserProfileManager>.Instance.UserProfile.MissionProgress[mission.UnlockedBy];
 						// One or more stars on the prerequisite makes this mission available.
 						if (prereqMissionState != null && prereqMissionState.Stars > 0) {
-							isFirstMission = true;
+							isAvailable = true;
 						}
 					}
 				}
@@ -72,11 +72,11 @@ public class MissionHotSpot : MonoBehaviour {
 				if (Singleton<UserProfileManager>.Instance.UserProfile.MissionProgress.ContainsKey(missionId)) {
 					missionButton.Unlock(Singleton<UserProfileManager>.Instance.UserProfile.MissionProgress[missionId].Stars,
                         PlayerInventory.IsCharacterSpecificMission(mission), isBoss);
-				} else if (isFirstMission) {
+				} else if (isAvailable) {
 					missionButton.Unlock(0, PlayerInventory.IsCharacterSpecificMission(mission), isBoss);
 				}
 
-				RedrawPathSegments(isFirstMission);
+				RedrawPathSegments(isAvailable);
 
 				// The unlock animation plays only when the mission that just finished is this
 				// mission's prerequisite and now has exactly 1 star. That is taken to be its first
@@ -113,11 +113,11 @@ public class MissionHotSpot : MonoBehaviour {
 			if (pathSegments == null) {
 				pathSegments = new System.Collections.Generic.List<GameObject>();
 				for (int i = 0; i < points.Count; i++) {
-					GameObject obj = Instantiate(lineSegmentPrefab) as GameObject;
-					obj.transform.parent = transform;
-					obj.transform.localScale = Vector3.one;
-					obj.transform.position = points[i];
-					pathSegments.Add(obj);
+					GameObject segmentObject = Instantiate(lineSegmentPrefab) as GameObject;
+					segmentObject.transform.parent = transform;
+					segmentObject.transform.localScale = Vector3.one;
+					segmentObject.transform.position = points[i];
+					pathSegments.Add(segmentObject);
 				}
 				pathSegments[pathSegments.Count - 1].SetActive(false);
 			}

@@ -37,8 +37,8 @@ public class MissionLocation : MonoBehaviour {
 		// prerequisites are looked up by name.
 		yield return null;
 		//Draw full set of missions.
-		foreach (MissionHotSpot mission in missionHotSpots) {
-			mission.CreateHotSpot();
+		foreach (MissionHotSpot hotspot in missionHotSpots) {
+			hotspot.CreateHotSpot();
 		}
 		// The finished-mission flag is cleared after every hotspot has had its chance to animate,
 		// so the animation plays only once.
