@@ -33,7 +33,7 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 	
 	//this will contain the list of maps the player has progressed to
 	//when a player selects a level this is the progression the player can select from
-	List<int> missionIdProgression;
+	List<int> mapIdProgression;
 	ThriftDataModel.Mission lastMission;
 	
 	bool isMapLoading;
@@ -75,7 +75,7 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 		//find out how many locations the player has accessed
 		ThriftProtocol.UserProfile userProfile = UserProfileManager.Instance.UserProfile;
 		
-		missionIdProgression  = new List<int>();
+		mapIdProgression  = new List<int>();
 		
 		Debug.Log("======= lastmission id = " +DataModelManager.Instance.DataModel.Config.LastMissionId);
 		lastMission = DataModelManager.Instance.DataModel.Missions[DataModelManager.Instance.DataModel.Config.LastMissionId];
@@ -84,21 +84,21 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 			// A map is reachable if any of its missions has progress or has no prerequisite
 			// (UnlockedBy below zero), or if the mission that unlocks it has at least one star.
 			if((userProfile.MissionProgress.ContainsKey(missionKeyValue.Value.MissionId) || missionKeyValue.Value.UnlockedBy < 0) && 
-				missionIdProgression.Contains(missionKeyValue.Value.MapId) == false) {
-				missionIdProgression.Add(missionKeyValue.Value.MapId);
+				mapIdProgression.Contains(missionKeyValue.Value.MapId) == false) {
+				mapIdProgression.Add(missionKeyValue.Value.MapId);
 			} else if(userProfile.MissionProgress.ContainsKey(missionKeyValue.Value.UnlockedBy) && 
 				userProfile.MissionProgress[missionKeyValue.Value.UnlockedBy].Stars > 0 && 
-				missionIdProgression.Contains(missionKeyValue.Value.MapId) == false) {
-				missionIdProgression.Add(missionKeyValue.Value.MapId);
+				mapIdProgression.Contains(missionKeyValue.Value.MapId) == false) {
+				mapIdProgression.Add(missionKeyValue.Value.MapId);
 			}
 		}
 		
 		// Sorting makes map order follow map id, so next and previous move through ids in
 		// ascending order.
-		missionIdProgression.Sort();
+		mapIdProgression.Sort();
 		
 		// On an empty list the code still goes on to load index 0, which the list cannot hold.
-		if(missionIdProgression.Count == 0) {
+		if(mapIdProgression.Count == 0) {
 			Debug.LogError("Could not find a mission without a prerequisite");
 		} 
 		
@@ -110,8 +110,8 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 		// map is shown.
 		if(PlayerPrefs.HasKey(Constants.PlayerPrefKeys.LastMapVisited)) {
 			int mapId = PlayerPrefs.GetInt(Constants.PlayerPrefKeys.LastMapVisited);
-			if(missionIdProgression.Contains (mapId)) {
-				newMapIndex = missionIdProgression.IndexOf(mapId);
+			if(mapIdProgression.Contains (mapId)) {
+				newMapIndex = mapIdProgression.IndexOf(mapId);
 			}
 		}
 		
@@ -163,17 +163,17 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 		//and animate the star count on the star popup
 		if(showMapRewardPopup) {
 			starCountViewController.gameObject.SetActive(true);
-			starCountViewController.RefreshStarCount(missionIdProgression[mapIndex]);
+			starCountViewController.RefreshStarCount(mapIdProgression[mapIndex]);
 			starCountViewController.ShowProgressPanel();
 		}
 	}
 	
 	/// <summary>
-	/// Loads the map asset for mapId into the PrefabProxy on g.
+	/// Loads the map asset for mapId into the PrefabProxy on proxyObject.
 	/// </summary>
-	IEnumerator LoadMap(int mapId, GameObject g)
+	IEnumerator LoadMap(int mapId, GameObject proxyObject)
 	{
-		yield return StartCoroutine(g.GetComponent<PrefabProxy>().ChangeAssetCoroutine(DataModelManager.Instance.DataModel.Maps[mapId].MapAsset, DataModelManager.Instance.DataModel.GetMapBundleId(DataModelManager.Instance.DataModel.Maps[mapId]), null, false));
+		yield return StartCoroutine(proxyObject.GetComponent<PrefabProxy>().ChangeAssetCoroutine(DataModelManager.Instance.DataModel.Maps[mapId].MapAsset, DataModelManager.Instance.DataModel.GetMapBundleId(DataModelManager.Instance.DataModel.Maps[mapId]), null, false));
 		yield return null;
 	}
 	
@@ -237,7 +237,7 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 	public void OnNextLocation()
 	{
 		// Stays within bounds: no further map past the last reachable one.
-		if(mapIndex + 1 < missionIdProgression.Count) {
+		if(mapIndex + 1 < mapIdProgression.Count) {
 			StartCoroutine(LoadLocation(mapIndex + 1, false));	
 		}
 	}
@@ -259,9 +259,9 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 	{
 		// The star counter is shown only once the last mission on this map is complete, and
 		// without the progress panel.
-		if(PlayerInventory.LastMissionCompleteOnMap(missionIdProgression[mapIndex])) {
+		if(PlayerInventory.LastMissionCompleteOnMap(mapIdProgression[mapIndex])) {
 			starCountViewController.gameObject.SetActive(true);
-			starCountViewController.RefreshStarCount(missionIdProgression[mapIndex]);
+			starCountViewController.RefreshStarCount(mapIdProgression[mapIndex]);
 			starCountViewController.HideProgressPanel();
 		} else {
 			starCountViewController.gameObject.SetActive(false);
@@ -293,7 +293,7 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 			proxyObject.transform.localScale = Vector3.one;
 			
 			//load the location into the proxy and access the orrigal object
-			yield return StartCoroutine(LoadMap(missionIdProgression[mapIndex], proxyObject));
+			yield return StartCoroutine(LoadMap(mapIdProgression[mapIndex], proxyObject));
 			// The loaded map object is taken from the proxy and re-parented before the proxy is
 			// destroyed.
 			locationObject = proxyObject.GetComponent<PrefabProxy>().Prefab;
@@ -313,14 +313,14 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 				rect.ParentHasChanged();
 			}
 			
-			locationObject.GetComponent<MissionLocation>().CreateHotSpots(missionButtonCreatorPrefab, missionIdProgression[mapIndex]);
+			locationObject.GetComponent<MissionLocation>().CreateHotSpots(missionButtonCreatorPrefab, mapIdProgression[mapIndex]);
 			scrollView = locationObject.GetComponentInChildren<UIScrollView>();
 			scrollView.onDragFinished = OnDragFinished;
 			
 			// Scroll position is restored from a per-map key saved by OnDragFinished.
 			Vector3 transOffset = scrollView.transform.position;
-			if (PlayerPrefs.HasKey(Constants.PlayerPrefKeys.MissionSelectLastMapSeen + "_" + missionIdProgression[mapIndex].ToString())) {
-				transOffset.x = PlayerPrefs.GetFloat(Constants.PlayerPrefKeys.MissionSelectLastMapSeen + "_" + missionIdProgression[mapIndex].ToString());
+			if (PlayerPrefs.HasKey(Constants.PlayerPrefKeys.MissionSelectLastMapSeen + "_" + mapIdProgression[mapIndex].ToString())) {
+				transOffset.x = PlayerPrefs.GetFloat(Constants.PlayerPrefKeys.MissionSelectLastMapSeen + "_" + mapIdProgression[mapIndex].ToString());
 			}
 			
 			if(prevLocation != null) {
@@ -347,10 +347,10 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 				// Duration is distance over speed; for example 600 units at a speed of 1200 gives
 				// 0.5 seconds.
 				float totalTime = Vector3.Distance(start, end) / transitionSpeed;
-				float tt = 0;
-				while(tt <= totalTime) {
-					tt += Time.deltaTime;
-					scrollView.transform.position = Vector3.Lerp(start, end, tt/totalTime);
+				float elapsedTime = 0;
+				while(elapsedTime <= totalTime) {
+					elapsedTime += Time.deltaTime;
+					scrollView.transform.position = Vector3.Lerp(start, end, elapsedTime/totalTime);
 					// The glow moves against the direction of travel at the same speed as the
 					// transition.
 					transitionGlow.transform.position -= new Vector3(transitionDir * transitionSpeed * Time.deltaTime, 0, 0);
@@ -372,13 +372,13 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 				isComingSoon = UserProfileManager.Instance.UserProfile.MissionProgress[lastMission.MissionId].Stars > 0 ;
 				// Coming Soon shows only on the map that holds the configured last mission, once
 				// that mission has a star.
-				isComingSoon &= lastMission.MapId == missionIdProgression[mapIndex];
+				isComingSoon &= lastMission.MapId == mapIdProgression[mapIndex];
 			}
 			
-			missionLocationSelector.SetLocationInfo(missionIdProgression[mapIndex], mapIndex == 0, mapIndex == missionIdProgression.Count - 1, isComingSoon, showRightButtonHelp);
+			missionLocationSelector.SetLocationInfo(mapIdProgression[mapIndex], mapIndex == 0, mapIndex == mapIdProgression.Count - 1, isComingSoon, showRightButtonHelp);
 			DeselectMission();
 			
-			PlayerPrefs.SetInt(Constants.PlayerPrefKeys.LastMapVisited, missionIdProgression[mapIndex]);
+			PlayerPrefs.SetInt(Constants.PlayerPrefKeys.LastMapVisited, mapIdProgression[mapIndex]);
 			
 			isMapLoading = false;
 		}
@@ -387,7 +387,7 @@ public class MissionSelectSceneController : GameSceneController<MissionSelectSce
 	//	Mark that the user has seen this map. 
 	public void OnDragFinished() {
 		// Key is suffixed with the map id so each map keeps its own scroll position.
-		PlayerPrefs.SetFloat(Constants.PlayerPrefKeys.MissionSelectLastMapSeen + "_" + missionIdProgression[mapIndex].ToString(), scrollView.transform.position.x);
+		PlayerPrefs.SetFloat(Constants.PlayerPrefKeys.MissionSelectLastMapSeen + "_" + mapIdProgression[mapIndex].ToString(), scrollView.transform.position.x);
 	}
 	
 	public void OnCloseMission()
