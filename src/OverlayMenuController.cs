@@ -62,9 +62,9 @@ public class OverlayMenuController : MonoBehaviour {
 	public void show()
 	{
 		// The badge shows the gift inbox count and is hidden when that count is zero.
-		int friendInviteInboxItems = Singleton<UserProfileManager>.Instance.UserProfile.GiftInbox.Count;
-		InboxNotification.text = string.Format("{0}", friendInviteInboxItems);
-		InboxNotification.gameObject.SetActive((friendInviteInboxItems > 0));
+		int inboxCount = Singleton<UserProfileManager>.Instance.UserProfile.GiftInbox.Count;
+		InboxNotification.text = string.Format("{0}", inboxCount);
+		InboxNotification.gameObject.SetActive((inboxCount > 0));
 
         SocialButtonLabel.text = FB.IsLoggedIn ? "INVITE\nFRIENDS" : "FACEBOOK\nCONNECT";
 
