@@ -192,14 +192,14 @@ public class BankPageController : PopupController {
         FrontGround.SetActive(!isLoading);
 	}
     
-    private void DisplayResultPopup(bool isSuccessed) {
+    private void DisplayResultPopup(bool isSuccess) {
 		FrontGround.SetActive(false);
 		ResultPopup.SetActive(true);
 		
-		SuccessResult.SetActive(isSuccessed);
-		FailResult.SetActive(!isSuccessed);
+		SuccessResult.SetActive(isSuccess);
+		FailResult.SetActive(!isSuccess);
 		
-		if (isSuccessed) {
+		if (isSuccess) {
 	        audioController.PlayOneShot( audioController.GetClip("Purchase") );
 		} else {
 			audioController.PlayOneShot( audioController.GetClip("Error") );

@@ -26,7 +26,7 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
     private Dictionary<int, Gacha> gachas;
     private Dictionary<int, Item> items;
     private Dictionary<int, List<GachaExtra>> gachaExtras;
-    private PersistentSceneObjects persistantObjs;
+    private PersistentSceneObjects persistentObjects;
 
     public StoreGachaOfferSceneController()
     {
@@ -35,7 +35,7 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
     public override void Awake()
     {
         base.Awake();
-        persistantObjs = GetComponent<PersistentSceneObjects>();
+        persistentObjects = GetComponent<PersistentSceneObjects>();
 
         StartupManager.Instance.Callback(() =>
         {
@@ -58,7 +58,7 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
 
     private void Start()
     {
-        hud = persistantObjs.GetPersistentObjectComponent<TopHUDController>();
+        hud = persistentObjects.GetPersistentObjectComponent<TopHUDController>();
         hud.heading.text = I18N.text("SPACE BRIDGE");
         hud.subHeading.text = string.Empty;
         hud.heading.color = new Color(1f, 1f, 1f);

@@ -48,8 +48,8 @@ public class StoreGachaSceneController : GameSceneController<StoreGachaSceneMode
 
     private void Start()
     {
-        PersistentSceneObjects persistantObjs = GetComponent<PersistentSceneObjects>();
-        TopHUDController hud = persistantObjs.GetPersistentObjectComponent<TopHUDController>();
+        PersistentSceneObjects persistentObjects = GetComponent<PersistentSceneObjects>();
+        TopHUDController hud = persistentObjects.GetPersistentObjectComponent<TopHUDController>();
         hud.heading.text = I18N.text("SPACE BRIDGE");
         hud.subHeading.text = string.Empty;
         hud.heading.color = new Color(1f, 1f, 1f);
@@ -143,13 +143,13 @@ public class StoreGachaSceneController : GameSceneController<StoreGachaSceneMode
 
     private List<Gacha> SortGachasByDisplayOrder()
     {
-        var gatchaList = gachas.Values.ToList();
-        gatchaList.Sort(delegate(Gacha currentValue, Gacha nextValue)
+        var gachaList = gachas.Values.ToList();
+        gachaList.Sort(delegate(Gacha currentValue, Gacha nextValue)
         {
             return currentValue.DisplayOrder.CompareTo(nextValue.DisplayOrder);
         });
 
-        return gatchaList;
+        return gachaList;
     }
 
     private void DisplayCountDown(Gacha gacha, GameObject timeLeftObj)

@@ -20,8 +20,8 @@ public class StoreRechargbleSceneController : GameSceneController<StoreRechargbl
 
     private void Start()
     {
-        PersistentSceneObjects persistantObjs = GetComponent<PersistentSceneObjects>();
-        TopHUDController hud = persistantObjs.GetPersistentObjectComponent<TopHUDController>();
+        PersistentSceneObjects persistentObjects = GetComponent<PersistentSceneObjects>();
+        TopHUDController hud = persistentObjects.GetPersistentObjectComponent<TopHUDController>();
         hud.heading.text = I18N.text("STORE");
         hud.subHeading.text = string.Empty;
         

@@ -38,11 +38,11 @@ public class UIController : MonoBehaviour {
 	
 	void Start(){
 		
-		PersistentSceneObjects persistantObjs =
+		PersistentSceneObjects persistentObjects =
 			this.GetComponent<PersistentSceneObjects>();
 		
 		MinigameLoadingScreenController loadScreen =
-			persistantObjs.GetPersistentObjectComponent<MinigameLoadingScreenController>();
+			persistentObjects.GetPersistentObjectComponent<MinigameLoadingScreenController>();
 		
 		loadScreen.ShowLoadingScreen();
 		
@@ -77,7 +77,7 @@ public class UIController : MonoBehaviour {
 		
 		if (combo.crossedComboThreshhold){
 			
-			StartCoroutine(showComboThreshhold());
+			StartCoroutine(showComboThreshold());
 		}
 		
 		if (boss) {
@@ -121,7 +121,7 @@ public class UIController : MonoBehaviour {
 		
 	}
 	
-	IEnumerator showComboThreshhold(){
+	IEnumerator showComboThreshold(){
 		
 		// The flag is cleared first, so the pop effect starts once per threshold crossing and not
 		// on every frame.
@@ -204,10 +204,10 @@ public class UIController : MonoBehaviour {
 	
 	public IEnumerator ShowIntro(){
 		// show objective intro thingy with description
-		PersistentSceneObjects persistantObjs =	this.GetComponent<PersistentSceneObjects>();
+		PersistentSceneObjects persistentObjects =	this.GetComponent<PersistentSceneObjects>();
 		
 		MinigameLoadingScreenController loadScreen =
-			persistantObjs.GetPersistentObjectComponent<MinigameLoadingScreenController>();
+			persistentObjects.GetPersistentObjectComponent<MinigameLoadingScreenController>();
 		
 		yield return StartCoroutine(loadScreen.FadeLoadingScreen());
 		
