@@ -141,7 +141,7 @@ public class BankPageController : PopupController {
             return;
         }
 
-        Vector3 t = new Vector3(0f, 0f, 0f);
+        Vector3 itemPos = new Vector3(0f, 0f, 0f);
         float containerHeight = 0;
         float containerWidth = 0;
 
@@ -161,12 +161,12 @@ public class BankPageController : PopupController {
             if (i == 0 ) { 
                 // For a 1000-wide container and 300-wide items, x starts at -350, and each next
                 // item moves right by 300 × OffsetScale.
-                t.x = - (ScrollViewContainer.GetComponent<UIWidget>().width - item.GetComponent<UIWidget>().width) / 2f; 
+                itemPos.x = - (ScrollViewContainer.GetComponent<UIWidget>().width - item.GetComponent<UIWidget>().width) / 2f; 
                 containerWidth = item.GetComponent<UIWidget>().width * OffsetScale;
             }
 
-            item.transform.localPosition = t;
-            t.x += containerWidth;
+            item.transform.localPosition = itemPos;
+            itemPos.x += containerWidth;
         }
     }
 

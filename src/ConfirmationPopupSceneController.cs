@@ -95,9 +95,9 @@ public class ConfirmationPopupSceneController : PopupController
         this.purchaseAction.Invoke();
     }
 
-    private void SetItemIcon(int itemId, GameObject obj)
+    private void SetItemIcon(int itemId, GameObject iconObject)
     {
-        ItemIcon itemIcon = obj.GetComponent<ItemIcon>();
+        ItemIcon itemIcon = iconObject.GetComponent<ItemIcon>();
 
         ThriftDataModel.DataModel dataModel = Singleton<DataModelManager>.Instance.DataModel;
         ThriftDataModel.Item itemConfig = dataModel.Items[itemId];

@@ -124,8 +124,8 @@ public class FriendInviteSceneController : SceneController<FriendInviteSceneMode
 		return items[itemId].DisplayName;
 	}
 	
-	private void SetItemIcon(int itemId, ItemType itemType, UnityEngine.GameObject obj){		
-		UITexture itemIcon = obj.GetComponentInChildren<UITexture>();
+	private void SetItemIcon(int itemId, ItemType itemType, UnityEngine.GameObject itemObj){		
+		UITexture itemIcon = itemObj.GetComponentInChildren<UITexture>();
 		if(itemIcon == null) {
 			UnityEngine.Debug.LogWarning("Can not find item icon texture");
 			return;

@@ -29,8 +29,8 @@ public class InboxSceneController : SceneControllerBase
         // first.
         yield return 0;
 
-        UITable TableUITable = this.Table.GetComponent<UITable>();
-        TableUITable.Reposition();
+        UITable table = this.Table.GetComponent<UITable>();
+        table.Reposition();
     }
 
     private void ManageInbox()

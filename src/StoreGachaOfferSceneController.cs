@@ -202,11 +202,11 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
     /// <summary>
     /// Height of an offer box plus its bonus box, counted only while the bonus box is active.
     /// </summary>
-    private int GetOfferObjectHeightWithBonusBox(GameObject obj)
+    private int GetOfferObjectHeightWithBonusBox(GameObject offerObj)
     {
         int height = 0;
-        height += GetOfferObjectHeight(obj);
-        var box = obj.transform.Find("GachaExtraBox").gameObject;
+        height += GetOfferObjectHeight(offerObj);
+        var box = offerObj.transform.Find("GachaExtraBox").gameObject;
         if(box != null && box.activeSelf == true)
         {
             
@@ -215,12 +215,12 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
         return height;
     }
 
-    private int GetOfferObjectHeight(GameObject obj)
+    private int GetOfferObjectHeight(GameObject offerObj)
     {
         int height = 0;
-        var banner = obj.transform.Find("Banner").gameObject;
+        var banner = offerObj.transform.Find("Banner").gameObject;
         height += banner.GetComponent<UIWidget>().height;
-        height += obj.GetComponent<UIWidget>().height;
+        height += offerObj.GetComponent<UIWidget>().height;
         
         return height;
     }
@@ -415,12 +415,12 @@ public class StoreGachaOfferSceneController : GameSceneController<StoreGachaOffe
     }
 
     /// <summary>
-    /// Looks up the named UITexture under obj and sets its ItemIcon from Items[itemId]. An itemId
+    /// Looks up the named UITexture under offerObj and sets its ItemIcon from Items[itemId]. An itemId
     /// that is not in Items throws.
     /// </summary>
-    private void SetItemIcon(int itemId, GameObject obj, string iconObjName)
+    private void SetItemIcon(int itemId, GameObject offerObj, string iconObjName)
     {
-        var icons = obj.GetComponentsInChildren<UITexture>();
+        var icons = offerObj.GetComponentsInChildren<UITexture>();
         
         UITexture iconTexture = null;
         iconTexture = Array.Find(icons, x => x.name == iconObjName); 

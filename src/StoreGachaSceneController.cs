@@ -15,7 +15,7 @@ public class StoreGachaSceneController : GameSceneController<StoreGachaSceneMode
     public PrefabProxy masterProxy;
     private Vector2 buttonOffset;
     private Dictionary<int, Gacha> gachas;
-    private float fontSizeDividend = 21.33f;
+    private float fontSizeDivisor = 21.33f;
     public float scrollItemOffsetScale = 1.3f;
     private int itemCount = 8;
 
@@ -118,7 +118,7 @@ public class StoreGachaSceneController : GameSceneController<StoreGachaSceneMode
 
                         // Font size scales with panel width. For example, 640 / 21.33 gives 30
                         // after truncation.
-                        int newFontSize = (int)(current.GetComponentInChildren<UIWidget>().width / fontSizeDividend);
+                        int newFontSize = (int)(current.GetComponentInChildren<UIWidget>().width / fontSizeDivisor);
 
                         uiLabels[j].fontSize = newFontSize;        
                     }
