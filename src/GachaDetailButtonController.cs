@@ -94,8 +94,8 @@ public class GachaDetailButtonController : MonoBehaviour
     {
         // A throwaway copy of masterProxy is made per load, so concurrent loads do not share one
         // proxy.
-        GameObject tmp = Instantiate(masterProxy.gameObject) as GameObject;
-        PrefabProxy proxy = tmp.GetComponent<PrefabProxy>();
+        GameObject proxyObject = Instantiate(masterProxy.gameObject) as GameObject;
+        PrefabProxy proxy = proxyObject.GetComponent<PrefabProxy>();
         yield return StartCoroutine(proxy.ChangeAssetCoroutine(asset, bundleId, null, false));
         if (cb != null)
         {

@@ -22,8 +22,8 @@ public class GachaTypeButtonController : MonoBehaviour
 
     private IEnumerator LoadAsset(string asset, int bundleId, System.Action<PrefabProxy, UITexture> cb, UITexture gachaImageHolder)
     {
-        GameObject tmp = Instantiate(masterProxy.gameObject) as GameObject;
-        PrefabProxy proxy = tmp.GetComponent<PrefabProxy>();
+        GameObject proxyObject = Instantiate(masterProxy.gameObject) as GameObject;
+        PrefabProxy proxy = proxyObject.GetComponent<PrefabProxy>();
         yield return StartCoroutine(proxy.ChangeAssetCoroutine(asset, bundleId, null, false));
         if (cb != null)
         {
