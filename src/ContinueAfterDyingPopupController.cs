@@ -212,9 +212,9 @@ public class ContinueAfterDyingPopupController : StandardPopupController
 
         MobagePurchaseManager.PurchaseItem(
             continueSKU,
-            delegate(MobagePurchaseManager.Result purchaseResult)
+            delegate(MobagePurchaseManager.Result res2)
             {
-                result = purchaseResult;
+                result = res2;
                 done = true;
             }
         );
@@ -229,9 +229,9 @@ public class ContinueAfterDyingPopupController : StandardPopupController
             Debug.LogWarning("Mobage purchase success!");
 
             // This lookup only feeds analytics. A failed lookup is recorded as a price of -1.
-            MobagePurchaseManager.GetBankItem(continueSKU, delegate(MobagePurchaseManager.Result itemResult, MobageItemData itemData)
+            MobagePurchaseManager.GetBankItem(continueSKU, delegate(MobagePurchaseManager.Result res3, MobageItemData itemData)
             {
-                if (itemResult == MobagePurchaseManager.Result.Error)
+                if (res3 == MobagePurchaseManager.Result.Error)
                 {
                     Singleton<TF2Analytics>.Instance.ReviveEnd(true, "coinOnly", -1);
                 }

@@ -177,8 +177,8 @@ public class EnergonRechargePopupController : PopupController {
 		MobagePurchaseManager.Result result = MobagePurchaseManager.Result.Success;
 		
 		done = false;
-		MobagePurchaseManager.PurchaseItem(storeEnergonItem.SKU, (MobagePurchaseManager.Result purchaseResult)=>{
-			result = purchaseResult;
+		MobagePurchaseManager.PurchaseItem(storeEnergonItem.SKU, (MobagePurchaseManager.Result res1)=>{
+			result = res1;
 			done = true;
 		});
 		

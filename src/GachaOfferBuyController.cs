@@ -93,9 +93,9 @@ public class GachaOfferBuyController : MonoBehaviour
         MobagePurchaseManager.Result result = MobagePurchaseManager.Result.Success;
 
         done = false;
-        MobagePurchaseManager.PurchaseItem(offerData.SKU, delegate(MobagePurchaseManager.Result purchaseResult)
+        MobagePurchaseManager.PurchaseItem(offerData.SKU, delegate(MobagePurchaseManager.Result res2)
         {
-            result = purchaseResult;
+            result = res2;
             done = true;
         });
 
