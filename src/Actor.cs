@@ -62,7 +62,7 @@ public abstract class Actor : MonoBehaviour, DamageReceiver
 		return hitTarget;
 	}
 
-	public void PlayDamgeSfx(AudioClip clip)
+	public void PlayDamageSfx(AudioClip clip)
 	{
 		if (clip != null && audio != null)
 		{

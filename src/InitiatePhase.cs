@@ -24,7 +24,7 @@ public class InitiatePhase : MonoBehaviour
         swipeHint.enabled = true;
 
         swipeDetect.pressDelegate = InitialTouch;
-        swipeDetect.dragDelegate = IntialDrag;
+        swipeDetect.dragDelegate = InitialDrag;
     }
 
 
@@ -32,7 +32,7 @@ public class InitiatePhase : MonoBehaviour
     /// Callback for when we drag the screen.  Starts the transition.
     /// </summary>
     /// <param name="delta">Delta.</param>
-    public void IntialDrag(Vector2 delta)
+    public void InitialDrag(Vector2 delta)
     {
         // Only a rightward drag counts; a drag to the left or no drag at all is ignored.
         if (delta.x > 0.001f)

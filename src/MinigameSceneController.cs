@@ -98,11 +98,11 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		// lock background downloads, so we don't download other assets while downloading
 		TF2AssetBundlePreLoader.Instance.lockBackgroundDownloadsLazy = true;
 		
-		string loadSubtaskInstaceId = string.Empty;
+		string loadSubtaskInstanceId = string.Empty;
 		
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			loadSubtaskInstaceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
+			loadSubtaskInstanceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
 			                                                            TF2Analytics.LoadSubtype.Enemies);
 		}
 		
@@ -128,8 +128,8 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstaceId);
-			loadSubtaskInstaceId = string.Empty;
+			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstanceId);
+			loadSubtaskInstanceId = string.Empty;
 		}
 
 		// Initialize MiniGameManager
@@ -144,7 +144,7 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			loadSubtaskInstaceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
+			loadSubtaskInstanceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
 			                                                            TF2Analytics.LoadSubtype.Environment);
 		}
 
@@ -173,13 +173,13 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstaceId);
-			loadSubtaskInstaceId = string.Empty;
+			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstanceId);
+			loadSubtaskInstanceId = string.Empty;
 		}
 
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			loadSubtaskInstaceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
+			loadSubtaskInstanceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
 			                                                            TF2Analytics.LoadSubtype.Character);
 		}
 
@@ -202,13 +202,13 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstaceId);
-			loadSubtaskInstaceId = string.Empty;
+			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstanceId);
+			loadSubtaskInstanceId = string.Empty;
 		}
 
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			loadSubtaskInstaceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
+			loadSubtaskInstanceId = TF2Analytics.Instance.LoadSubtaskStarted(analyticsLoadTaskInstanceId, 
 			                                                            TF2Analytics.LoadSubtype.MeleeWeapon);
 		}
 		
@@ -229,13 +229,13 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstaceId);
-			loadSubtaskInstaceId = string.Empty;
+			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstanceId);
+			loadSubtaskInstanceId = string.Empty;
 		}
 
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			loadSubtaskInstaceId = TF2Analytics.Instance.LoadSubtaskStarted(
+			loadSubtaskInstanceId = TF2Analytics.Instance.LoadSubtaskStarted(
 								analyticsLoadTaskInstanceId, 
 			                    TF2Analytics.LoadSubtype.RangedWeapon);
 		}
@@ -271,8 +271,8 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		
 		if(analyticsLoadTaskInstanceId != string.Empty)
 		{
-			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstaceId);
-			loadSubtaskInstaceId = string.Empty;
+			TF2Analytics.Instance.LoadSubtaskEnded(analyticsLoadTaskInstanceId, loadSubtaskInstanceId);
+			loadSubtaskInstanceId = string.Empty;
 		}
 
 		Debug.Log("Load done start mission and intro");

@@ -191,7 +191,7 @@ public class Projectile : MonoBehaviour, ICacheable
 				actor = Utilities.GetComponentInParents<Actor>(hitObject.transform);
 			}
 			actor.TakeDamage(damage, this.gameObject, null);
-			actor.PlayDamgeSfx(damage.impactSfx);
+			actor.PlayDamageSfx(damage.impactSfx);
 			if (instantHitChance == 0f)
 			{
 				PlayImpactEffects(collisionPoint, actor);
