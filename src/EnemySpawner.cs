@@ -293,18 +293,17 @@ public class EnemySpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds randomized debug groups from editor definitions. foundProblems is reused as a "found"
-    /// flag at each level of lookup, and the error for that level is logged only when it stays
-    /// false.
+    /// Builds randomized debug groups from editor definitions. found is reused at each level of
+    /// lookup, and the error for that level is logged only when it stays false.
     /// </summary>
     void CreateEnemyWavesDebug(EnemyWaveSet waveSet)
     {
-        bool foundProblems = false;
+        bool found = false;
 
         // build a bunch of debug waves
         foreach (EnemyWaveSetNode setNode in waveSet.waves)
         {
-            foundProblems = false;
+            found = false;
             Debug.Log("Creating debug spawn group for wave " + setNode.waveId);
             SpawnGroup group = new SpawnGroup(setNode.spawnTime);
             debugSpawnGroups.Add(group);
@@ -322,7 +321,7 @@ public class EnemySpawner : MonoBehaviour
                     float val = UnityEngine.Random.Range(0, totalWeight);
 
                     totalWeight = 0;
-                    foundProblems = false;
+                    found = false;
                     foreach (EnemyWaveNode weightedGroups in wave.groups)
                     {
                         totalWeight += weightedGroups.weight;
@@ -334,12 +333,12 @@ public class EnemySpawner : MonoBehaviour
                                 {
                                     foreach (EnemySpawnGroupNode enemy in spawnGroup.enemies)
                                     {
-                                        foundProblems = false;
+                                        found = false;
                                         foreach (EnemyDef iterEnemy in enemyDefinitions)
                                         {
                                             if (iterEnemy.enemyId == enemy.enemyId)
                                             {
-                                                foundProblems = true;
+                                                found = true;
                                                 // The per-entry probability is clamped to 0..1
                                                 // before the roll, so each listed enemy's whole
                                                 // count is either added or skipped.
@@ -348,52 +347,52 @@ public class EnemySpawner : MonoBehaviour
                                                     Debug.Log("Adding enemy " + enemy.enemyId + " (count=" + enemy.count + ")");
                                                     for (int count = 0; count < enemy.count; ++count)
                                                     {
-                                                        ThriftProtocol.Mission.Enemy iter = new ThriftProtocol.Mission.Enemy();
+                                                        ThriftProtocol.Mission.Enemy enemyInfo = new ThriftProtocol.Mission.Enemy();
                                                 
-                                                        iter.GreenSparks = UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f ? 1 : 0;
-                                                        iter.RedSparks = UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f ? 1 : 0;
+                                                        enemyInfo.GreenSparks = UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f ? 1 : 0;
+                                                        enemyInfo.RedSparks = UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f ? 1 : 0;
                                                         // Blue is forced to 1 when green and red both rolled
                                                         // 0, so every debug enemy carries at least one spark
                                                         // colour.
-                                                        iter.BlueSparks = (iter.GreenSparks == 0 && iter.RedSparks == 0) ? 1 : UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f ? 1 : 0;
+                                                        enemyInfo.BlueSparks = (enemyInfo.GreenSparks == 0 && enemyInfo.RedSparks == 0) ? 1 : UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f ? 1 : 0;
 
                                                         // Debug enemies get a random 1 to 3 second delay
                                                         // before the next enemy spawns.
-                                                        group.Add(enemy.enemyId, GetEnemyPrefab(enemy.enemyId), UnityEngine.Random.Range(1.0f, 3.0f), iter);
+                                                        group.Add(enemy.enemyId, GetEnemyPrefab(enemy.enemyId), UnityEngine.Random.Range(1.0f, 3.0f), enemyInfo);
                                                     }
                                                 }
                                                 break;
                                             }
                                         }
-                                        if (!foundProblems)
+                                        if (!found)
                                         {
                                             Debug.LogError("Could not find enemy " + enemy.enemyId);
-                                            foundProblems = true;
+                                            found = true;
                                         }
                                     }
                                     break;
                                 }
                             }
-                            if (!foundProblems)
+                            if (!found)
                             {
                                 Debug.LogError("Could not find spawn group " + weightedGroups.groupId);
-                                foundProblems = true;
+                                found = true;
                             }
                             break;
                         }
                     }
-                    if (!foundProblems)
+                    if (!found)
                     {
                         Debug.LogError("Could not select spawn group based on weight. totalWeight=" + totalWeight + ", val=" + val);
-                        foundProblems = true;
+                        found = true;
                     }
                     break;
                 }
             }
-            if (!foundProblems)
+            if (!found)
             {
                 Debug.LogError("Could not find wave definition " + setNode.waveId);
-                foundProblems = true;
+                found = true;
             }
         }
     }

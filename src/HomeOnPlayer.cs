@@ -20,7 +20,7 @@ public class HomeOnPlayer : MonoBehaviour {
 			Vector3 playerPosition = PlayerController.instance.transform.position;
 			// Y and Z are set to the player's position plus offset at once; only X moves toward
 			// the player, at homeSpeed units per second.
-			Vector3 displacement = new Vector3(transform.position.x, playerPosition.y, playerPosition.z) + offset; // Assume that we've already reached the target height
+			Vector3 newPosition = new Vector3(transform.position.x, playerPosition.y, playerPosition.z) + offset; // Assume that we've already reached the target height
 			
 			// dist between playerx and our x
 			float difference = playerPosition.x - transform.position.x;
@@ -32,14 +32,14 @@ public class HomeOnPlayer : MonoBehaviour {
 			if(Mathf.Abs(difference) <= speed)
 			{
 				// close enough
-				displacement.x = playerPosition.x;
+				newPosition.x = playerPosition.x;
 			}
 			else
 			{
 				// step closer
-				displacement.x += speed * Mathf.Sign(difference);
+				newPosition.x += speed * Mathf.Sign(difference);
 			}
-			transform.position = displacement;
+			transform.position = newPosition;
 		}
 	}
 }

@@ -13,9 +13,9 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 	/// </summary>
 	public void DisplayHelpPopupIfFirstTime(ThriftDataModel.Item item, Action onShow = null, Action onClose = null, float showAfterTime = 0)
 	{
-		bool flag;
+		bool firstTime;
 		string[] stringSplit;
-		string writeOrder;
+		string seenList;
 		if (!PlayerPrefs.HasKey(Constants.PlayerPrefKeys.ItemHelpCallout))
 		{
 			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, string.Empty);
@@ -23,11 +23,11 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 		stringSplit = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout).Split(':');
 		// Array.Find returns null when nothing matches. A name containing ':' would split into
 		// parts and never match, so its popup would show every time.
-		flag = Array.Find(stringSplit, x => x == item.Name) == null;
-		if (flag)
+		firstTime = Array.Find(stringSplit, x => x == item.Name) == null;
+		if (firstTime)
 		{
-			writeOrder = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout) + ':' + item.Name;
-			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, writeOrder);
+			seenList = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout) + ':' + item.Name;
+			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, seenList);
 			this.StartCoroutine(this.ShowPopup(item, onShow, onClose, showAfterTime));
 		}
 	}
@@ -45,13 +45,13 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 
 	private IEnumerator ShowPopup(ThriftDataModel.Item item, Action onShow, Action onClose, float showAfterTime)
 	{
-		GameObject g;
+		GameObject holder;
 		PrefabProxy itemController;
 		float startTime;
 		TexturedPopupSceneModel model;
-		g = new GameObject();
-		itemController = g.AddComponent<PrefabProxy>();
-		g.transform.parent = transform;
+		holder = new GameObject();
+		itemController = holder.AddComponent<PrefabProxy>();
+		holder.transform.parent = transform;
 		if (onShow != null)
 		{
 			onShow();
@@ -67,6 +67,6 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 		model = TexturedPopupSceneModel.OkWithTexture(itemController.Prefab.GetComponent<ThumbnailHolder>().thumbnail, item.DisplayName, item.Description, onClose);
 		PopupManager.Show(model);
 		// The temporary holder and its loaded prefab are discarded once the popup has its texture.
-		UnityEngine.Object.Destroy(g);
+		UnityEngine.Object.Destroy(holder);
 	}
 }

@@ -63,8 +63,8 @@ public class LaneMissile : Projectile
 			case MissilePhase.Fire:
 				if (base.rigidbody.velocity.z > -this.speed)
 				{
-					Vector3 force2 = Vector3.forward * -this.acceleration * Time.fixedDeltaTime;
-					base.rigidbody.AddForce(force2, ForceMode.VelocityChange);
+					Vector3 force = Vector3.forward * -this.acceleration * Time.fixedDeltaTime;
+					base.rigidbody.AddForce(force, ForceMode.VelocityChange);
 				}
 				break;
 		}

@@ -260,8 +260,8 @@ public class PlayerMotor : MonoBehaviour
 		// A previous location of zero means no frame has been recorded yet, so the first frame
 		// reports no distance.
 		if (prevLoc != Vector3.zero) {
-			Vector3 transformed = thisTransform.position - prevLoc;
-			float dist = Vector3.Dot(transformed, thisTransform.forward);
+			Vector3 moved = thisTransform.position - prevLoc;
+			float dist = Vector3.Dot(moved, thisTransform.forward);
 			PathManager.instance.Run(dist);
 		}
 		prevLoc = thisTransform.position;

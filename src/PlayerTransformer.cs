@@ -56,15 +56,15 @@ public class PlayerTransformer : MonoBehaviour
 	private void Awake()
 	{
 		//request these from the player, since it moves a node (robot) to be offset
-		PlayerAnimEvents tempEvents = RobotNode.GetComponent<PlayerAnimEvents>();
-		robotDamageVfxOrigin = tempEvents.damageTransform;
+		PlayerAnimEvents animEvents = RobotNode.GetComponent<PlayerAnimEvents>();
+		robotDamageVfxOrigin = animEvents.damageTransform;
 		
 		//force the car transform to be exactly the same as the robot so they match up perfectly
 		//ideally the car wouldn't be created offset at all, but that broke something else
 		CarNode.transform.localPosition = Vector3.zero;
 		
-		tempEvents = CarNode.GetComponent<PlayerAnimEvents>();
-		carDamageVfxOrigin = tempEvents.damageTransform;
+		animEvents = CarNode.GetComponent<PlayerAnimEvents>();
+		carDamageVfxOrigin = animEvents.damageTransform;
 	}
 	
 	

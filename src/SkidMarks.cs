@@ -96,12 +96,12 @@ public class SkidMarks : MonoBehaviour
                 {
                     // Only the first TrailRenderer under each source is detached. Reparenting it
                     // leaves the trail in place while the car moves on.
-                    TrailRenderer tColl = source.GetComponentInChildren<TrailRenderer>();
-                    if (tColl != null)
+                    TrailRenderer trail = source.GetComponentInChildren<TrailRenderer>();
+                    if (trail != null)
                     {
-                        tColl.transform.parent = rb.transform.parent;
+                        trail.transform.parent = rb.transform.parent;
 
-                        SelfDestruct selfdestruct = tColl.GetComponent<SelfDestruct>();
+                        SelfDestruct selfdestruct = trail.GetComponent<SelfDestruct>();
                         if (selfdestruct) selfdestruct.enabled = true;
                     }
 

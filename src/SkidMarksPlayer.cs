@@ -113,13 +113,13 @@ public class SkidMarksPlayer : MonoBehaviour
     {
         foreach (GameObject source in skidSources)
         {
-            TrailRenderer tColl = source.GetComponentInChildren<TrailRenderer>();
-            if (tColl != null)
+            TrailRenderer trail = source.GetComponentInChildren<TrailRenderer>();
+            if (trail != null)
             {
                 // The trail is moved to the scene root so that it stays where it was laid.
-                tColl.transform.parent = null;
+                trail.transform.parent = null;
 
-                SelfDestruct selfdestruct = tColl.GetComponent<SelfDestruct>();
+                SelfDestruct selfdestruct = trail.GetComponent<SelfDestruct>();
                 if (selfdestruct)
                 {
                     selfdestruct.enabled = true;
