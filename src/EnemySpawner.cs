@@ -496,7 +496,7 @@ public class EnemySpawner : MonoBehaviour
             if (entrance == EnemyEntrance.Side)
             {
                 // randomize left/right
-                entrance = (EnemyEntrance)((UnityEngine.Random.Range(0, 2) == 0) ? EnemyEntrance.Running_Left : EnemyEntrance.Running_Right);
+                entrance = (UnityEngine.Random.Range(0, 2) == 0) ? EnemyEntrance.Running_Left : EnemyEntrance.Running_Right;
             }
             if (entrance == EnemyEntrance.Parked)
             {
@@ -563,7 +563,7 @@ public class EnemySpawner : MonoBehaviour
                 }
 
                 if (pattern == EnemyAttackPattern.Random)
-                    pattern = (EnemyAttackPattern)(UnityEngine.Random.Range(0, 2) == 0 ? EnemyAttackPattern.LeftRight : EnemyAttackPattern.RightLeft);
+                    pattern = UnityEngine.Random.Range(0, 2) == 0 ? EnemyAttackPattern.LeftRight : EnemyAttackPattern.RightLeft;
 
                 // Fist weapons replace the chosen pattern with Charge_Robot. The renames below let
                 // events refer to Move_Robot or Move_Alt whatever pattern was picked.
@@ -605,7 +605,7 @@ public class EnemySpawner : MonoBehaviour
                     MoveEventTimer ev = e.EnableMoveEvent("AltToRobot") as MoveEventTimer;
                     // If the AltToRobot event is missing, the cast gives null and this line
                     // throws.
-                    ev.time = (float)enemy.FlyerDuration;
+                    ev.time = enemy.FlyerDuration;
 
                     seqName = pattern.ToString() + "_Robot"; 
                     moveseq = GetCopyOfMoveSequence(seqName);
@@ -676,7 +676,7 @@ public class EnemySpawner : MonoBehaviour
                         moveseq = GetCopyOfMoveSequence(seqName);
                         e.AddMovementSequence(moveseq);
                         MoveEventTimer ev = e.EnableMoveEvent("Escape_Flyer") as MoveEventTimer;
-                        ev.time = (float)enemy.Ltv;
+                        ev.time = enemy.Ltv;
                     }
                     else
                     {
@@ -684,7 +684,7 @@ public class EnemySpawner : MonoBehaviour
                         moveseq = GetCopyOfMoveSequence(seqName);
                         e.AddMovementSequence(moveseq);
                         MoveEventTimer ev = e.EnableMoveEvent("ChargeEscape") as MoveEventTimer;
-                        ev.time = (float)enemy.Ltv;
+                        ev.time = enemy.Ltv;
                     }
                 }
 

@@ -63,7 +63,7 @@ public class Projectile : MonoBehaviour, ICacheable
 			float dist = thisRigidbody.velocity.magnitude * Time.fixedDeltaTime;
 			RaycastHit hit;
 			hit = new RaycastHit();
-			bool didHit = this.thisRigidbody.SweepTest(thisRigidbody.velocity.normalized,out hit, (float)dist);	
+			bool didHit = this.thisRigidbody.SweepTest(thisRigidbody.velocity.normalized,out hit, dist);	
 			if (didHit)
 			{
 				GameObject hitObject = hit.collider.gameObject;
@@ -128,7 +128,7 @@ public class Projectile : MonoBehaviour, ICacheable
 		rotation = Quaternion.Euler(ortho.x, ortho.y, 0f);
 		this.transform.position = startPosition;
 		this.transform.rotation = rotation * this.origRotation;
-		float adjustedSpeed = this.speed + (speedRelativeToShooter ? ((float)this.gun.GetVelocity().magnitude) : 0);
+		float adjustedSpeed = this.speed + (speedRelativeToShooter ? this.gun.GetVelocity().magnitude : 0);
 		Vector3 velocity = rotation * Vector3.forward * adjustedSpeed;
 		if (maskX)
 		{
@@ -145,7 +145,7 @@ public class Projectile : MonoBehaviour, ICacheable
 		if (muzzleFlashPrefab)
 		{
 			Enemy parentEnemy = Utilities.GetComponentInParents<Enemy>(weaponHookTransform.transform);
-			muzzleFlash = Singleton<ParticleFactory>.Instance.GetParticleSystem(muzzleFlashPrefab, (IKillParticles)parentEnemy);
+			muzzleFlash = Singleton<ParticleFactory>.Instance.GetParticleSystem(muzzleFlashPrefab, parentEnemy);
 			MatchPosition matchPos = muzzleFlash.GetComponent<MatchPosition>();
 			if (matchPos)
 			{
