@@ -36,10 +36,9 @@ public class PlayerStateMachine : StateMachine
     // throws NullReferenceException.
     PlayerController pc = GetComponent<PlayerController>();
 
-    PlayerStateMachine me = this;
     // Airborne appears in nearly every forbiddenTransitions set. A duration of -1.0 is used for
     // the states that have no fixed length.
-    me.playerStateDefs = new Dictionary<int, PlayerStateDef>
+    playerStateDefs = new Dictionary<int, PlayerStateDef>
     {
       { (int)PlayerActionState.Idle, new PlayerStateDef{ state = (int)PlayerActionState.Idle, forbiddenTransitions = (int)(PlayerActionState.Idle | PlayerActionState.Airborne), duration = -1.0f }},
       { (int)PlayerActionState.Running, new PlayerStateDef{ state = (int)PlayerActionState.Running, forbiddenTransitions = (int)(PlayerActionState.Running | PlayerActionState.Airborne), duration = -1.0f }},
