@@ -20,13 +20,13 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 		{
 			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, string.Empty);
 		}
-		stringSplit = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout).Split(':');
+		stringSplit = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout).Split(splitKey);
 		// Array.Find returns null when nothing matches. A name containing ':' would split into
 		// parts and never match, so its popup would show every time.
 		firstTime = Array.Find(stringSplit, x => x == item.Name) == null;
 		if (firstTime)
 		{
-			seenList = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout) + ':' + item.Name;
+			seenList = PlayerPrefs.GetString(Constants.PlayerPrefKeys.ItemHelpCallout) + splitKey + item.Name;
 			PlayerPrefs.SetString(Constants.PlayerPrefKeys.ItemHelpCallout, seenList);
 			this.StartCoroutine(this.ShowPopup(item, onShow, onClose, showAfterTime));
 		}

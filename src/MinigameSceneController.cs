@@ -281,7 +281,7 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		{
 			// Mission id 9999 shows the tutorial overlay and every other mission hides it;
 			// OnApplicationPause also skips auto-pause for 9999.
-			string fsmMessage = MissionManager.Instance.missionId == 9999? "SHOW" : "HIDE";
+			string fsmMessage = MissionManager.Instance.missionId == Constants.tutMissionId? "SHOW" : "HIDE";
 			tutorialFSM.SendFSMMessage(fsmMessage);
 		}
 
@@ -424,7 +424,7 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		// Pauses only once the mini-game has started and outside mission 9999, so backgrounding
 		// the app during loading does not open the pause menu.
 		if(paused
-		   && MissionManager.Instance.missionId != 9999
+		   && MissionManager.Instance.missionId != Constants.tutMissionId
 		   && minigameManager.MiniGameStarted())
 		{
 			OnPause();

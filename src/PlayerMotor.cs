@@ -239,18 +239,18 @@ public class PlayerMotor : MonoBehaviour
 	private void ClampToLaneWidth()
 	{
 		// The runner is kept inside x from -10 to 10.
-		if (thisTransform.position.x < -10)
+		if (thisTransform.position.x < -Constants.laneWidth)
 		{
 			//always lock to exactly -10
 			Vector3 newPos = transform.position;
-			newPos.x = -10;
+			newPos.x = -Constants.laneWidth;
 			thisTransform.position = newPos;
 		}
-		else if (thisTransform.position.x > 10)
+		else if (thisTransform.position.x > Constants.laneWidth)
 		{
 			//always lock to exactly 10
 			Vector3 newPos = transform.position;
-			newPos.x = 10;
+			newPos.x = Constants.laneWidth;
 			thisTransform.position = newPos;
 		}
 	}
