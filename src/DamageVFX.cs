@@ -42,25 +42,25 @@ public class DamageVFX : MonoBehaviour {
 				}
 
 				// create a random list, with one spot removed
-				var sub = Enumerable.Range(0, damageGroup.vfxGroups.Length);
+				var allIndices = Enumerable.Range(0, damageGroup.vfxGroups.Length);
 
 				var choices = new System.Collections.Generic.List<int>();
 				if(damageGroup.lastTriggered < 0) {
-					choices.AddRange(sub);
+					choices.AddRange(allIndices);
 				} else if (damageGroup.vfxGroups.Length <= 2) {
-					choices.AddRange(sub);
+					choices.AddRange(allIndices);
 				} else {
 					choices.AddRange(System.Linq.Enumerable.Range(0, damageGroup.lastTriggered));
 					choices.AddRange(System.Linq.Enumerable.Range(damageGroup.lastTriggered+1, damageGroup.vfxGroups.Length-damageGroup.lastTriggered-1));
 				}
 
 
-				int rnd = choices[UnityEngine.Random.Range(0, choices.Count())];
+				int chosen = choices[UnityEngine.Random.Range(0, choices.Count())];
 				
-				damageGroup.lastTriggered = rnd;
+				damageGroup.lastTriggered = chosen;
 				
 				// instantiate the particle systems
-				VFXGroup vfxGroup = damageGroup.vfxGroups[rnd];
+				VFXGroup vfxGroup = damageGroup.vfxGroups[chosen];
 				foreach( VFX vfx in vfxGroup.vfxList) {
 					GameObject ps = Singleton<ParticleFactory>.Instance.GetParticleSystem(vfx.vfx.gameObject);
 					// Each particle instance is parented to its attach node with zero local

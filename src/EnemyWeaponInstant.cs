@@ -10,20 +10,20 @@ public class EnemyWeaponInstant : EnemyWeaponRanged
     /// </summary>
     public override void Fire()
     {
-        Projectile p = GetNewProjectile();
+        Projectile projectile = GetNewProjectile();
 
         // see if player is along our line of fire
-        p.instantHitChance = 0;
+        projectile.instantHitChance = 0;
 
         Actor targetActor = null;
         RaycastHit hit;
         if (Physics.SphereCast(this.transform.position, sphereCastRadius, this.transform.forward,
                                out hit, float.PositiveInfinity, Constants.LayerMasks.Player))
         {
-            p.instantHitChance = 1;
+            projectile.instantHitChance = 1;
             targetActor = PlayerController.instance;
         }
 
-        p.Fire(this.transform, targetActor, false);
+        projectile.Fire(this.transform, targetActor, false);
     }
 }

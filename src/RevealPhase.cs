@@ -27,9 +27,9 @@ public class RevealPhase : MonoBehaviour
     void Start()
     {
         this.revealEffect.gameObject.SetActive(true);
-        foreach (var v in gearModels.unlockedList)
+        foreach (var gear in gearModels.unlockedList)
         {
-            v.proxy.gameObject.SetChildrenActiveRecursively(true);
+            gear.proxy.gameObject.SetChildrenActiveRecursively(true);
         }
 
         StartCoroutine(RevealAllAnimation());

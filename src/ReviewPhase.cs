@@ -65,9 +65,9 @@ public class ReviewPhase : MonoBehaviour
                             });    
         }
 
-        foreach (var v in gearModels.unlockedList)
+        foreach (var gear in gearModels.unlockedList)
         {
-            v.proxy.gameObject.SetChildrenActiveRecursively(true);
+            gear.proxy.gameObject.SetChildrenActiveRecursively(true);
         }
 
         this.gearRarityController.gameObject.SetActive(true);
