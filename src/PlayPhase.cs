@@ -74,7 +74,7 @@ public class PlayPhase : MonoBehaviour
     /// Drag velocity. Its sign gives the spin direction and its magnitude stays between 1 and
     /// maxDrag.
     /// </summary>
-    private float decayRate;	//Current drag velocity
+    private float dragVelocity;	//Current drag velocity
     private float sceneTime;	//Current Time of the Scene in seconds
     private CubeAnimData[] tessCube;
     private float colorIndex;	//Current Index of the color.
@@ -134,21 +134,21 @@ public class PlayPhase : MonoBehaviour
 
         float intensity = 0;
         
-        if (decayRate >= 0)
+        if (dragVelocity >= 0)
         {
-            decayRate -= Time.fixedDeltaTime * decaySpeed;
+            dragVelocity -= Time.fixedDeltaTime * decaySpeed;
             // The clamp holds the magnitude at 1 or more, so the speed never decays to zero. For
             // example, with maxDrag 10 the normalised drag is never below 0.1.
-            decayRate = Mathf.Clamp(decayRate, 1.0f, maxDrag);
+            dragVelocity = Mathf.Clamp(dragVelocity, 1.0f, maxDrag);
         }
         else
         {
-            decayRate += Time.fixedDeltaTime * decaySpeed;
-            decayRate = Mathf.Clamp(decayRate, -maxDrag, -1.0f);
+            dragVelocity += Time.fixedDeltaTime * decaySpeed;
+            dragVelocity = Mathf.Clamp(dragVelocity, -maxDrag, -1.0f);
         }
 
         // Dividing by maxDrag means maxDrag must not be zero.
-        float normalizedIntensity = Mathf.Abs(decayRate / maxDrag);
+        float normalizedIntensity = Mathf.Abs(dragVelocity / maxDrag);
 
         intensity = minCubeSpeed + normalizedIntensity * (maxCubeSpeed - minCubeSpeed);
 
@@ -181,7 +181,7 @@ public class PlayPhase : MonoBehaviour
     {
         // A rightward swipe adds speed and a leftward one takes it away. The value is clamped on
         // the next FixedUpdate.
-        decayRate += delta.x * dragMultiplier;        
+        dragVelocity += delta.x * dragMultiplier;        
     }
 
     /// <summary>

@@ -123,9 +123,9 @@ public class Projectile : MonoBehaviour, ICacheable
 				PlayImpactEffects(targetPoint, targetActor);
 			}
 		}
-		Vector3 ortho = rotation.eulerAngles;
+		Vector3 angles = rotation.eulerAngles;
 		// Roll is removed so the shot keeps only pitch and yaw.
-		rotation = Quaternion.Euler(ortho.x, ortho.y, 0f);
+		rotation = Quaternion.Euler(angles.x, angles.y, 0f);
 		this.transform.position = startPosition;
 		this.transform.rotation = rotation * this.origRotation;
 		float adjustedSpeed = this.speed + (speedRelativeToShooter ? this.gun.GetVelocity().magnitude : 0);

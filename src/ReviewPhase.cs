@@ -184,10 +184,10 @@ public class ReviewPhase : MonoBehaviour
         UpdateUI();
         yield return StartCoroutine(gearModels.OffsetGear(currentIndex, gearTranslateTime));
         
-        DisableButtonsBasedOnIndex();
+        EnableButtonsBasedOnIndex();
     }
 
-    private void DisableButtonsBasedOnIndex()
+    private void EnableButtonsBasedOnIndex()
     {
         if (gearModels.unlockedList.Length > 1)
         {
