@@ -239,18 +239,18 @@ public class PlayerMotor : MonoBehaviour
 	private void ClampToLaneWidth()
 	{
 		// The runner is kept inside x from -10 to 10.
-		if (thisTransform.position.x < -10)
+		if (thisTransform.position.x < -Constants.laneWidth)
 		{
 			//always lock to exactly -10
 			Vector3 newPos = transform.position;
-			newPos.x = -10;
+			newPos.x = -Constants.laneWidth;
 			thisTransform.position = newPos;
 		}
-		else if (thisTransform.position.x > 10)
+		else if (thisTransform.position.x > Constants.laneWidth)
 		{
 			//always lock to exactly 10
 			Vector3 newPos = transform.position;
-			newPos.x = 10;
+			newPos.x = Constants.laneWidth;
 			thisTransform.position = newPos;
 		}
 	}
@@ -260,8 +260,8 @@ public class PlayerMotor : MonoBehaviour
 		// A previous location of zero means no frame has been recorded yet, so the first frame
 		// reports no distance.
 		if (prevLoc != Vector3.zero) {
-			Vector3 transformed = thisTransform.position - prevLoc;
-			float dist = Vector3.Dot(transformed, thisTransform.forward);
+			Vector3 moved = thisTransform.position - prevLoc;
+			float dist = Vector3.Dot(moved, thisTransform.forward);
 			PathManager.instance.Run(dist);
 		}
 		prevLoc = thisTransform.position;
