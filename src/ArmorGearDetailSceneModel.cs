@@ -190,17 +190,17 @@ public class ArmorGearDetailSceneModel : GearDetailSceneModel
 		}
 	}
 
-	private void UpdateCommonUIStats(Armor currSelcted, ThriftDataModel.Armor dataSelected, UILabel basePower, UILabel gearName, UILabel gearLevel, 
+	private void UpdateCommonUIStats(Armor currSelected, ThriftDataModel.Armor dataSelected, UILabel basePower, UILabel gearName, UILabel gearLevel, 
 	                                        UILabel gearPower, UILabel[] gearStats, UILabel[] gearStatVals, CharacterTurntableController turntable,
 	                                        RarityController rarity) 
 	{
 		gearName.text = dataSelected.Name; 
-		gearLevel.text = currSelcted.Level.ToString() + "/" + dataSelected.MaxLevel.ToString(); 
-		gearPower.text = "+" + currSelcted.Hp.ToString("N0");
+		gearLevel.text = currSelected.Level.ToString() + "/" + dataSelected.MaxLevel.ToString(); 
+		gearPower.text = "+" + currSelected.Hp.ToString("N0");
 		basePower.text = (Singleton<UserProfileManager>.Instance).UserProfile.CurrentCharacter.Hp.ToString();
 		// Stores the selection's HP for the base class; it is set on every selection, including
 		// the default one.
-		currentPower = currSelcted.Hp; 
+		currentPower = currSelected.Hp; 
 
 		// Exactly six gear mods are passed, in order GearMod1 to GearMod6.
 		int[] gearMods = new int[] { dataSelected.GearMod1, dataSelected.GearMod2, dataSelected.GearMod3, dataSelected.GearMod4, dataSelected.GearMod5,
@@ -208,7 +208,7 @@ public class ArmorGearDetailSceneModel : GearDetailSceneModel
 		UpdateGearStats(Singleton<DataModelManager>.Instance.DataModel, gearStats, gearStatVals, gearMods);
 		
 		turntable.EnableArmorDisplay(true);
-		turntable.ShowArmor (currSelcted.DefinitionId);
+		turntable.ShowArmor (currSelected.DefinitionId);
 		rarity.SetRarity(dataSelected.Rarity);
 	}
 

@@ -128,11 +128,11 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 		// Throws if the current character has no entry in EquipmentByCharacterId.
 		ThriftProtocol.EquippedGear equip = character.EquipmentByCharacterId[currentCharacter.InstanceId];
 
-		var rawnge = PlayerInventory.GetRangedWeaponForId(equip.EquippedRangedWeapon, currentCharacter.DefinitionId);
+		var ranged = PlayerInventory.GetRangedWeaponForId(equip.EquippedRangedWeapon, currentCharacter.DefinitionId);
 		var melee = PlayerInventory.GetMeleeWeaponForId(equip.EquippedMeleeWeapon, currentCharacter.DefinitionId);
 		var armor = PlayerInventory.GetArmorForId(equip.EquippedArmor, currentCharacter.DefinitionId);
 
-		var currentGearSet = new PlayerInventory.GearSet(melee, rawnge, armor);
+		var currentGearSet = new PlayerInventory.GearSet(melee, ranged, armor);
 
 		//populate text fields.
 		characterName.text = Singleton<DataModelManager>.Instance.DataModel.Characters[currentCharacter.DefinitionId].CharacterName;
@@ -142,7 +142,7 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 		currentExp.width = (int)(PlayerInventory.GetNormalizedCurrentLevelXp(currentCharacter, Singleton<DataModelManager>.Instance.DataModel) * maxExp.width);
 		// With the gear, as CharacterPrep shows them: CharacterEvolutionSuccess reads these back as the stats before evolving.
 		characterHp.text = PlayerInventory.GetMaxHP(currentCharacter, currentGearSet).ToString("N0");
-		characterRanged.text = PlayerInventory.GetRangedDamageAmount(currentCharacter, rawnge).ToString("N0");
+		characterRanged.text = PlayerInventory.GetRangedDamageAmount(currentCharacter, ranged).ToString("N0");
 		characterMelee.text = PlayerInventory.GetMeleeDamageAmount(currentCharacter, melee).ToString("N0");
 		characterXp.text = PlayerInventory.GetLevelXp(currentCharacter, Singleton<DataModelManager>.Instance.DataModel) + "/" +
 			PlayerInventory.GetLevelXpRequired(currentCharacter, Singleton<DataModelManager>.Instance.DataModel) + " xp";
@@ -187,10 +187,10 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 		//equipped items
 		ThriftProtocol.EquippedGear equip = character.EquipmentByCharacterId[evolvedCharacter.InstanceId];
 		var armor = PlayerInventory.GetArmorForId(equip.EquippedArmor, evolvedCharacter.DefinitionId);
-		var rawnge = PlayerInventory.GetRangedWeaponForId(equip.EquippedRangedWeapon, evolvedCharacter.DefinitionId);
+		var ranged = PlayerInventory.GetRangedWeaponForId(equip.EquippedRangedWeapon, evolvedCharacter.DefinitionId);
 		var melee = PlayerInventory.GetMeleeWeaponForId(equip.EquippedMeleeWeapon, evolvedCharacter.DefinitionId);
 
-		var currentGearSet = new PlayerInventory.GearSet(melee, rawnge, armor);
+		var currentGearSet = new PlayerInventory.GearSet(melee, ranged, armor);
     
 		model.characterName = characterName.text;
 
@@ -200,7 +200,7 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 		model.hpInc = Convert.ToInt32(PlayerInventory.GetMaxHP(Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter, currentGearSet)) - model.hp;
 
 		model.rangedDmg = Convert.ToInt32(characterRanged.text.Replace(",", string.Empty));
-		model.rangedDmgInc = Convert.ToInt32(PlayerInventory.GetRangedDamageAmount(evolvedCharacter, rawnge)) - model.rangedDmg;
+		model.rangedDmgInc = Convert.ToInt32(PlayerInventory.GetRangedDamageAmount(evolvedCharacter, ranged)) - model.rangedDmg;
 
 		model.meleeDmg = Convert.ToInt32(characterMelee.text.Replace(",", string.Empty));
 		model.meleeDmgInc = Convert.ToInt32(PlayerInventory.GetMeleeDamageAmount(evolvedCharacter, melee)) - model.meleeDmg;

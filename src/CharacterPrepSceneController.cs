@@ -89,7 +89,7 @@ public class CharacterPrepSceneController : GameSceneController<CharacterPrepSce
 			
 			turntableController.WeaponRefreshOnCharacter();
 			
-			turntableController.PlayEquipAnimaions();
+			turntableController.PlayEquipAnimations();
 			
 		}
 		
@@ -281,16 +281,16 @@ protected void SessionReadyCallback() {
 		
 		ThriftDataModel.WeaponRanged rangedWeaponDefinition = datamodel.WeaponsRanged[currentRangedWeapon.DefinitionId];
 		ThriftDataModel.WeaponMelee meleeWeaponDefinition = datamodel.WeaponsMelee[currentMeleeWeapon.DefinitionId];
-		ThriftDataModel.Armor armorDeinition = datamodel.Armor[currentArmor.DefinitionId];
+		ThriftDataModel.Armor armorDefinition = datamodel.Armor[currentArmor.DefinitionId];
 		
-		armorFrame.SetRarity(armorDeinition.Rarity);
+		armorFrame.SetRarity(armorDefinition.Rarity);
 		rangedFrame.SetRarity(rangedWeaponDefinition.Rarity);
 		meleeFrame.SetRarity(meleeWeaponDefinition.Rarity);
 		
 		// Shows the loading indicators and restarts their tweens before starting the three loads.
 		// Each callback hides only its own indicator once its matching texture arrives.
 		ResetLoadingGearIcons();
-		StartCoroutine(ShowGearImage(armorDeinition.ThumbnailAsset, datamodel.GetArmorBundleId(armorDeinition), AfterArmorLoaded, 
+		StartCoroutine(ShowGearImage(armorDefinition.ThumbnailAsset, datamodel.GetArmorBundleId(armorDefinition), AfterArmorLoaded, 
 				currentArmor.DefinitionId));
 		
 		StartCoroutine(ShowGearImage(rangedWeaponDefinition.ThumbnailAsset, datamodel.GetRangedWeaponBundleId(rangedWeaponDefinition),

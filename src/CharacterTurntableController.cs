@@ -280,7 +280,7 @@ public class CharacterTurntableController : MonoBehaviour
 		}
 	}
 	
-	public void PlayEquipAnimaions()
+	public void PlayEquipAnimations()
 	{
 		if(playLeftHandAnim)
 		{
@@ -295,14 +295,14 @@ public class CharacterTurntableController : MonoBehaviour
 		}
 	}
 	
-	public void PlayTurntableAnimation(string animationString, float disabeInteractionTime = 0)
+	public void PlayTurntableAnimation(string animationString, float disableInteractionTime = 0)
 	{
 		if(currentCharacter != null)
 		{
 			CharacterTurntableHolder holder = currentCharacter.GetComponentInChildren<CharacterTurntableHolder>();
 			if(holder != null)
 			{
-				holder.PlayRobotAnimation(animationString, disabeInteractionTime);
+				holder.PlayRobotAnimation(animationString, disableInteractionTime);
 			}
 		}
 	}
@@ -556,7 +556,7 @@ public class CharacterTurntableController : MonoBehaviour
 	/// than the limit, the oldest entry is evicted. With a limit of 2, showing ids 5, 7, 5, 9
 	/// leaves the window as 9, 5 and destroys 7.
 	/// </summary>
-	private void TruncateCache(int cahceLimit, LinkedList<int> cacheWindow, int defId, Dictionary<int, GameObject> cache)
+	private void TruncateCache(int cacheLimit, LinkedList<int> cacheWindow, int defId, Dictionary<int, GameObject> cache)
 	{
 		if (cacheWindow.Contains(defId))
 		{
@@ -569,7 +569,7 @@ public class CharacterTurntableController : MonoBehaviour
 
 			// The id just added sits at the front, so eviction never removes the model that was
 			// requested; the caller can read cache[defId] right after this returns.
-			while (cacheWindow.Count > cahceLimit)
+			while (cacheWindow.Count > cacheLimit)
 			{
 				LinkedListNode<int> oldDefId = cacheWindow.Last;
 				LinkedList<string> keysToDelete = new LinkedList<string>();

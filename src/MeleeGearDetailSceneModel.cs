@@ -189,24 +189,24 @@ public class MeleeGearDetailSceneModel : GearDetailSceneModel
 		}
 	}
 	
-	private void UpdateCommonUIStats(MeleeWeapon currSelcted, ThriftDataModel.WeaponMelee dataSelected, UILabel basePower, UILabel gearName, UILabel gearLevel, 
+	private void UpdateCommonUIStats(MeleeWeapon currSelected, ThriftDataModel.WeaponMelee dataSelected, UILabel basePower, UILabel gearName, UILabel gearLevel, 
 	                                        UILabel gearPower, UILabel[] gearStats, UILabel[] gearStatVals, CharacterTurntableController turntable,
 	                                        RarityController rarity) 
 	{
 		gearName.text = dataSelected.Name; 
-		gearLevel.text = currSelcted.Level.ToString() + "/" + dataSelected.MaxLevel.ToString(); 
-		gearPower.text = "+" + currSelcted.DpMelee.ToString("N0");
+		gearLevel.text = currSelected.Level.ToString() + "/" + dataSelected.MaxLevel.ToString(); 
+		gearPower.text = "+" + currSelected.DpMelee.ToString("N0");
 		basePower.text = (Singleton<UserProfileManager>.Instance).UserProfile.CurrentCharacter.DpMelee.ToString();
 		// Stores the selection's DpMelee for the base class; it is set on every selection,
 		// including the default one.
-		currentPower = currSelcted.DpMelee; 
+		currentPower = currSelected.DpMelee; 
 		
 		// Exactly six gear mods are passed, in order GearMod1 to GearMod6.
 		int[] gearMods = new int[] { dataSelected.GearMod1, dataSelected.GearMod2, dataSelected.GearMod3, dataSelected.GearMod4, dataSelected.GearMod5,
 			dataSelected.GearMod6 };
 		UpdateGearStats(Singleton<DataModelManager>.Instance.DataModel, gearStats, gearStatVals, gearMods);
 
-		turntable.MeleeWeaponRefreshOnGearDetail(currSelcted.DefinitionId);
+		turntable.MeleeWeaponRefreshOnGearDetail(currSelected.DefinitionId);
 		rarity.SetRarity(dataSelected.Rarity);
 	}
 

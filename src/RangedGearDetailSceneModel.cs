@@ -108,9 +108,9 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
     
     public override void SetUpgradedDetails(GearScrollButtonController button)
     {
-        ThriftProtocol.RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.RangedWeaponForId(button.gearInstanceId);
+        ThriftProtocol.RangedWeapon currSelected = Singleton<UserProfileManager>.Instance.UserProfile.RangedWeaponForId(button.gearInstanceId);
                 
-        button.ShowGearLevel(currSelcted.Level);
+        button.ShowGearLevel(currSelected.Level);
     }
 
     public override void SetButtonDetails(GearScrollButtonController button, int index)
@@ -144,10 +144,10 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
     {
         // Shows the default gear for the current character's definition; equipping is disabled
         // because it is not a selectable owned item.
-        RangedWeapon currSelcted = PlayerInventory.GetRangedWeaponForId(SharedConstants.DefaultGearId, Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter.DefinitionId);
-        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+        RangedWeapon currSelected = PlayerInventory.GetRangedWeaponForId(SharedConstants.DefaultGearId, Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter.DefinitionId);
+        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelected.DefinitionId];
         
-        UpdateCommonUIStats(currSelcted, dataSelected, basePower, gearName, gearLevel, gearPower, gearStats, gearStatVals, turntable, rarity);
+        UpdateCommonUIStats(currSelected, dataSelected, basePower, gearName, gearLevel, gearPower, gearStats, gearStatVals, turntable, rarity);
         characterSpecificHolder.SetActive(false);
 
         equipButton.Enable(false);
@@ -155,10 +155,10 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
 
     public override void UpdateSceneUIWithData(GearScrollButtonController button, UILabel basePower, UILabel gearName, UILabel gearLevel, UILabel gearPower, UILabel [] gearStats, UILabel [] gearStatVals, ButtonController equipButton, UILabel equipButtonText, CharacterTurntableController turntable, RarityController rarity, UnityEngine.GameObject characterSpecificHolder, UILabel characterSpecificText)
     {
-        RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
-        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+        RangedWeapon currSelected = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
+        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelected.DefinitionId];
         
-        UpdateCommonUIStats(currSelcted, dataSelected, basePower, gearName, gearLevel, gearPower, gearStats, gearStatVals, turntable, rarity);
+        UpdateCommonUIStats(currSelected, dataSelected, basePower, gearName, gearLevel, gearPower, gearStats, gearStatVals, turntable, rarity);
         
         characterSpecificHolder.SetActive(false);
         if (currentlyEquippedLocalGearId == button.gearInstanceId)
@@ -178,37 +178,37 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
         }
     }
     
-    private void UpdateCommonUIStats(ThriftProtocol.RangedWeapon currSelcted, ThriftDataModel.WeaponRanged dataSelected, 
+    private void UpdateCommonUIStats(ThriftProtocol.RangedWeapon currSelected, ThriftDataModel.WeaponRanged dataSelected, 
         UILabel basePower, UILabel gearName, UILabel gearLevel, UILabel gearPower, UILabel [] gearStats, UILabel [] gearStatVals, 
         CharacterTurntableController turntable, RarityController rarity)
     {
         gearName.text = dataSelected.Name;
         // Shown as level over max level, for example "3/10".
-        gearLevel.text = currSelcted.Level.ToString() + "/" + dataSelected.MaxLevel.ToString();
-        gearPower.text = "+" + currSelcted.DpRanged.ToString("N0");
+        gearLevel.text = currSelected.Level.ToString() + "/" + dataSelected.MaxLevel.ToString();
+        gearPower.text = "+" + currSelected.DpRanged.ToString("N0");
 
         basePower.text = Singleton<UserProfileManager>.Instance.UserProfile.CurrentCharacter.DpRanged.ToString();
 
-        this.currentPower = currSelcted.DpRanged;
+        this.currentPower = currSelected.DpRanged;
 
         // All six stat modifiers are passed in slot order; UpdateGearStats fills the labels from
         // them.
         int[] gearMods = new int[]{ dataSelected.GearMod1, dataSelected.GearMod2, dataSelected.GearMod3, dataSelected.GearMod4, dataSelected.GearMod5, dataSelected.GearMod6};
         UpdateGearStats(Singleton<DataModelManager>.Instance.DataModel, gearStats, gearStatVals, gearMods);
 
-        turntable.RangedWeaponRefreshOnGearDetail(currSelcted.DefinitionId);
+        turntable.RangedWeaponRefreshOnGearDetail(currSelected.DefinitionId);
 
         rarity.SetRarity(dataSelected.Rarity);
     }
     
     public override int UpgradeCost(GearScrollButtonController button)
     {
-       ThriftProtocol.RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
+       ThriftProtocol.RangedWeapon currSelected = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
 
-       ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
+       ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelected.DefinitionId];
 
        return PlayerInventory.GetCostForRangedUpgrade(
-                                    currSelcted, dataSelected, 
+                                    currSelected, dataSelected, 
                                     Singleton<DataModelManager>.Instance.DataModel);
     }
     
@@ -218,10 +218,10 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
     /// </summary>
     public override float SellCost(GearScrollButtonController button)
     {
-        ThriftProtocol.RangedWeapon currSelcted = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
+        ThriftProtocol.RangedWeapon currSelected = Singleton<UserProfileManager>.Instance.UserProfile.Inventory.RangedWeaponMap[button.gearInstanceId];
        
-        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelcted.DefinitionId];
-        int level = currSelcted.Level;
+        ThriftDataModel.WeaponRanged dataSelected = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currSelected.DefinitionId];
+        int level = currSelected.Level;
         int maxLevel = dataSelected.MaxLevel;
         
         if (level == maxLevel)
