@@ -98,7 +98,7 @@ public class ClientInventory {
 			if (err == null) {
 				// The instance id is found after the server succeeds, because the unlocked
 				// character may not exist in the profile before then.
-				string unlockedCharacterInstanceId = Singleton<UserProfileManager>.Instance.UserProfile.CharacterInstanceIdForCharachterDefinitionId(request.CharacterId);
+				string unlockedCharacterInstanceId = Singleton<UserProfileManager>.Instance.UserProfile.CharacterInstanceIdForCharacterDefinitionId(request.CharacterId);
 				SelectCharacter(unlockedCharacterInstanceId);
 				Singleton<TF2Analytics>.Instance.CharacterUnlock(unlockedCharacterInstanceId);
 				

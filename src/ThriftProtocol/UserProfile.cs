@@ -107,7 +107,7 @@ namespace ThriftProtocol {
 			return Find(Inventory.CharacterMap, instanceId);
 		}
 
-		public string CharacterInstanceIdForCharachterDefinitionId(int definitionId)
+		public string CharacterInstanceIdForCharacterDefinitionId(int definitionId)
 		{
 			foreach (Character character in Inventory.CharacterMap.Values) {
 				if (character.DefinitionId == definitionId) {

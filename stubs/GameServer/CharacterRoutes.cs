@@ -25,7 +25,7 @@ namespace ServerStandIn
 			TDM.Character definition;
 			if (!DataModel.Characters.TryGetValue(request.CharacterId, out definition))
 				throw Fail(ErrorCode.InvalidRequest, "no character definition " + request.CharacterId);
-			if (Profile.CharacterInstanceIdForCharachterDefinitionId(request.CharacterId) != null)
+			if (Profile.CharacterInstanceIdForCharacterDefinitionId(request.CharacterId) != null)
 				throw Fail(ErrorCode.InvalidRequest, "character " + request.CharacterId + " is unlocked already");
 			Spend(definition.CostItemId, definition.CostCount);
 

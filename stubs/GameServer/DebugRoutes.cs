@@ -35,7 +35,7 @@ namespace ServerStandIn
 		DebugResponse UnlockAllCharacters(UnlockAllCharactersRequest request)
 		{
 			foreach (int definitionId in DataModel.Characters.Keys)
-				if (Profile.CharacterInstanceIdForCharachterDefinitionId(definitionId) == null)
+				if (Profile.CharacterInstanceIdForCharacterDefinitionId(definitionId) == null)
 					GiveCharacter(definitionId);
 			return new DebugResponse(Profile);
 		}

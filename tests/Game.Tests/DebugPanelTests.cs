@@ -91,7 +91,7 @@ public class DebugPanelTests : ServerTestBase
 		DebugPanelSceneController panel = OpenPanel();
 		panel.levelCharacerButton.characterSelector.value = "Bruiser";
 		panel.levelCharacerButton.levelInput.value = "4";
-		string bruiser = Profile.CharacterInstanceIdForCharachterDefinitionId(2);
+		string bruiser = Profile.CharacterInstanceIdForCharacterDefinitionId(2);
 
 		Press("OnLevelCharacter", () => Profile.Inventory.CharacterMap[bruiser].Level != 1);
 		Character character = server.Profile.Inventory.CharacterMap[bruiser];
