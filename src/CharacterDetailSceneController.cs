@@ -123,10 +123,10 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 	public void UpdateUI() {
 
 		//get Profile information
-		ThriftProtocol.UserProfile character = Singleton<UserProfileManager>.Instance.UserProfile;
-		ThriftProtocol.Character currentCharacter = character.CurrentCharacter;
+		ThriftProtocol.UserProfile profile = Singleton<UserProfileManager>.Instance.UserProfile;
+		ThriftProtocol.Character currentCharacter = profile.CurrentCharacter;
 		// Throws if the current character has no entry in EquipmentByCharacterId.
-		ThriftProtocol.EquippedGear equip = character.EquipmentByCharacterId[currentCharacter.InstanceId];
+		ThriftProtocol.EquippedGear equip = profile.EquipmentByCharacterId[currentCharacter.InstanceId];
 
 		var ranged = PlayerInventory.GetRangedWeaponForId(equip.EquippedRangedWeapon, currentCharacter.DefinitionId);
 		var melee = PlayerInventory.GetMeleeWeaponForId(equip.EquippedMeleeWeapon, currentCharacter.DefinitionId);
@@ -181,11 +181,11 @@ public class CharacterDetailSceneController : GameSceneController<CharacterDetai
 
 
 		//get profile information
-		ThriftProtocol.UserProfile character = Singleton<UserProfileManager>.Instance.UserProfile;
-		ThriftProtocol.Character evolvedCharacter = character.CurrentCharacter;
+		ThriftProtocol.UserProfile profile = Singleton<UserProfileManager>.Instance.UserProfile;
+		ThriftProtocol.Character evolvedCharacter = profile.CurrentCharacter;
 	
 		//equipped items
-		ThriftProtocol.EquippedGear equip = character.EquipmentByCharacterId[evolvedCharacter.InstanceId];
+		ThriftProtocol.EquippedGear equip = profile.EquipmentByCharacterId[evolvedCharacter.InstanceId];
 		var armor = PlayerInventory.GetArmorForId(equip.EquippedArmor, evolvedCharacter.DefinitionId);
 		var ranged = PlayerInventory.GetRangedWeaponForId(equip.EquippedRangedWeapon, evolvedCharacter.DefinitionId);
 		var melee = PlayerInventory.GetMeleeWeaponForId(equip.EquippedMeleeWeapon, evolvedCharacter.DefinitionId);

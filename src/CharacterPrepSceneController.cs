@@ -251,7 +251,7 @@ protected void SessionReadyCallback() {
 		ThriftProtocol.Armor currentArmor = PlayerInventory.GetArmorForId(currentGear.EquippedArmor
 				, currCharacter.DefinitionId);
 		
-		PlayerInventory.GearSet stats = new PlayerInventory.GearSet(currentMeleeWeapon, currentRangedWeapon, currentArmor);
+		PlayerInventory.GearSet gearSet = new PlayerInventory.GearSet(currentMeleeWeapon, currentRangedWeapon, currentArmor);
 		
 
 		characterName.text = DataModelManager.Instance.DataModel.Characters[currCharacter.DefinitionId].CharacterName;
@@ -266,7 +266,7 @@ protected void SessionReadyCallback() {
 		
 		// "N0" adds group separators and no decimals, so 12345.6 shows as "12,346" in an en-US
 		// culture.
-		hitPoints.text = PlayerInventory.GetMaxHP(currCharacter, stats).ToString("N0");
+		hitPoints.text = PlayerInventory.GetMaxHP(currCharacter, gearSet).ToString("N0");
 		ranged.text = PlayerInventory.GetRangedDamageAmount(currCharacter, currentRangedWeapon).ToString("N0");
 		melee.text = PlayerInventory.GetMeleeDamageAmount(currCharacter, currentMeleeWeapon).ToString("N0");
 		
@@ -764,7 +764,7 @@ protected void SessionReadyCallback() {
 				I18N.text("CANCEL"),
 				UnlockCharacterCanceled,
 				I18N.text("UNLOCK"),
-				RequestCharacterEvolution,
+				RequestCharacterUnlock,
 				StandardPopupDataModel.StandarPopupType.Normal);
 		PopupManager.Show(popupModel);
 		
@@ -775,7 +775,7 @@ protected void SessionReadyCallback() {
 		unlockCharacterButton.Enable(true);
 	}
 	
-	public void RequestCharacterEvolution() {
+	public void RequestCharacterUnlock() {
 		
 		ThriftProtocol.Equipment.UnlockCharacterRequest unlockRequest = new ThriftProtocol.Equipment.UnlockCharacterRequest ();
 		

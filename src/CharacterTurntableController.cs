@@ -21,7 +21,7 @@ public class CharacterTurntableController : MonoBehaviour
 	public GameObject rangedParent;
 	public Transform gearDetailArmorPosition;
 	public Transform gearDetailCamPosition;
-	private TurntableCameraLocationId prevId;
+	private TurntableCameraLocationId cameraLocationId;
 	private Vector3 characterScreenLoc;
 	private Camera turntableCamera;
 	
@@ -423,7 +423,7 @@ public class CharacterTurntableController : MonoBehaviour
 	private void RefreshCam()
 	{
 		CharacterTurntableInstance instance = currentCharacter.GetComponentInChildren<CharacterTurntableInstance>();
-		if ((instance != null) && !instance.MoveCameraTo(turntableCamera, prevId, characterScreenLoc))
+		if ((instance != null) && !instance.MoveCameraTo(turntableCamera, cameraLocationId, characterScreenLoc))
 		{
 		}
 	}
@@ -846,7 +846,7 @@ public class CharacterTurntableController : MonoBehaviour
 	
 	public void SetCameraLocationId(TurntableCameraLocationId id)
 	{
-		prevId = id;
+		cameraLocationId = id;
 	}
 	
 	public void SetCharacterScreenLoc(Vector3 screenLoc)

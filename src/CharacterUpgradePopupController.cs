@@ -113,9 +113,9 @@ public class CharacterUpgradePopupController : StandardPopupController
 			Debug.LogError( "Error: trying to update character evolve popup but no next evolution available" );
 			return;
 		}
-        ThriftDataModel.Character nextLevelingStats = Singleton<DataModelManager>.Instance.DataModel.Characters[this.currCharacter.DefinitionId];
+        ThriftDataModel.Character characterDefinition = Singleton<DataModelManager>.Instance.DataModel.Characters[this.currCharacter.DefinitionId];
 
-        labelCharacterName.text = nextLevelingStats.CharacterName;
+        labelCharacterName.text = characterDefinition.CharacterName;
 		
 		// Shows MaxLevel. Red means the character has not reached it yet, so evolving is blocked.
 		labelStarsCount.text = currCharacter.MaxLevel.ToString();
