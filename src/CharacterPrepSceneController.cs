@@ -480,8 +480,8 @@ protected void SessionReadyCallback() {
 	/// </summary>
 	private IEnumerator ShowGearImage(string asset, int bundleId, System.Action<int, PrefabProxy> cb, int defId)
 	{	
-		GameObject tmp = (GameObject)Instantiate(masterProxy.gameObject);
-		PrefabProxy proxy = tmp.GetComponent<PrefabProxy>();
+		GameObject proxyObject = (GameObject)Instantiate(masterProxy.gameObject);
+		PrefabProxy proxy = proxyObject.GetComponent<PrefabProxy>();
 		
 		// The callback runs only after the asset coroutine finishes and receives the definition id
 		// captured at start.

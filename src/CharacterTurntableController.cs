@@ -319,7 +319,7 @@ public class CharacterTurntableController : MonoBehaviour
 		{
 			currentCharacter.IsCurrentlyShowing = false;
 		}
-		WaitObject obj = LoadModel(defId);
+		WaitObject waitObject = LoadModel(defId);
 		currentCharacterDefId = defId;
 		currentCharacter = loadedCharacters[defId].GetComponent<HolographicPrefabProxy>();
 		currentCharacter.IsCurrentlyShowing = true;
@@ -329,7 +329,7 @@ public class CharacterTurntableController : MonoBehaviour
 		ShowMaterials(currentCharacter, false);
 		WeaponRefreshOnCharacter();
 		
-		return obj;
+		return waitObject;
 	}
 	
 	public void ResetAllModelRotations()
@@ -462,9 +462,9 @@ public class CharacterTurntableController : MonoBehaviour
 
 		if (!loadedRanged.ContainsKey(weaponDefId))
 		{
-			GameObject o = (GameObject)Instantiate(rangedWeaponShadow.gameObject);
-			loadedRanged.Add(weaponDefId, o);
-			LoadPrefabProxy(o, ranged.Asset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(ranged), null, AfterRangedLoaded, rangedParent.transform);
+			GameObject gObject = (GameObject)Instantiate(rangedWeaponShadow.gameObject);
+			loadedRanged.Add(weaponDefId, gObject);
+			LoadPrefabProxy(gObject, ranged.Asset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(ranged), null, AfterRangedLoaded, rangedParent.transform);
 		}
 		
 		TruncateCache(rangedsToCache, rangedCacheWindow, weaponDefId, loadedRanged);

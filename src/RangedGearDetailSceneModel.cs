@@ -59,13 +59,13 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
         
         for (int i = 0; i < RARITY.Length; ++i)
         {
-            int tempIndex = IndexOfRarity(RARITY[i], gearData);
+            int startIndex = IndexOfRarity(RARITY[i], gearData);
             // When the rarity is absent both indexes are -1 and the length comes out as 1, so the
             // length is only used once the index check below passes.
-            int tempLength = LastIndexOfRarity(RARITY[i], gearData) - tempIndex + 1;
-            if (tempIndex >= 0)
+            int numItems = LastIndexOfRarity(RARITY[i], gearData) - startIndex + 1;
+            if (startIndex >= 0)
             {
-                Sort(tempIndex , tempLength, new RangedSortByLevel());
+                Sort(startIndex , numItems, new RangedSortByLevel());
             }
         }   
     }
@@ -116,13 +116,13 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
     public override void SetButtonDetails(GearScrollButtonController button, int index)
     {
 
-        ThriftProtocol.RangedWeapon currObj = rangedList[index];
-        ThriftDataModel.WeaponRanged currData = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[currObj.DefinitionId];
+        ThriftProtocol.RangedWeapon gear = rangedList[index];
+        ThriftDataModel.WeaponRanged gearData = Singleton<DataModelManager>.Instance.DataModel.WeaponsRanged[gear.DefinitionId];
         
-        button.gearInstanceId = currObj.InstanceId;
-        button.rarity.SetRarity(currData.Rarity);
-        button.ShowGearImage(currData.ThumbnailAsset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(currData));
-        button.ShowGearLevel(currObj.Level);
+        button.gearInstanceId = gear.InstanceId;
+        button.rarity.SetRarity(gearData.Rarity);
+        button.ShowGearImage(gearData.ThumbnailAsset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(gearData));
+        button.ShowGearLevel(gear.Level);
     }
     
     public override void SetGearInServer(string gearInstanceId, string characterId, Action cb)
