@@ -679,7 +679,7 @@ protected void SessionReadyCallback() {
 		}
 		
 		int missionReqId = missionModel.CharacterReqId;
-		if(missionReqId != -1 && currReqId != missionReqId)
+		if(missionReqId != ThriftProtocol.SharedConstants.NoCharacterSpecificRequirement && currReqId != missionReqId)
 		{
 			string name = DataModelManager.Instance.DataModel.CharacterSets[missionReqId].SetName;
 			ShowErrorDialog("You need to use " + name + " on this mission!");

@@ -39,7 +39,7 @@ public class GearDetailSceneModel : SceneModel
     //The thrift definition arrays here are disjointed. We use this
     //ugly static array substitute for mapping between the different
     //enum notations within the arrays.
-    protected readonly int[] RARITY = { 1, 2, 3, 4, 5 };
+    protected readonly int[] RARITY = { Constants.RarityValues.Common, Constants.RarityValues.UnCommon, Constants.RarityValues.Rare, Constants.RarityValues.Epic, Constants.RarityValues.Legendary };
 
     /**
      * Reset member variables to the most useful ground state. "noGearOwned"
