@@ -100,7 +100,7 @@ public class GearDetailSceneController : GameSceneController<GearDetailSceneMode
         // sends no request.
         if (userProfile != null && this.model.currentlyEquippedLocalGearId != null && this.model.EquippedOnCharacterInServer(this.model.currentlyEquippedLocalGearId) != userProfile.CurrentCharacter.InstanceId)
 		{
-			this.model.SetGearInServer(this.model.currentlyEquippedLocalGearId, userProfile.CurrentCharacter.InstanceId, new System.Action(this.turntableController.WeaponRefreshOnCharacter));
+			this.model.SetGearInServer(this.model.currentlyEquippedLocalGearId, userProfile.CurrentCharacter.InstanceId, this.turntableController.WeaponRefreshOnCharacter);
         }
     }
    
@@ -300,7 +300,7 @@ public class GearDetailSceneController : GameSceneController<GearDetailSceneMode
             this.contentBoundry.transform.position = this.spaceBridgeButton.transform.position;
         }
         
-        this.contentBoundry.height = (int)(this.spaceBridgeButton.height * 2);
+        this.contentBoundry.height = this.spaceBridgeButton.height * 2;
         PersistentSceneObjects persistentSceneObjects = this.GetComponent<PersistentSceneObjects>();
         TopHUDController topHudController = persistentSceneObjects.GetPersistentObjectComponent<TopHUDController>();
         topHudController.heading.text = this.model.headingString;

@@ -45,7 +45,7 @@ public class ItemIcon : MonoBehaviour
 				// Switch to Free briefly so the assignment is not overridden by the aspect lock.
 				// Height 50 at ratio 2 gives width 100.
 				this.texture.keepAspectRatio = UIWidget.AspectRatioSource.Free;
-				this.texture.width = Mathf.RoundToInt((float)this.texture.height * this.texture.aspectRatio);
+				this.texture.width = Mathf.RoundToInt(this.texture.height * this.texture.aspectRatio);
 				this.texture.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
 			}
 			else
@@ -53,7 +53,7 @@ public class ItemIcon : MonoBehaviour
 				// Any other locked mode is resolved from width and then set to BasedOnWidth. Width
 				// 100 at ratio 2 gives height 50.
 				this.texture.keepAspectRatio = UIWidget.AspectRatioSource.Free;
-				this.texture.height = Mathf.RoundToInt((float)this.texture.width / this.texture.aspectRatio);
+				this.texture.height = Mathf.RoundToInt(this.texture.width / this.texture.aspectRatio);
 				this.texture.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
 			}
 		}
