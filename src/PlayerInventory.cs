@@ -434,8 +434,7 @@ public class PlayerInventory
 	public static CharacterLevelEvolution GetNextCharacterEvolution(ThriftProtocol.Character character)
 	{
 		CharacterLevelEvolution returnEvo = null;
-		int level = character.MaxLevel;
-		int nextLevel = level;
+		int nextLevel = character.MaxLevel;
 		List<CharacterLevelEvolution> evos = Singleton<DataModelManager>.Instance.DataModel.CharacterLevelEvolution[character.DefinitionId];
 		foreach(CharacterLevelEvolution evo in evos) {
 			if (evo.RequiredLevel == nextLevel) {
