@@ -156,9 +156,9 @@ public class CharacterTurntableController : MonoBehaviour
 		}
 	}
 	
-	public void EnableArmorDisplay(bool flag)
+	public void EnableArmorDisplay(bool enable)
 	{
-		armorController.gameObject.SetActive(flag);
+		armorController.gameObject.SetActive(enable);
 	}
 	
 	public void ShowArmor(int armorDefId)
