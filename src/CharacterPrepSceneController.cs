@@ -89,7 +89,7 @@ public class CharacterPrepSceneController : GameSceneController<CharacterPrepSce
 			
 			turntableController.WeaponRefreshOnCharacter();
 			
-			turntableController.PlayEquipAnimaions();
+			turntableController.PlayEquipAnimations();
 			
 		}
 		
@@ -251,7 +251,7 @@ protected void SessionReadyCallback() {
 		ThriftProtocol.Armor currentArmor = PlayerInventory.GetArmorForId(currentGear.EquippedArmor
 				, currCharacter.DefinitionId);
 		
-		PlayerInventory.GearSet stats = new PlayerInventory.GearSet(currentMeleeWeapon, currentRangedWeapon, currentArmor);
+		PlayerInventory.GearSet gearSet = new PlayerInventory.GearSet(currentMeleeWeapon, currentRangedWeapon, currentArmor);
 		
 
 		characterName.text = DataModelManager.Instance.DataModel.Characters[currCharacter.DefinitionId].CharacterName;
@@ -266,7 +266,7 @@ protected void SessionReadyCallback() {
 		
 		// "N0" adds group separators and no decimals, so 12345.6 shows as "12,346" in an en-US
 		// culture.
-		hitPoints.text = PlayerInventory.GetMaxHP(currCharacter, stats).ToString("N0");
+		hitPoints.text = PlayerInventory.GetMaxHP(currCharacter, gearSet).ToString("N0");
 		ranged.text = PlayerInventory.GetRangedDamageAmount(currCharacter, currentRangedWeapon).ToString("N0");
 		melee.text = PlayerInventory.GetMeleeDamageAmount(currCharacter, currentMeleeWeapon).ToString("N0");
 		
@@ -281,16 +281,16 @@ protected void SessionReadyCallback() {
 		
 		ThriftDataModel.WeaponRanged rangedWeaponDefinition = datamodel.WeaponsRanged[currentRangedWeapon.DefinitionId];
 		ThriftDataModel.WeaponMelee meleeWeaponDefinition = datamodel.WeaponsMelee[currentMeleeWeapon.DefinitionId];
-		ThriftDataModel.Armor armorDeinition = datamodel.Armor[currentArmor.DefinitionId];
+		ThriftDataModel.Armor armorDefinition = datamodel.Armor[currentArmor.DefinitionId];
 		
-		armorFrame.SetRarity(armorDeinition.Rarity);
+		armorFrame.SetRarity(armorDefinition.Rarity);
 		rangedFrame.SetRarity(rangedWeaponDefinition.Rarity);
 		meleeFrame.SetRarity(meleeWeaponDefinition.Rarity);
 		
 		// Shows the loading indicators and restarts their tweens before starting the three loads.
 		// Each callback hides only its own indicator once its matching texture arrives.
 		ResetLoadingGearIcons();
-		StartCoroutine(ShowGearImage(armorDeinition.ThumbnailAsset, datamodel.GetArmorBundleId(armorDeinition), AfterArmorLoaded, 
+		StartCoroutine(ShowGearImage(armorDefinition.ThumbnailAsset, datamodel.GetArmorBundleId(armorDefinition), AfterArmorLoaded, 
 				currentArmor.DefinitionId));
 		
 		StartCoroutine(ShowGearImage(rangedWeaponDefinition.ThumbnailAsset, datamodel.GetRangedWeaponBundleId(rangedWeaponDefinition),
@@ -480,8 +480,8 @@ protected void SessionReadyCallback() {
 	/// </summary>
 	private IEnumerator ShowGearImage(string asset, int bundleId, System.Action<int, PrefabProxy> cb, int defId)
 	{	
-		GameObject tmp = (GameObject)Instantiate(masterProxy.gameObject);
-		PrefabProxy proxy = tmp.GetComponent<PrefabProxy>();
+		GameObject proxyObject = (GameObject)Instantiate(masterProxy.gameObject);
+		PrefabProxy proxy = proxyObject.GetComponent<PrefabProxy>();
 		
 		// The callback runs only after the asset coroutine finishes and receives the definition id
 		// captured at start.
@@ -679,7 +679,7 @@ protected void SessionReadyCallback() {
 		}
 		
 		int missionReqId = missionModel.CharacterReqId;
-		if(missionReqId != -1 && currReqId != missionReqId)
+		if(missionReqId != ThriftProtocol.SharedConstants.NoCharacterSpecificRequirement && currReqId != missionReqId)
 		{
 			string name = DataModelManager.Instance.DataModel.CharacterSets[missionReqId].SetName;
 			ShowErrorDialog("You need to use " + name + " on this mission!");
@@ -764,7 +764,7 @@ protected void SessionReadyCallback() {
 				I18N.text("CANCEL"),
 				UnlockCharacterCanceled,
 				I18N.text("UNLOCK"),
-				RequestCharacterEvolution,
+				RequestCharacterUnlock,
 				StandardPopupDataModel.StandarPopupType.Normal);
 		PopupManager.Show(popupModel);
 		
@@ -775,7 +775,7 @@ protected void SessionReadyCallback() {
 		unlockCharacterButton.Enable(true);
 	}
 	
-	public void RequestCharacterEvolution() {
+	public void RequestCharacterUnlock() {
 		
 		ThriftProtocol.Equipment.UnlockCharacterRequest unlockRequest = new ThriftProtocol.Equipment.UnlockCharacterRequest ();
 		

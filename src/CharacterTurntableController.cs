@@ -21,7 +21,7 @@ public class CharacterTurntableController : MonoBehaviour
 	public GameObject rangedParent;
 	public Transform gearDetailArmorPosition;
 	public Transform gearDetailCamPosition;
-	private TurntableCameraLocationId prevId;
+	private TurntableCameraLocationId cameraLocationId;
 	private Vector3 characterScreenLoc;
 	private Camera turntableCamera;
 	
@@ -156,9 +156,9 @@ public class CharacterTurntableController : MonoBehaviour
 		}
 	}
 	
-	public void EnableArmorDisplay(bool flag)
+	public void EnableArmorDisplay(bool enable)
 	{
-		armorController.gameObject.SetActive(flag);
+		armorController.gameObject.SetActive(enable);
 	}
 	
 	public void ShowArmor(int armorDefId)
@@ -280,7 +280,7 @@ public class CharacterTurntableController : MonoBehaviour
 		}
 	}
 	
-	public void PlayEquipAnimaions()
+	public void PlayEquipAnimations()
 	{
 		if(playLeftHandAnim)
 		{
@@ -295,14 +295,14 @@ public class CharacterTurntableController : MonoBehaviour
 		}
 	}
 	
-	public void PlayTurntableAnimation(string animationString, float disabeInteractionTime = 0)
+	public void PlayTurntableAnimation(string animationString, float disableInteractionTime = 0)
 	{
 		if(currentCharacter != null)
 		{
 			CharacterTurntableHolder holder = currentCharacter.GetComponentInChildren<CharacterTurntableHolder>();
 			if(holder != null)
 			{
-				holder.PlayRobotAnimation(animationString, disabeInteractionTime);
+				holder.PlayRobotAnimation(animationString, disableInteractionTime);
 			}
 		}
 	}
@@ -319,7 +319,7 @@ public class CharacterTurntableController : MonoBehaviour
 		{
 			currentCharacter.IsCurrentlyShowing = false;
 		}
-		WaitObject obj = LoadModel(defId);
+		WaitObject waitObject = LoadModel(defId);
 		currentCharacterDefId = defId;
 		currentCharacter = loadedCharacters[defId].GetComponent<HolographicPrefabProxy>();
 		currentCharacter.IsCurrentlyShowing = true;
@@ -329,7 +329,7 @@ public class CharacterTurntableController : MonoBehaviour
 		ShowMaterials(currentCharacter, false);
 		WeaponRefreshOnCharacter();
 		
-		return obj;
+		return waitObject;
 	}
 	
 	public void ResetAllModelRotations()
@@ -423,7 +423,7 @@ public class CharacterTurntableController : MonoBehaviour
 	private void RefreshCam()
 	{
 		CharacterTurntableInstance instance = currentCharacter.GetComponentInChildren<CharacterTurntableInstance>();
-		if ((instance != null) && !instance.MoveCameraTo(turntableCamera, prevId, characterScreenLoc))
+		if ((instance != null) && !instance.MoveCameraTo(turntableCamera, cameraLocationId, characterScreenLoc))
 		{
 		}
 	}
@@ -462,9 +462,9 @@ public class CharacterTurntableController : MonoBehaviour
 
 		if (!loadedRanged.ContainsKey(weaponDefId))
 		{
-			GameObject o = (GameObject)Instantiate(rangedWeaponShadow.gameObject);
-			loadedRanged.Add(weaponDefId, o);
-			LoadPrefabProxy(o, ranged.Asset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(ranged), null, AfterRangedLoaded, rangedParent.transform);
+			GameObject gObject = (GameObject)Instantiate(rangedWeaponShadow.gameObject);
+			loadedRanged.Add(weaponDefId, gObject);
+			LoadPrefabProxy(gObject, ranged.Asset, Singleton<DataModelManager>.Instance.DataModel.GetRangedWeaponBundleId(ranged), null, AfterRangedLoaded, rangedParent.transform);
 		}
 		
 		TruncateCache(rangedsToCache, rangedCacheWindow, weaponDefId, loadedRanged);
@@ -556,7 +556,7 @@ public class CharacterTurntableController : MonoBehaviour
 	/// than the limit, the oldest entry is evicted. With a limit of 2, showing ids 5, 7, 5, 9
 	/// leaves the window as 9, 5 and destroys 7.
 	/// </summary>
-	private void TruncateCache(int cahceLimit, LinkedList<int> cacheWindow, int defId, Dictionary<int, GameObject> cache)
+	private void TruncateCache(int cacheLimit, LinkedList<int> cacheWindow, int defId, Dictionary<int, GameObject> cache)
 	{
 		if (cacheWindow.Contains(defId))
 		{
@@ -569,7 +569,7 @@ public class CharacterTurntableController : MonoBehaviour
 
 			// The id just added sits at the front, so eviction never removes the model that was
 			// requested; the caller can read cache[defId] right after this returns.
-			while (cacheWindow.Count > cahceLimit)
+			while (cacheWindow.Count > cacheLimit)
 			{
 				LinkedListNode<int> oldDefId = cacheWindow.Last;
 				LinkedList<string> keysToDelete = new LinkedList<string>();
@@ -846,7 +846,7 @@ public class CharacterTurntableController : MonoBehaviour
 	
 	public void SetCameraLocationId(TurntableCameraLocationId id)
 	{
-		prevId = id;
+		cameraLocationId = id;
 	}
 	
 	public void SetCharacterScreenLoc(Vector3 screenLoc)
