@@ -638,10 +638,10 @@ public static class SceneTable
 				if (parts.Length > 1)
 					foreach (Type script in Scripts(owner + "." + parts[0], parts[1].Split(','))) Player.Fill(node.gameObject.AddComponent(script));
 				Furnish(owner + "." + parts[0], node.gameObject);
-				string toggled;
+				string toggleMessage;
 				GameObject target = node.gameObject;
-				if (ChildEvents.TryGetValue(owner + "." + parts[0], out toggled))
-					EventDelegate.Add(target.GetComponent<UIToggle>().onChange, () => target.SendMessage(toggled));
+				if (ChildEvents.TryGetValue(owner + "." + parts[0], out toggleMessage))
+					EventDelegate.Add(target.GetComponent<UIToggle>().onChange, () => target.SendMessage(toggleMessage));
 				string messages;
 				if (ButtonMessages.TryGetValue(owner + "." + parts[0], out messages))
 					foreach (string message in messages.Split(','))
