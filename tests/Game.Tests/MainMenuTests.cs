@@ -11,7 +11,7 @@ public class MainMenuTests : ServerTestBase
 	{
 		SignInAsGuest();
 		server.Profile = server.NewPlayerProfile(long.Parse(MobageStandIn.Account.Uid));
-		server.Profile.MissionProgress.Add(9999, new MissionState(9999, 3));
+		server.Profile.MissionProgress.Add(Constants.tutMissionId, new MissionState(Constants.tutMissionId, 3));
 		PlayerPrefs.SetInt(Constants.PlayerPrefKeys.NewsVersion, server.DataModel.News[0].Version);
 		Connect();
 		SceneTransitionManager.PushToScene(Scene.MainMenu, new MainMenuSceneModel(), false);

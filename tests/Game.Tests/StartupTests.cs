@@ -55,7 +55,7 @@ public class StartupTests : ServerTestBase
 		// The HUD follows the profile that SyncGameData fetches when the game comes back from the background.
 		server.Profile.Wallet.Find(b => b.CurrencyName == "credits").Amount = 4321;
 		server.Profile.Wallet.Find(b => b.CurrencyName == "energon").Amount = 7;
-		server.Profile.GiftInbox.Add("gift-1", new Gift { InstanceId = "gift-1", DescriptionText = "A gift", MessageText = "", ItemType = ItemType.Currency, ItemId = 213, Quantity = 1 });
+		server.Profile.GiftInbox.Add("gift-1", new Gift { InstanceId = "gift-1", DescriptionText = "A gift", MessageText = "", ItemType = ItemType.Currency, ItemId = DataModelContent.EvolutionCore, Quantity = 1 });
 		Player.Pause(true);
 		Player.Pause(false);
 		Assert.True(Player.RunUntil(() => Label("softCurrencyLabel") == "4,321", 5f));
@@ -68,7 +68,7 @@ public class StartupTests : ServerTestBase
 		GameObject.Find("StandardPopupScene").SendMessage("OnRightButton");
 		Assert.Equal(1f, GameObject.FindObjectOfType<MinigameLoadingScreenController>().GetComponent<UIPanel>().alpha);
 		Assert.True(Player.RunUntil(() => Shown("Minigame"), 10f));
-		Assert.Equal(9999, Singleton<MissionManager>.Instance.missionId);
+		Assert.Equal(Constants.tutMissionId, Singleton<MissionManager>.Instance.missionId);
 		Assert.Equal(new[] { SceneRegistry.Scene.Minigame, SceneRegistry.Scene.MainMenu }, SceneTransitionManager.GetNavigationStack());
 	}
 
@@ -83,7 +83,7 @@ public class StartupTests : ServerTestBase
 	{
 		SignInAsGuest();
 		server.Profile = server.NewPlayerProfile(long.Parse(MobageStandIn.Account.Uid));
-		server.Profile.MissionProgress.Add(9999, new MissionState(9999, 3));
+		server.Profile.MissionProgress.Add(Constants.tutMissionId, new MissionState(Constants.tutMissionId, 3));
 
 		Application.LoadLevel(SceneTable.FirstScene);
 		Assert.True(Player.RunUntil(() => Shown("News"), 20f));
