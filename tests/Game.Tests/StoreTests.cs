@@ -140,9 +140,9 @@ public class StoreTests : ServerTestBase
 		var offers = server.DataModel.GachaOffers;
 		offers[1].OfferClaimLimit = 1;
 		offers[2].EndAt = "2001-01-01 00:00:00";
-		offers[3] = new ThriftDataModel.GachaOffer(3, 1, "later spin", "", 300, 1, 1, 2, 0, 0, 3) { StartAt = "2999-01-01 00:00:00" };
-		offers[5] = new ThriftDataModel.GachaOffer(5, 1, "misdated spin", "", 300, 1, 1, 2, 0, 0, 5) { StartAt = "2001-13-01 00:00:00" };
-		offers[4] = new ThriftDataModel.GachaOffer(4, 1, "open spin", "", 300, 1, 1, 2, 0, 0, 4) {
+		offers[3] = new ThriftDataModel.GachaOffer(3, 1, "later spin", "", 300, 1, DataModelContent.Credits, ThriftDataModel.GachaOfferPaymentType.Soft, 0, 0, 3) { StartAt = "2999-01-01 00:00:00" };
+		offers[5] = new ThriftDataModel.GachaOffer(5, 1, "misdated spin", "", 300, 1, DataModelContent.Credits, ThriftDataModel.GachaOfferPaymentType.Soft, 0, 0, 5) { StartAt = "2001-13-01 00:00:00" };
+		offers[4] = new ThriftDataModel.GachaOffer(4, 1, "open spin", "", 300, 1, DataModelContent.Credits, ThriftDataModel.GachaOfferPaymentType.Soft, 0, 0, 4) {
 			StartAt = "2001-01-01 00:00:00", EndAt = "2999-01-01 00:00:00" };
 		Connect();
 		server.Profile.GachaOffers[1] = new GachaOfferState(1);
