@@ -240,9 +240,9 @@ public class ArmorGearDetailSceneModel : GearDetailSceneModel
 	/// <summary>
 	/// Sorts in place over [startIndex, startIndex + length). length must stay within armorList.
 	/// </summary>
-	private void Sort(int startIndex, int length, IComparer parameter)
+	private void Sort(int startIndex, int length, IComparer comparer)
 	{
-		Array.Sort (armorList, startIndex, length, parameter);
+		Array.Sort (armorList, startIndex, length, comparer);
 	}
 
 	/// <summary>

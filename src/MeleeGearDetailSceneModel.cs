@@ -245,9 +245,9 @@ public class MeleeGearDetailSceneModel : GearDetailSceneModel
 	/// <summary>
 	/// Sorts in place over [startIndex, startIndex + length). length must stay within meleeList.
 	/// </summary>
-	private void Sort(int startIndex, int length, IComparer parameter)
+	private void Sort(int startIndex, int length, IComparer comparer)
 	{
-		Array.Sort (meleeList, startIndex, length, parameter);
+		Array.Sort (meleeList, startIndex, length, comparer);
 	}
 
 	/// <summary>

@@ -241,9 +241,9 @@ public class RangedGearDetailSceneModel : GearDetailSceneModel
         turntable.playRightHandAnim = true;
     }
     
-    private void Sort(int startIndex, int length, IComparer parameter)
+    private void Sort(int startIndex, int length, IComparer comparer)
     {
-        Array.Sort(rangedList, startIndex, length, parameter);
+        Array.Sort(rangedList, startIndex, length, comparer);
     }
     
     private int IndexOfRarity(int rarity, Dictionary<int, ThriftDataModel.WeaponRanged> gearData)
