@@ -380,12 +380,12 @@ protected void SessionReadyCallback() {
 	{		
 		goButton.SetActive(false);
 		
-		foreach(GameObject obj in lockedCharacterUI) {
-			obj.SetActive(true);
+		foreach(GameObject uiObject in lockedCharacterUI) {
+			uiObject.SetActive(true);
 		}
 		
-		foreach(GameObject obj in unlockedCharacterUI) {
-			obj.SetActive(false);
+		foreach(GameObject uiObject in unlockedCharacterUI) {
+			uiObject.SetActive(false);
 		}
 		
 		//turn off gear weapon dtail buttons
@@ -444,12 +444,12 @@ protected void SessionReadyCallback() {
 			goButton.SetActive(true);
 		}
 		
-		foreach(GameObject obj in lockedCharacterUI) {
-			obj.SetActive(false);
+		foreach(GameObject uiObject in lockedCharacterUI) {
+			uiObject.SetActive(false);
 		}
 		
-		foreach(GameObject obj in unlockedCharacterUI) {
-			obj.SetActive(true);
+		foreach(GameObject uiObject in unlockedCharacterUI) {
+			uiObject.SetActive(true);
 		}
 		
 		foreach(Collider col in gearButtons) {
