@@ -713,9 +713,9 @@ public class CharacterTurntableController : MonoBehaviour
 	private LinkedList<int> armorCacheWindow = new LinkedList<int>();
 	private LinkedList<int> rangedCacheWindow = new LinkedList<int>();
 	
-	private WaitObject LoadPrefabProxy(GameObject g, string asset, int bundleId, Transform debug, Action<HolographicPrefabProxy> callback, Transform shadowParent, bool forceAsync = false)
+	private WaitObject LoadPrefabProxy(GameObject proxyObject, string asset, int bundleId, Transform debug, Action<HolographicPrefabProxy> callback, Transform shadowParent, bool forceAsync = false)
 	{	
-		HolographicPrefabProxy proxy = g.GetComponent<HolographicPrefabProxy>();
+		HolographicPrefabProxy proxy = proxyObject.GetComponent<HolographicPrefabProxy>();
 		proxy.IsCurrentlyShowing = false;
 		proxy.deactiveAllAtInstantiation = false;
 		proxy.transform.parent = transform;
@@ -834,9 +834,9 @@ public class CharacterTurntableController : MonoBehaviour
 		UpdateWeaponPositions();
 	}
 	
-	private void DestroyAllScripts(GameObject g)
+	private void DestroyAllScripts(GameObject prefab)
 	{
-		MonoBehaviour[] monoBehaviours = g.GetComponentsInChildren<MonoBehaviour>();
+		MonoBehaviour[] monoBehaviours = prefab.GetComponentsInChildren<MonoBehaviour>();
 		foreach (MonoBehaviour monoBeh in monoBehaviours)
 		{
 			Destroy(monoBeh);

@@ -228,9 +228,9 @@ public class GearDetailSceneController : GameSceneController<GearDetailSceneMode
 		// buttons would stay under scrollerItemParent alongside the new ones.
 		if(this.buttonList != null)
 		{
-			foreach(UnityEngine.GameObject g in this.buttonList)
+			foreach(UnityEngine.GameObject button in this.buttonList)
 			{
-				TF2Memory.CleanGameObject(g);
+				TF2Memory.CleanGameObject(button);
 			}
 			this.buttonList.Clear();
 		}
@@ -688,9 +688,9 @@ public class GearDetailSceneController : GameSceneController<GearDetailSceneMode
     
     private void EnableAlphaOnGearList()
     {
-    	foreach (GearScrollButtonController g in scrollItems)
+    	foreach (GearScrollButtonController scrollItem in scrollItems)
     	{
-    		g.EnableAlphaEffect(true);
+    		scrollItem.EnableAlphaEffect(true);
     	}
     }
     
