@@ -13,8 +13,7 @@ public class LogHandler : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		
-		var logCallback = new Application.LogCallback( HandleLog );
-        Application.RegisterLogCallback( logCallback );
+        Application.RegisterLogCallback( HandleLog );
 	}
 	
 	void HandleLog( string logString, string stackTrace, LogType type ) {
