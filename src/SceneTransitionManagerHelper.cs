@@ -55,11 +55,9 @@ public static class SceneTransitionManagerHelper
 		// The loop only ends if each Hide call lowers PopupCount.
 		while (PopupManager.PopupCount > 0)
 		{
-			PopupController.Model popup = PopupManager.CurrentPopupDM;
-			PopupManager.Hide(popup);
+			PopupManager.Hide(PopupManager.CurrentPopupDM);
 		}
 		
-		StoreGachaSceneModel model= new StoreGachaSceneModel();
-		PushToScene(SceneRegistry.Scene.StoreGacha, model, false);
+		PushToScene(SceneRegistry.Scene.StoreGacha, new StoreGachaSceneModel(), false);
 	}
 }

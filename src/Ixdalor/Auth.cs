@@ -59,8 +59,7 @@ namespace Ixdalor
                 // cobj must point to native memory laid out as CUserLogoutNotification. The struct
                 // is read, but none of its fields reach the managed object.
                 CUserLogoutNotification tmp = (CUserLogoutNotification)System.Runtime.InteropServices.Marshal.PtrToStructure(cobj, typeof(CUserLogoutNotification));;
-                UserLogoutNotification converted = Factory(ref tmp);
-                return converted;
+                return Factory(ref tmp);
             }
             
             private static UserLogoutNotification Factory(ref CUserLogoutNotification cobj)
@@ -106,8 +105,7 @@ namespace Ixdalor
             {
                 // cobj must point to native memory laid out as CUserGradeUpgradeNotification.
                 CUserGradeUpgradeNotification tmp = (CUserGradeUpgradeNotification)System.Runtime.InteropServices.Marshal.PtrToStructure(cobj, typeof(CUserGradeUpgradeNotification));;
-                UserGradeUpgradeNotification converted = Factory(ref tmp);
-                return converted;
+                return Factory(ref tmp);
             }
             
             private static UserGradeUpgradeNotification Factory(ref CUserGradeUpgradeNotification cobj)

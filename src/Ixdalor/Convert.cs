@@ -568,8 +568,7 @@ namespace Ixdalor
         
         public static System.IntPtr toC(string str)
         {
-            System.IntPtr retVal = MarshalPtrToUtf8.GetInstance("").MarshalManagedToNative(str);
-            return retVal;
+            return MarshalPtrToUtf8.GetInstance("").MarshalManagedToNative(str);
         }
 
         public static string toCS_String(System.IntPtr obj)
