@@ -40,7 +40,7 @@ namespace ThriftProtocol {
 				return balance.Amount;
 			}
 			long recharged = (TimeUtility.ServerTs - balance.LastRechargeAt) / energonItem.RechargeRate;
-			return (int)Math.Min((long)energonItem.MaxValue, balance.Amount + recharged);
+			return (int)Math.Min(energonItem.MaxValue, balance.Amount + recharged);
 		}
 
 		/// <summary>
