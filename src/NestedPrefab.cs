@@ -17,13 +17,13 @@ public class NestedPrefab : MonoBehaviour {
 			return;
 		}
 		
-		Transform p = Instantiate( prefab ) as Transform;
-		p.parent = transform;
+		Transform child = Instantiate( prefab ) as Transform;
+		child.parent = transform;
 		// The local transform is copied from the prefab, so the child keeps its authored placement
 		// under this parent.
-		p.localPosition = prefab.localPosition;
-		p.localScale = prefab.localScale;
-		p.localRotation = prefab.localRotation;
+		child.localPosition = prefab.localPosition;
+		child.localScale = prefab.localScale;
+		child.localRotation = prefab.localRotation;
 		
 		if( callbackTarget != null ) {
 			// The callback is given this object. DontRequireReceiver means a missing method does

@@ -9,14 +9,14 @@ public class MobageLogger : MonoBehaviour {
 	/// </summary>
 	public static bool LoggingEnabled = true;
 	
-	public static void exceptionLog(object obj) {
+	public static void exceptionLog(object message) {
 		if (LoggingEnabled)
-			print("MBUnityLogger[GameException]: " + obj);
+			print("MBUnityLogger[GameException]: " + message);
 	}
 	
-	public static void log(object obj) {
+	public static void log(object message) {
 		if (LoggingEnabled)
-			print("MBUnityLogger[Log]: " + obj);
+			print("MBUnityLogger[Log]: " + message);
 	}
 }
 
