@@ -296,7 +296,7 @@ public class PlayPhase : MonoBehaviour
     {
         currentParticleSystem.color = currentColor;
         
-        pedestalSpinner.renderer.materials[0].SetColor("_Glow", currentColor);
+        pedestalSpinner.renderer.materials[0].SetColor(GachaRevealSceneModel.SHADER_GLOW_PARAM_PEDESTAL, currentColor);
         
         // Both statements do the same thing; the second has no further effect.
         interactionFiller.color = currentColor;

@@ -66,7 +66,7 @@ public class RevealPhase : MonoBehaviour
 			
 			audioController.PlayRaritySfx(gear.rarity);
             revealObject.particleSystem.Play();     //Start the reveal effect appropriate to the current gear's rarity
-            pedestalSpinner.renderer.materials[0].SetColor("_Glow", rarityColor.GetColorForRarity(gear.rarity)); //Set the pedestal color.
+            pedestalSpinner.renderer.materials[0].SetColor(GachaRevealSceneModel.SHADER_GLOW_PARAM_PEDESTAL, rarityColor.GetColorForRarity(gear.rarity)); //Set the pedestal color.
             
             float timer = 0;
             while (timer < displayWaitTime)

@@ -124,7 +124,7 @@ public class ReviewPhase : MonoBehaviour
 
         uiRarityController.SetRarity(gear.rarity);
         gearRarityController.SetRarity(gear.rarity);
-        pedestalSpinner.renderer.materials[0].SetColor("_Glow", rarityColor.GetColorForRarity(gear.rarity));
+        pedestalSpinner.renderer.materials[0].SetColor(GachaRevealSceneModel.SHADER_GLOW_PARAM_PEDESTAL, rarityColor.GetColorForRarity(gear.rarity));
 
 
         // Labels are filled for three stat slots, so gearStat and gearStatVals must each hold at
