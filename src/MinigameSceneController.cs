@@ -281,8 +281,7 @@ public class MinigameSceneController : GameSceneController<SceneModel>
 		{
 			// Mission id 9999 shows the tutorial overlay and every other mission hides it;
 			// OnApplicationPause also skips auto-pause for 9999.
-			string fsmMessage = MissionManager.Instance.missionId == Constants.tutMissionId? "SHOW" : "HIDE";
-			tutorialFSM.SendFSMMessage(fsmMessage);
+			tutorialFSM.SendFSMMessage(MissionManager.Instance.missionId == Constants.tutMissionId? "SHOW" : "HIDE");
 		}
 
 		// Start Intro

@@ -47,8 +47,7 @@ public class Projectile : MonoBehaviour, ICacheable
 		damage.damageAmount = prefabIn.GetComponent<Projectile>().damage.damageAmount;
 		damage.targetVector = Vector3.zero;
 		muzzleFlash = null;
-		ParticleSystem[] systems = GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem particleEffect in systems)
+		foreach (ParticleSystem particleEffect in GetComponentsInChildren<ParticleSystem>())
 		{
 			particleEffect.Stop();
 			particleEffect.Clear();
@@ -66,8 +65,7 @@ public class Projectile : MonoBehaviour, ICacheable
 			bool didHit = this.thisRigidbody.SweepTest(thisRigidbody.velocity.normalized,out hit, dist);	
 			if (didHit)
 			{
-				GameObject hitObject = hit.collider.gameObject;
-				HandleCollision(hitObject, hit.point);
+				HandleCollision(hit.collider.gameObject, hit.point);
 			}	
 		}
 	}

@@ -11,8 +11,7 @@ public class RotateTo : MonoBehaviour
 	{
 		if (this.inheritY)
 		{
-			Vector3 rotation = base.transform.rotation.eulerAngles;
-			this.destRotation.y = rotation.y;
+			this.destRotation.y = base.transform.rotation.eulerAngles.y;
 		}
 		this.destQuat = Quaternion.Euler(this.destRotation);
 	}
