@@ -45,12 +45,12 @@ public class Enemy : Actor, ICacheable, IKillParticles
     /// Readies the enemy, new or taken again from the pool, to be placed: its mover forgets the sequences and
     /// events of any earlier use, and a car or flyer shows its alt form until it transforms.
     /// </summary>
-    public void Initialize(GameObject prefab, int enemyId, ThriftDataModel.Enemy def, EnemyAudio audio, int blueSparks, int greenSparks, int redSparks)
+    public void Initialize(GameObject prefab, int enemyId, ThriftDataModel.Enemy def, EnemyAudio enemyAudio, int blueSparks, int greenSparks, int redSparks)
     {
         this.prefab = prefab;
         Id = enemyId;
         definition = def;
-        enemyAudio = audio;
+        this.enemyAudio = enemyAudio;
         this.blueSparks = blueSparks;
         this.greenSparks = greenSparks;
         this.redSparks = redSparks;

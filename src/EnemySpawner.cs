@@ -313,8 +313,8 @@ public class EnemySpawner : MonoBehaviour
                 if (wave.waveId == setNode.waveId)
                 {
                     float totalWeight = 0;
-                    foreach (EnemyWaveNode weightedGroups in wave.groups)
-                        totalWeight += weightedGroups.weight;
+                    foreach (EnemyWaveNode weightedGroup in wave.groups)
+                        totalWeight += weightedGroup.weight;
 
                     // This is a weighted pick. For example, with weights 1 and 3 and val 2.5, the
                     // running sums are 1 and then 4, so the second group is chosen.
@@ -322,14 +322,14 @@ public class EnemySpawner : MonoBehaviour
 
                     totalWeight = 0;
                     found = false;
-                    foreach (EnemyWaveNode weightedGroups in wave.groups)
+                    foreach (EnemyWaveNode weightedGroup in wave.groups)
                     {
-                        totalWeight += weightedGroups.weight;
+                        totalWeight += weightedGroup.weight;
                         if (totalWeight >= val)
                         {
                             foreach (EnemySpawnGroup spawnGroup in enemySpawnGroups)
                             {
-                                if (spawnGroup.groupId == weightedGroups.groupId)
+                                if (spawnGroup.groupId == weightedGroup.groupId)
                                 {
                                     foreach (EnemySpawnGroupNode enemy in spawnGroup.enemies)
                                     {
@@ -375,7 +375,7 @@ public class EnemySpawner : MonoBehaviour
                             }
                             if (!found)
                             {
-                                Debug.LogError("Could not find spawn group " + weightedGroups.groupId);
+                                Debug.LogError("Could not find spawn group " + weightedGroup.groupId);
                                 found = true;
                             }
                             break;
@@ -729,11 +729,11 @@ public class EnemySpawner : MonoBehaviour
             return null;
 
         GameObject weaponPrefab = null;
-        foreach (EnemyWeaponPrefab iter in weaponPrefabs)
+        foreach (EnemyWeaponPrefab entry in weaponPrefabs)
         {
-            if (iter.weaponType == weaponType)
+            if (entry.weaponType == weaponType)
             {
-                weaponPrefab = iter.prefab;
+                weaponPrefab = entry.prefab;
                 break;
             }
         }

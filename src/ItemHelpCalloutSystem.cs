@@ -46,11 +46,11 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 	private IEnumerator ShowPopup(ThriftDataModel.Item item, Action onShow, Action onClose, float showAfterTime)
 	{
 		GameObject holder;
-		PrefabProxy itemController;
+		PrefabProxy proxy;
 		float startTime;
 		TexturedPopupSceneModel model;
 		holder = new GameObject();
-		itemController = holder.AddComponent<PrefabProxy>();
+		proxy = holder.AddComponent<PrefabProxy>();
 		holder.transform.parent = transform;
 		if (onShow != null)
 		{
@@ -59,12 +59,12 @@ public class ItemHelpCalloutSystem : Singleton<ItemHelpCalloutSystem>
 		startTime = RealTime.time;
 		yield return null;
 		// The delay is measured from before the load, so load time counts toward showAfterTime.
-		yield return StartCoroutine(itemController.ChangeAssetCoroutine(item.AssetName, Singleton<DataModelManager>.Instance.DataModel.GetItemBundleId(item)));
+		yield return StartCoroutine(proxy.ChangeAssetCoroutine(item.AssetName, Singleton<DataModelManager>.Instance.DataModel.GetItemBundleId(item)));
 		if (RealTime.time - startTime < showAfterTime)
 		{
 			yield return new WaitForSeconds(showAfterTime - (RealTime.time - startTime));
 		}
-		model = TexturedPopupSceneModel.OkWithTexture(itemController.Prefab.GetComponent<ThumbnailHolder>().thumbnail, item.DisplayName, item.Description, onClose);
+		model = TexturedPopupSceneModel.OkWithTexture(proxy.Prefab.GetComponent<ThumbnailHolder>().thumbnail, item.DisplayName, item.Description, onClose);
 		PopupManager.Show(model);
 		// The temporary holder and its loaded prefab are discarded once the popup has its texture.
 		UnityEngine.Object.Destroy(holder);

@@ -209,8 +209,8 @@ public class Projectile : MonoBehaviour, ICacheable
 	{
 		if (damage.impactParticles != null)
 		{
-			GameObject particleSystem = Singleton<ParticleFactory>.Instance.GetParticleSystem(damage.impactParticles.gameObject);
-			particleSystem.transform.position = position;
+			GameObject impactEffect = Singleton<ParticleFactory>.Instance.GetParticleSystem(damage.impactParticles.gameObject);
+			impactEffect.transform.position = position;
 		}
 	}
 }
