@@ -33,12 +33,12 @@ public class GachaRevealAudioController : MonoBehaviour
     {
         // Registration and removal each build a new delegate for the same method; removal depends
         // on delegate equality matching them.
-        Singleton<VolumeController>.Instance.RegisterVolumeController(new VolumeController.SetVolumeDelegate(SetVolume));
+        Singleton<VolumeController>.Instance.RegisterVolumeController(SetVolume);
     }
 
     void OnDestroy()
     {
-        Singleton<VolumeController>.Instance.RemoveVolumeController(new VolumeController.SetVolumeDelegate(SetVolume));
+        Singleton<VolumeController>.Instance.RemoveVolumeController(SetVolume);
     }
 
     public void SetVolume(float sfxVolume, float musicVolume)

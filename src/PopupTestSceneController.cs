@@ -17,7 +17,7 @@ public class PopupTestSceneController : GameSceneController<PopupTestSceneModel>
     {
         //make one
         StandardPopupDataModel popup = StandardPopupDataModel.CancelOk( "Hello", 
-            "really long message here", new Action(this.Ok), new Action(this.Cancel), StandardPopupDataModel.StandarPopupType.Normal );
+            "really long message here", this.Ok, this.Cancel, StandardPopupDataModel.StandarPopupType.Normal );
 
         //make it real
         PopupManager.Show( popup );
@@ -31,7 +31,7 @@ public class PopupTestSceneController : GameSceneController<PopupTestSceneModel>
     {        
         // The texture is passed as null here, so the popup is shown without an image.
         StandardPopupDataModel popup = TexturedPopupSceneModel.OneWithTexture( null, "One button", 
-            "suppossed to be a long one here", "Hm?", new Action( this.Ok ) );
+            "suppossed to be a long one here", "Hm?", this.Ok );
         
         PopupManager.Show( popup );
     }

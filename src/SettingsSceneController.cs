@@ -74,14 +74,14 @@ public class SettingsSceneController : SceneControllerBase
 
 	private void OnEnable()
 	{
-		Ixdalor.Mobage.MobageUIVisible += new Ixdalor.Mobage.MobageUIVisibleNotificationDelegate(MobageUIVisibleHandler);
+		Ixdalor.Mobage.MobageUIVisible += MobageUIVisibleHandler;
 	}
 
 	private void OnDisable()
 	{
 		// A new delegate built from the same method still matches the one added in OnEnable, so
 		// removing it works.
-		Ixdalor.Mobage.MobageUIVisible -= new Ixdalor.Mobage.MobageUIVisibleNotificationDelegate(MobageUIVisibleHandler);
+		Ixdalor.Mobage.MobageUIVisible -= MobageUIVisibleHandler;
 
 		// Make sure to dismiss Mobage's native UI when leaving this scene.
 		Ixdalor.SocialService.hideCommunityButton();

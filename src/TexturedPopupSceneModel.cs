@@ -44,7 +44,7 @@ public class TexturedPopupSceneModel : StandardPopupDataModel
 	{
 		// This is the fatal variant, whose left button quits the app while the right button
 		// retries.
-		return FullWithTexture(I18N.text("Cannot Connect"), I18N.text("Would you like to try again?"), I18N.text("Quit"), new Action(QuitUtility.Quit), I18N.text("Retry"), retry, image);
+		return FullWithTexture(I18N.text("Cannot Connect"), I18N.text("Would you like to try again?"), I18N.text("Quit"), QuitUtility.Quit, I18N.text("Retry"), retry, image);
 	}
 
 	public static TexturedPopupSceneModel NetworkErrorNonFatalWithTexture(UnityEngine.Texture image, Action okAction)
