@@ -79,8 +79,7 @@ public class MissionCompleteSceneController : GameSceneController<MissionComplet
 					backgroundMusic.clip = missionFailedMusic;
 				}
 
-				float volume = VolumeController.Instance.GetVolume(VolumeController.VolumeType.Music);
-				backgroundMusic.volume = volume;
+				backgroundMusic.volume = VolumeController.Instance.GetVolume(VolumeController.VolumeType.Music);
 				backgroundMusic.Play();
 			}
 		}

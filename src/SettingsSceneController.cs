@@ -121,8 +121,7 @@ public class SettingsSceneController : SceneControllerBase
 			return;
 		}
 		notificationEnabled = NotificationCheckbox.value;
-		int numToSave = Convert.ToInt32(notificationEnabled);
-		PlayerPrefs.SetInt(Constants.PlayerPrefKeys.PushNotification, numToSave);
+		PlayerPrefs.SetInt(Constants.PlayerPrefKeys.PushNotification, Convert.ToInt32(notificationEnabled));
 	}
 
 	public void OnResetTutorial()

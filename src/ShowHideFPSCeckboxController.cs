@@ -20,8 +20,7 @@ public class ShowHideFPSCeckboxController : MonoBehaviour {
 		if (checkBox != null) {
 			// Updates both the config flag and the live profiler, so the change applies at once.
 			AppConfig.enableFPS = checkBox.value;
-            BasicProfiler bp = Singleton<BasicProfiler>.Instance;
-            bp.ShowFPS = checkBox.value;
+            Singleton<BasicProfiler>.Instance.ShowFPS = checkBox.value;
 		}
 	}
 }

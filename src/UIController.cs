@@ -198,8 +198,7 @@ public class UIController : MonoBehaviour {
 	
 	public void DebugNoRender(){
 		
-		UnityEngine.Camera myCamera = this.GetComponentInChildren<UnityEngine.Camera>();
-		myCamera.enabled = false;
+		this.GetComponentInChildren<UnityEngine.Camera>().enabled = false;
 	}
 	
 	public IEnumerator ShowIntro(){
