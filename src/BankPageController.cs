@@ -143,7 +143,7 @@ public class BankPageController : PopupController {
 
         Vector3 itemPos = new Vector3(0f, 0f, 0f);
         float containerHeight = 0;
-        float containerWidth = 0;
+        float itemSpacing = 0;
 
         // Item height is the panel height divided by ContainerScale.y. For example, 920 / 2.3
         // gives 400.
@@ -162,11 +162,11 @@ public class BankPageController : PopupController {
                 // For a 1000-wide container and 300-wide items, x starts at -350, and each next
                 // item moves right by 300 × OffsetScale.
                 itemPos.x = - (ScrollViewContainer.GetComponent<UIWidget>().width - item.GetComponent<UIWidget>().width) / 2f; 
-                containerWidth = item.GetComponent<UIWidget>().width * OffsetScale;
+                itemSpacing = item.GetComponent<UIWidget>().width * OffsetScale;
             }
 
             item.transform.localPosition = itemPos;
-            itemPos.x += containerWidth;
+            itemPos.x += itemSpacing;
         }
     }
 

@@ -92,7 +92,7 @@ public class FacebookUpgradeHelper
 	
 	public static void ShowThankYouDialog()
 	{
-		StandardPopupDataModel gearPopupModel = StandardPopupDataModel.Ok( "Thank you!", "Thanks for connecting to Facebook!  Check the Inbox for a reward!", StandardPopupDataModel.StandarPopupType.Normal );
-		PopupManager.Show( gearPopupModel );
+		StandardPopupDataModel popupModel = StandardPopupDataModel.Ok( "Thank you!", "Thanks for connecting to Facebook!  Check the Inbox for a reward!", StandardPopupDataModel.StandarPopupType.Normal );
+		PopupManager.Show( popupModel );
 	}
 }

@@ -80,22 +80,22 @@ public class SparksPanel : ResultsPanel {
     /// Fills itemMap afresh, so calling this a second time on the same instance counts again.
     /// </summary>
     private int CheckSparks(PlayerStatTracker playerStats) {
-        PlayerMissionStats pmstat = playerStats.GetMissionStats();
+        PlayerMissionStats missionStats = playerStats.GetMissionStats();
         itemMap.Clear();
 
         blueSparkItem = Singleton<DataModelManager>.Instance.DataModel.ItemForName("blueSpark");
         if(blueSparkItem != null) {
-            if(pmstat.BlueSparks > 0) itemMap.Add(blueSparkItem.Id, pmstat.BlueSparks);
+            if(missionStats.BlueSparks > 0) itemMap.Add(blueSparkItem.Id, missionStats.BlueSparks);
         }
 
         greenSparkItem = Singleton<DataModelManager>.Instance.DataModel.ItemForName("greenSpark");
         if(greenSparkItem != null) {
-            if(pmstat.GreenSparks > 0) itemMap.Add(greenSparkItem.Id, pmstat.GreenSparks);
+            if(missionStats.GreenSparks > 0) itemMap.Add(greenSparkItem.Id, missionStats.GreenSparks);
         }
 
         redSparkItem = Singleton<DataModelManager>.Instance.DataModel.ItemForName("redSpark");
         if(redSparkItem != null) {
-            if(pmstat.RedSparks > 0) itemMap.Add(redSparkItem.Id, pmstat.RedSparks);
+            if(missionStats.RedSparks > 0) itemMap.Add(redSparkItem.Id, missionStats.RedSparks);
         }
         return itemMap.Count;
     }
