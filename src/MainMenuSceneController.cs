@@ -162,8 +162,8 @@ public class MainMenuSceneController : GameSceneController<MainMenuSceneModel>
 	public void OnMissions() 
 	{
         // Push to mission select scene
-        var missionSelect = new MissionSelectSceneModel();
-        SceneTransitionManagerHelper.PushToScene(SceneRegistry.Scene.MissionSelect, missionSelect, true);
+        var missionSelectSceneModel = new MissionSelectSceneModel();
+        SceneTransitionManagerHelper.PushToScene(SceneRegistry.Scene.MissionSelect, missionSelectSceneModel, true);
 	}
 
 	public void OnStore() 
